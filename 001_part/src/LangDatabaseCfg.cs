@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class LangDatabaseCfg : ScriptableObject{
+
+	public LangDatabase _langDB;
+	
+	/// <summary>
+	/// Must equal the Name of one _fontCfg entry; LocaleManager.GetFontCfg falls back to that entry
+	/// when a requested font name has no match.
+	/// </summary>
+	public string _defaultFont;
+	public FontCfg[] _fontCfg;
+
+	public LangDatabase LangDB { get {return _langDB;}}
+    public string DefaultFont { get {return _defaultFont;}}
+	public FontCfg[] FontCfg { get {return _fontCfg;}}
+	
+	
+}
+
+[System.Serializable]
+public class FontCfg
+{
+	public string _name;
+	public TextAsset _font;	
+	public Material _fontMaterial;	
+	public float _scale;
+	public Vector3 _position;
+	public float _lineSpacing;
+	public float _characterSpacing;
+	
+	public string Name {get { return _name;}}
+	public TextAsset Font {get { return _font;}}
+	public Material FontMaterial {get { return _fontMaterial;}}
+	public float Scale {get { return _scale;}}
+	public Vector3 Position {get { return _position;}}
+	public float LineSpacing {get { return _lineSpacing;}}
+	public float CharacterSpacing {get { return _characterSpacing;}}
+}

@@ -1,0 +1,19 @@
+using System.IO;
+
+public class DictionaryParserCreator
+{
+    /// <summary>
+    /// Picks a parser by exact, case-sensitive extension; any other extension returns null.
+    /// </summary>
+    public static IDictionaryLanguageParser Create(string fileName)
+    {
+        IDictionaryLanguageParser result = null;
+
+        string fileExtension = Path.GetExtension(fileName);
+
+        if (fileExtension.Equals(".txt")) return new TextDictionaryParser();
+        if (fileExtension.Equals(".csv")) return new CsvDictionaryParser();
+
+        return result;
+    }
+}
