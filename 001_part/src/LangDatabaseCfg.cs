@@ -1,25 +1,6 @@
 using UnityEngine;
 
-public class LangDatabaseCfg : ScriptableObject{
-
-	public LangDatabase _langDB;
-	
-	/// <summary>
-	/// Must equal the Name of one _fontCfg entry; LocaleManager.GetFontCfg falls back to that entry
-	/// when a requested font name has no match.
-	/// </summary>
-	public string _defaultFont;
-	public FontCfg[] _fontCfg;
-
-	public LangDatabase LangDB { get {return _langDB;}}
-    public string DefaultFont { get {return _defaultFont;}}
-	public FontCfg[] FontCfg { get {return _fontCfg;}}
-	
-	
-}
-
-[System.Serializable]
-public class FontCfg
+public partial class FontCfg
 {
 	public string _name;
 	public TextAsset _font;	

@@ -87,7 +87,7 @@ public class CollectibleCoinBehavior : CollectibleBehaviorBase
     {
         // Only the standard game and the gold digger mode tally coins. In any other mode, the
         // sound and removal still happen.
-        if (GameManagerWrapper.Instance.CurrentGame == GameManagerWrapper.GameManagerType.StandardGame)
+        if (GameManagerWrapper.Instance.CurrentGame == GameManagerWrapper.GameManagerType.MainGame)
         {
             // A hint is shown only when the mission tracker exists and reports that this
             // collection mattered.

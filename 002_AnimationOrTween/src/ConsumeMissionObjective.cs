@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using P31RestKit;
 
 /// <summary>
 /// Counts uses of one boost type, capped at the quantity.

@@ -5,7 +5,7 @@ using UnityEngine;
 /// unity saves the public fields by name; renaming them loses saved fonts
 /// </summary>
 [System.Serializable]
-public class FontCfg
+public partial class FontCfg
 {
     //reference font
     public UIFont _referenceFont;

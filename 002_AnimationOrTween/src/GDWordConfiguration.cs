@@ -1,5 +1,4 @@
 using UnityEngine;
-using BrivaVia.DebugUtil;
 
 /// <summary>
 /// Holds no state or behaviour; Start and Update are empty.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using P31RestKit;
 
 /// <summary>
 /// Tracks distance, points, collection and friend passes, filtered by the mission's vehicle and

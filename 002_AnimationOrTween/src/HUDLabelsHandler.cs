@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using BrivaVia.DebugUtil;
 
 /// <summary>
 /// Drives the coin, distance and score counters. Each value has a "Black" twin label that holds the

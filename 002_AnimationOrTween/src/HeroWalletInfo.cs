@@ -84,12 +84,6 @@ public class HeroWalletInfo
 
             int defaultLvl = PlayerSaveUtil.Instance.GetDefaultUpgradeLvl(_type, (HeroUpgrade.AttributeType)i);
 
-            // These three attributes start at 0 whatever PlayerSaveUtil gives as the default.
-            if (i == (int)HeroUpgrade.AttributeType.sescount
-                || i == (int)HeroUpgrade.AttributeType.Jump_Boost
-                || i == (int)HeroUpgrade.AttributeType.Dash_Boost)
-                defaultLvl = 0;
-           
             // Key is "HeroUpgrade" plus the hero name plus the attribute name, so renaming an enum
             // member loses saved levels. The default is used only when no value is stored.
             hu.Level = PlayerPrefs.GetInt("HeroUpgrade" + heroTypeStr + huTypeStr, defaultLvl);

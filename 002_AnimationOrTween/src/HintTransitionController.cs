@@ -1,14 +1,6 @@
 using UnityEngine;
 
 
-[System.Serializable]
-public struct LoadingHint
-{
-	public GameObject Sprite;
-	public GameObject Text;
-	
-}
-
 public class HintTransitionController : MonoBehaviour {
 
 	public GameObject _hintBg;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using P31RestKit;
 
 /// <summary>
 /// Drives road generation: picks level design words per vehicle, context and difficulty, and hands
@@ -444,7 +443,7 @@ public class LevelManager : MonoBehaviour {
 
             // The speed-up effect plays only in a normal game and only when the speed actually
             // changes.
-            if ( GameManagerWrapper.Instance.CurrentGame == GameManagerWrapper.GameType.GAME && newMainVehicleSpeed != _mainVehicleSpeed ) {
+            if ( GameManagerWrapper.Instance.CurrentGame == GameManagerWrapper.GameManagerType.MainGame && newMainVehicleSpeed != _mainVehicleSpeed ) {
                 GameUIManager.Instance.HUDPanel.PlaySpeedUp ();
             }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BrivaVia.DebugUtil;
 
 /// <summary>
 /// Pooled health bar that follows its owner on screen. An offset of 1000,1000 parks it far off

@@ -1,5 +1,4 @@
 using UnityEngine;
-using BrivaVia.DebugUtil;
 
 /// <summary>
 /// Singleton pool of life bars. Awake creates the pool and Start fills it from _lifeBarModels, so

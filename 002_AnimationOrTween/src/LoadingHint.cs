@@ -1,6 +1,3 @@
-using Facebook.MiniJSON;
-using Mole.Util;
-using JALVOTRAResources;
 using System;
 using UnityEngine;
 

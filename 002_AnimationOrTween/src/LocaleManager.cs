@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-public static class LocaleManager
+public static partial class LocaleManager
 {
     static bool _initialized = false;
     public static bool Initialized { get { return _initialized; } }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using ContentEnums;
+using static ContentEnums;
 
 /// <summary>
 /// Singleton that owns the active mission set, draws replacements by difficulty and routes in-run

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ContentEnums;
+using static ContentEnums;
 
 /// <summary>
 /// Counts destroyed obstacles, filtered by the owner mission's vehicle and hero.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Assets.GameScripts;
 
 /// <summary>
 /// A coin reward that is paid once the run's distance reaches Distance.

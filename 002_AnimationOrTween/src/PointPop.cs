@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using BrivaVia.DebugUtil;
 
 /// <summary>
 /// Pooled floating score label. It pops at the owner's screen position, scales in two stages and

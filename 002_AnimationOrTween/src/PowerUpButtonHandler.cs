@@ -1,5 +1,4 @@
 using UnityEngine;
-using BrivaVia.DebugUtil;
 
 /// <summary>
 /// Button for one boost type. Each instance can be used once: after use _consumed keeps it

@@ -1,5 +1,3 @@
-using Mole.Util;
-using JALVOTRAResources;
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using JALVOTRAResources;
 using UnityEngine;
 
 public class SettingsScreenHandler : MonoBehaviour

@@ -76,7 +76,7 @@ public class StoreManager : MonoBehaviour {
 		
 		if (cardController != null)
 		{
-			UITiledSprite backgroundSprite = cardController.BackgroundImage;
+			UITiledSprite backgroundSprite = (UITiledSprite)cardController.BackgroundImage;
 			float spriteheigh = backgroundSprite.transform.localScale.y;
 			// Stacks cards downward under the category by the height used so far.
 			instace.transform.localPosition = new Vector3(_cathegoryInstancePosition.x, (_cathegoryInstancePosition.y - _spawnHeighOnList), _cathegoryInstancePosition.z);

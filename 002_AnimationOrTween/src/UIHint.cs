@@ -1,5 +1,4 @@
 using UnityEngine;
-using BrivaVia.DebugUtil;
 
 /// <summary>
 /// Pooled floating hint. Plays its one-shot tweens for a given duration, then returns to the pool.

@@ -1,5 +1,4 @@
 using System;
-using BrivaVia.DebugUtil;
 using UnityEngine;
 using Object =  UnityEngine.Object;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using ContentEnums;
+using static ContentEnums;
 
 /// <summary>
 /// Counts kills of a given zombie type, or of any type, filtered by the owner's vehicle and hero.

@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Places the level's props (obstacles) on the road: each LDPropElement names a prefab under
+/// Resources/Props, which is instantiated into the newest road block and goes away with it.
+/// </summary>
+public class ScenePropManager : MonoBehaviour
+{
+	private Dictionary<string, GameObject> _prefabs = null;
+	private bool _pause;
+
+	private static ScenePropManager _instance = null;
+
+	/// <summary>
+	/// Finds an existing manager, or creates one if the scene has none.
+	/// </summary>
+	public static ScenePropManager Instance
+	{
+		get
+		{
+			if (!_instance)
+			{
+				_instance = FindObjectOfType(typeof(ScenePropManager)) as ScenePropManager;
+
+				if (!_instance)
+				{
+					_instance = new GameObject("ScenePropManager").AddComponent(typeof(ScenePropManager)) as ScenePropManager;
+				}
+			}
+
+			return _instance;
+		}
+	}
+
+	public void Load()
+	{
+		if (_prefabs == null)
+		{
+			_prefabs = new Dictionary<string, GameObject>();
+		}
+	}
+
+	public void Unload()
+	{
+		_prefabs = null;
+	}
+
+	/// <summary>
+	/// Like zombies, the prop lands at the element's x and z = -position in the newest block.
+	/// Props spawned with harmful false (during a head start) do not hurt the hero.
+	/// </summary>
+	public void SpawnProp(LDPropElement element, float position, bool harmful)
+	{
+		// Spawns are dropped while not loaded.
+		if (_prefabs == null)
+		{
+			return;
+		}
+
+		GameObject prefab;
+		if (!_prefabs.TryGetValue(element.PrefabModel, out prefab))
+		{
+			prefab = Resources.Load("Props/" + element.PrefabModel) as GameObject;
+			_prefabs[element.PrefabModel] = prefab;
+		}
+
+		if (prefab == null)
+		{
+			Debug.LogWarning("[WARNING]: ScenePropManager::SpawnProp - no prop named " + element.PrefabModel);
+			return;
+		}
+
+		GameObject prop = Instantiate(prefab) as GameObject;
+		prop.transform.position = new Vector3(element.Position.x, 0.0f, -position);
+		prop.transform.rotation = element.Rotation;
+
+		DestructableObjectBehavior destructable = prop.GetComponent<DestructableObjectBehavior>();
+		if (destructable != null)
+		{
+			destructable.Harmful = destructable.Harmful && harmful;
+		}
+
+		SceneBlockManager.Instance.AddGameObject(prop);
+	}
+
+	/// <summary>
+	/// Props stand still on their block, so pausing only records the flag.
+	/// </summary>
+	public void SetPause(bool pause)
+	{
+		_pause = pause;
+	}
+}

@@ -1,0 +1,244 @@
+// Stand-ins for UnityEngine's animation, audio and rendering parts without a renderer: Animation
+// (named clips that "play" for their length in game time), AudioSource/AudioClip (play for the clip
+// length in real time), Renderer/Material/Texture/TextAsset, ParticleSystem and Camera (a plain
+// projection of world points to the 800x480 screen).
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+    public class AnimationClip : Object
+    {
+        public float length;
+        public WrapMode wrapMode;
+    }
+
+    // One named clip of an Animation; it advances lazily from game time and a non-looping one
+    // stops (and rewinds) at its end; ClampForever ones keep playing at the last frame.
+    internal class AnimationState
+    {
+        internal Animation owner;
+        internal AnimationClip clip;
+        internal string name;
+        double last;
+        float t;
+        bool on;
+        void Sync()
+        {
+            if (on) t += (float)(Time.scaled - last);
+            last = Time.scaled;
+            WrapMode m = clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode;
+            if (on && m != WrapMode.Loop && m != WrapMode.PingPong && t >= clip.length)
+            {
+                if (m == WrapMode.ClampForever) t = clip.length; else { on = false; t = 0; }
+            }
+        }
+        internal bool Playing { get { Sync(); return on; } }
+        internal void Set(bool play, bool rewind) { Sync(); on = play; if (rewind) t = 0; }
+    }
+
+    public class Animation : Behaviour
+    {
+        public AnimationClip clip;
+        [SerializeField] List<AnimationClip> clips = new List<AnimationClip>();
+        public bool playAutomatically = true;
+        public WrapMode wrapMode;
+        [NonSerialized] List<AnimationState> states;
+
+        AnimationState State(string name)
+        {
+            if (states == null)
+            {
+                states = new List<AnimationState>();
+                foreach (AnimationClip c in clips) if (c != null) states.Add(new AnimationState { owner = this, clip = c, name = c.name });
+            }
+            AnimationState s = states.Find(x => x.name == name);
+            if (s == null && clip != null && clip.name == name) states.Add(s = new AnimationState { owner = this, clip = clip, name = name });
+            return s;
+        }
+
+        public bool isPlaying { get { State(""); return states.Exists(s => s.Playing); } }
+        public bool IsPlaying(string name) { AnimationState s = State(name); return s != null && s.Playing; }
+        public bool Play() { return clip != null && Play(clip.name); }
+        public bool Play(string animation)
+        {
+            AnimationState st = State(animation);
+            if (st == null)
+            {
+                Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+                return false;
+            }
+            foreach (AnimationState s in states) if (s != st) s.Set(false, true);
+            st.Set(true, true);
+            return true;
+        }
+        public void Stop() { State(""); foreach (AnimationState s in states) s.Set(false, true); }
+        public void Rewind() { State(""); foreach (AnimationState s in states) s.Set(s.Playing, true); }
+        public void Sample() { }
+        internal override void EngineEnable() { if (playAutomatically && clip != null) Play(); }
+    }
+
+    public class AudioClip : Object
+    {
+        public float length;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f, pitch = 1f;
+        public bool loop, mute, playOnAwake = true;
+        [NonSerialized] double start = -1;
+        [NonSerialized] float pausedAt = -1;
+
+        // Plays in real time (audio ignores timeScale) for the clip length, forever when looping.
+        public bool isPlaying
+        {
+            get
+            {
+                if (start < 0 || clip == null) return false;
+                if (!loop && time >= clip.length) { start = -1; return false; }
+                return true;
+            }
+        }
+        float time { get { return start < 0 ? 0 : (float)(Time.unscaled - start) * Math.Abs(pitch); } }
+        public void Play() { start = Time.unscaled - Math.Max(0, pausedAt) / Math.Max(1e-3f, Math.Abs(pitch)); pausedAt = -1; }
+        public void Stop() { start = -1; pausedAt = -1; }
+        public void Pause() { if (isPlaying) { pausedAt = time; start = -1; } }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+        internal override void EngineEnable() { if (playOnAwake && clip != null) Play(); }
+    }
+
+    public class Texture : Object
+    {
+        public int width, height;
+    }
+
+    public class Texture2D : Texture
+    {
+        Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Material : Object
+    {
+        public Texture mainTexture;
+        public Color color = Color.white;
+        [NonSerialized] Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+        Material() { }
+        public Material(Material source)
+        {
+            name = source.name; mainTexture = source.mainTexture; color = source.color;
+            offsets = new Dictionary<string, Vector2>(source.offsets);
+        }
+        public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
+        public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField] bool m_Enabled = true;
+        public Material[] sharedMaterials = new Material[0];
+        [NonSerialized] bool instanced;
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public Material sharedMaterial
+        {
+            get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
+            set { if (sharedMaterials.Length == 0) sharedMaterials = new Material[1]; sharedMaterials[0] = value; }
+        }
+        // Like Unity, the first access makes per-renderer copies of the shared materials.
+        void Instance()
+        {
+            if (instanced) return;
+            instanced = true;
+            sharedMaterials = Array.ConvertAll(sharedMaterials, m => m == null ? null : new Material(m) { name = m.name + " (Instance)" });
+        }
+        public Material material { get { Instance(); return sharedMaterial; } set { instanced = true; sharedMaterial = value; } }
+        public Material[] materials
+        {
+            get { Instance(); return (Material[])sharedMaterials.Clone(); }
+            set { instanced = true; sharedMaterials = (Material[])value.Clone(); }
+        }
+    }
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+
+    public class TextAsset : Object
+    {
+        [SerializeField] byte[] data = new byte[0];
+        public string text { get { return Encoding.UTF8.GetString(data); } set { data = Encoding.UTF8.GetBytes(value ?? ""); } }
+        public byte[] bytes { get { return data; } set { data = value ?? new byte[0]; } }
+    }
+
+    // Plays for `duration` of game time (forever when looping); starts on activation if playOnAwake.
+    public class ParticleSystem : Component
+    {
+        public float duration = 5f;
+        public bool loop = true, playOnAwake = true;
+        [NonSerialized] double start = -1;
+        [NonSerialized] internal bool wasLive;
+        public bool isPlaying
+        {
+            get
+            {
+                if (start < 0 || !Engine.IsLive(this)) return false;
+                if (!loop && Time.scaled - start >= duration) { start = -1; return false; }
+                return true;
+            }
+        }
+        public void Play() { start = Time.scaled; }
+        public void Stop() { start = -1; }
+        public void Clear() { }
+        internal void Activated() { if (playOnAwake) Play(); }
+    }
+
+    public class Camera : Behaviour
+    {
+        public bool orthographic;
+        public float orthographicSize = 5f, fieldOfView = 60f, depth;
+        public int cullingMask = -1;
+        float aspect { get { return (float)Screen.width / Screen.height; } }
+
+        public static Camera[] allCameras
+        {
+            get
+            {
+                var list = new List<Camera>();
+                foreach (Object o in Engine.FindAll(typeof(Camera))) if (((Camera)o).enabled) list.Add((Camera)o);
+                return list.ToArray();
+            }
+        }
+        // The first enabled camera tagged MainCamera, else any enabled camera.
+        public static Camera main
+        {
+            get
+            {
+                Camera[] all = allCameras;
+                foreach (Camera c in all) if (c.go.tag == "MainCamera") return c;
+                return all.Length > 0 ? all[0] : null;
+            }
+        }
+        public static Camera mainCamera { get { return main; } }
+
+        float HalfHeight(float depth)
+        { return orthographic ? orthographicSize : Math.Max(depth, 1e-4f) * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2); }
+
+        // Camera space ignores the transform's scale, as Unity does; y is up, z is the depth.
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            float h = HalfHeight(l.z);
+            return new Vector3(Screen.width / 2f * (1 + l.x / (h * aspect)), Screen.height / 2f * (1 + l.y / h), l.z);
+        }
+        public Vector3 ScreenToWorldPoint(Vector3 s)
+        {
+            float h = HalfHeight(s.z);
+            var l = new Vector3((s.x / (Screen.width / 2f) - 1) * h * aspect, (s.y / (Screen.height / 2f) - 1) * h, s.z);
+            return transform.position + transform.rotation * l;
+        }
+
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game afresh inside the test process, as a new start of the program would: the engine's
+// runtime is reset with a new data folder, and the static state of the game's classes and the
+// stand-ins goes back to what it was before any game code ran.
+public static class GameRuntime
+{
+    static List<KeyValuePair<FieldInfo, object>> initialStatics;
+
+    public static string NewDataDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    // A new start on the given data folder (a fresh one when null), loading the scene when one is named.
+    public static string Start(string scene = null, string dataDir = null)
+    {
+        RestoreStatics();
+        dataDir = dataDir ?? NewDataDir();
+        Engine.Reset(dataDir);
+        if (scene != null) Engine.Load(scene);
+        return dataDir;
+    }
+
+    public static GameObject Find(string name)
+    {
+        foreach (var go in Engine.Objects)
+            if (go.name == name) return go;
+        return null;
+    }
+
+    static void RestoreStatics()
+    {
+        if (initialStatics == null)
+        {
+            initialStatics = new List<KeyValuePair<FieldInfo, object>>();
+            foreach (var assembly in new[] { typeof(GameManager).Assembly, typeof(UILabel).Assembly })
+                foreach (var type in assembly.GetTypes())
+                {
+                    if (type.ContainsGenericParameters || type.Namespace == "UnityEngine") continue;
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+                    foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!field.IsLiteral && !field.IsInitOnly)
+                            initialStatics.Add(new KeyValuePair<FieldInfo, object>(field, field.GetValue(null)));
+                }
+        }
+        foreach (var entry in initialStatics)
+            entry.Key.SetValue(null, entry.Value);
+    }
+}
