@@ -39,7 +39,7 @@ static class Program
         switch (w[0])
         {
             case "send":
-                var target = GameObject.Find(w[1]);
+                var target = Find(w[1]);
                 if (target == null) { Console.WriteLine("No active object named " + w[1]); return true; }
                 if (w.Count > 3) target.SendMessage(w[2], Arg(w[3]));
                 else target.SendMessage(w[2]);
@@ -69,6 +69,16 @@ static class Program
                 Console.WriteLine("Unknown command " + w[0]);
                 return true;
         }
+    }
+
+    // The object by name (an instantiated prefab's "(Clone)" aside), else the one carrying a component of that class.
+    static GameObject Find(string name)
+    {
+        var found = GameObject.Find(name);
+        if (found != null) return found;
+        var active = Engine.Objects.Where(o => o.activeInHierarchy).ToList();
+        return active.FirstOrDefault(o => o.name.Replace("(Clone)", "") == name)
+            ?? active.FirstOrDefault(o => o.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == name));
     }
 
     static void Show()
