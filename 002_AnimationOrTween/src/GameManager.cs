@@ -41,6 +41,7 @@ public class GameManager : MonoBehaviour
 		LevelManager.Instance.Load(_settings);
 		EventManager.Instance.Load();
 		PowerUpManager.Instance.Load();
+		CameraTransitionController.Instance();
 
 		// load spawners
 		Instantiate(_projectileSpawnerPrefab);

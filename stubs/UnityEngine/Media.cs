@@ -1,7 +1,7 @@
 // Stand-ins for UnityEngine's animation, audio and rendering parts without a renderer: Animation
 // (named clips that "play" for their length in game time), AudioSource/AudioClip (play for the clip
 // length in real time), Renderer/Material/Texture/TextAsset, ParticleSystem and Camera (a plain
-// projection of world points to the 800x480 screen).
+// projection of world points to the 800x480 screen). A play, and the stop of a playing source, is logged.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -105,8 +105,8 @@ namespace UnityEngine
             }
         }
         float time { get { return start < 0 ? 0 : (float)(Time.unscaled - start) * Math.Abs(pitch); } }
-        public void Play() { start = Time.unscaled - Math.Max(0, pausedAt) / Math.Max(1e-3f, Math.Abs(pitch)); pausedAt = -1; }
-        public void Stop() { start = -1; pausedAt = -1; }
+        public void Play() { start = Time.unscaled - Math.Max(0, pausedAt) / Math.Max(1e-3f, Math.Abs(pitch)); pausedAt = -1; if (clip != null) Debug.Log("Audio: " + clip.name + " plays"); }
+        public void Stop() { if (isPlaying) Debug.Log("Audio: " + clip.name + " stops"); start = -1; pausedAt = -1; }
         public void Pause() { if (isPlaying) { pausedAt = time; start = -1; } }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
         internal override void EngineEnable() { if (playOnAwake && clip != null) Play(); }
