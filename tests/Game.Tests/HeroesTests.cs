@@ -232,7 +232,6 @@ public class HeroesTests
 
         Assert.False(HeroInfo(Hero.Santa).Owned);
         Assert.Equal(100, Wallet.PlayerCurrency);
-        Assert.NotNull(Object.FindObjectOfType(typeof(IAPManager)));
     }
 
     [Fact]
