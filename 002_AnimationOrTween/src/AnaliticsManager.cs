@@ -30,6 +30,7 @@ public class AnaliticsManager : MonoBehaviour
                 // Resources.Load returns null and the cast gives null.
                 GameObject analiticsInGame = Instantiate(Resources.Load("Analitics/AnaliticsManager")) as GameObject;
                 _instance = analiticsInGame.GetComponent<AnaliticsManager>(); 
+                DontDestroyOnLoad(_instance.gameObject);
             }
 
             return _instance;
@@ -380,7 +381,7 @@ public class AnaliticsManager : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
-
+        StartSession();
 	}
 	
 
