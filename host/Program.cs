@@ -95,6 +95,8 @@ static class Program
         sb.Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
         var label = t.GetComponent<UILabel>();
         if (label != null && label.enabled) sb.Append(" \"" + label.text + "\"");
+        var widget = t.GetComponent<UIWidget>();
+        if (widget != null && !widget.enabled) sb.Append(" (hidden)");
         Console.WriteLine(sb);
         foreach (Transform child in t)
             if (child.gameObject.activeSelf) Show(child, depth + 1);

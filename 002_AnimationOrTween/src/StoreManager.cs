@@ -445,11 +445,9 @@ public class StoreManager : MonoBehaviour {
 			{
 				SuggestedItemManager.Instance.NotifyTrigger("playerPurchase");	//notify player that he bought something
 				AnaliticsManager.Instance.RegisterGameCurrencyItemBought(itemToBuy);
-				// Runs before the purchase is processed, so the cards are refreshed with the costs
-				// from before the purchase.
-				UpdateCardValues(); //updates all current card info (costs)
-				
 				IAPManager.Instance.ProcessStoreItemPurchase(itemToBuy);
+				
+				UpdateCardValues(); //updates all current card info (costs)
 				
 				if(vehicleItem != null)
 				{
