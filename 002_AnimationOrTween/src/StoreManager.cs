@@ -505,6 +505,9 @@ public class StoreManager : MonoBehaviour {
 		
 		AdsManager.Instance.TargetStoreController = this;
 		AdsManager.Instance.RegisterStoreMethods();
+		
+		// Billing is set up on entering the store, so the first coin pack bought is not refused.
+		IAPManager.Instance.StartIAP();
 	}
 	
 	// Update is called once per frame
