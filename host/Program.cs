@@ -97,6 +97,8 @@ static class Program
         if (label != null && label.enabled) sb.Append(" \"" + label.text + "\"");
         var sprite = t.GetComponent<UISprite>();
         if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName)) sb.Append(" [" + sprite.spriteName + "]");
+        var widget = t.GetComponent<UIWidget>();
+        if (widget != null && !widget.enabled) sb.Append(" (hidden)");
         Console.WriteLine(sb);
         foreach (Transform child in t)
             if (child.gameObject.activeSelf) Show(child, depth + 1);

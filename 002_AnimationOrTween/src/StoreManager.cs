@@ -445,11 +445,9 @@ public class StoreManager : MonoBehaviour {
 			{
 				SuggestedItemManager.Instance.NotifyTrigger("playerPurchase");	//notify player that he bought something
 				AnaliticsManager.Instance.RegisterGameCurrencyItemBought(itemToBuy);
-				// Runs before the purchase is processed, so the cards are refreshed with the costs
-				// from before the purchase.
-				UpdateCardValues(); //updates all current card info (costs)
-				
 				IAPManager.Instance.ProcessStoreItemPurchase(itemToBuy);
+				
+				UpdateCardValues(); //updates all current card info (costs)
 				
 				if(vehicleItem != null)
 				{
@@ -507,6 +505,9 @@ public class StoreManager : MonoBehaviour {
 		
 		AdsManager.Instance.TargetStoreController = this;
 		AdsManager.Instance.RegisterStoreMethods();
+		
+		// Billing is set up on entering the store, so the first coin pack bought is not refused.
+		IAPManager.Instance.StartIAP();
 	}
 	
 	// Update is called once per frame
