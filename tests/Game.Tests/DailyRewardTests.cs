@@ -9,15 +9,6 @@ public class DailyRewardTests
     static DailyRewardsManager M { get { return DailyRewardsManager.Instance; } }
     static DailyRewardUIHandler Card(int day) { return M.DailyRewards[day].UiHandler; }
 
-    // The doors of the scene change (the app shell's part): closed, the scene loads; opened, the next change is taken.
-    static void Doors()
-    {
-        ScreenFlowRecorder.Instance.TransitionInEnded();
-        Engine.Step();
-        ScreenFlowRecorder.Instance.TransitionOutEnded();
-        Engine.Step();
-    }
-
     // A start on Main that hands the server time (when given) and opens the rewards from the menu's button.
     static string OpenRewards(string dir = null, params DateTime[] times)
     {
@@ -25,8 +16,7 @@ public class DailyRewardTests
         Engine.Step();
         foreach (DateTime t in times) M.SetNewServerTime(t);
         GameRuntime.Find("DailyRewardButtonHandler").SendMessage("DailyRewardClicked");
-        Doors();
-        Engine.Run(0.2f);
+        Engine.Run(2f);
         return dir;
     }
 
@@ -64,8 +54,7 @@ public class DailyRewardTests
         for (int day = 1; day < M.DailyRewards.Length; day++) Assert.True(Card(day)._lockedButton.activeSelf);
 
         Engine.PressKey(KeyCode.Escape);
-        Engine.Step();
-        Doors();
+        Engine.Run(2f);
         Assert.Equal("Main", Application.loadedLevelName);
         var siren = ((DailyRewardButtonHandler)UnityEngine.Object.FindObjectOfType(typeof(DailyRewardButtonHandler)))._sirenOn;
         Assert.False(siren.activeSelf);
@@ -79,13 +68,6 @@ public class DailyRewardTests
     public void CollectingGrantsTheCoinsArmsTheNextDayAndSaves()
     {
         string dir = OpenRewards(null, T, T.AddDays(1));
-        if (SoundController.Instance == null)
-        {
-            // The sound controller Main makes once its sounds exist; coins play "MoneySpent".
-            var sound = new GameObject("SoundController").AddComponent<SoundController>();
-            sound.SFXBank = new[] { new GameObject("MoneySpent").AddComponent<AudioSource>() };
-            Engine.Step();
-        }
         int coins = PlayerSaveUtil.Instance.Wallet.PlayerCurrency;
         int reminder = PlayerSaveUtil.Instance.RewardNotification;
 
