@@ -86,13 +86,14 @@ public class AchievementManager: MonoBehaviour
     
     public void Reset()
     {
+        Array.ForEach(_achievementDatabase.Achievements, achievement => achievement.Reset());
         _achievementDatabase.Reset();
     }
 
     /// <summary>
     /// Expects "name;count;count;...;". The last field is never parsed, so "A;3;5;" sets
-    /// Triggers[0]=3 and Triggers[1]=5. It returns false only for an unknown name. A non-numeric
-    /// count or more counts than triggers throws.
+    /// Triggers[0]=3 and Triggers[1]=5. It returns false for an unknown name, a non-numeric count
+    /// or more counts than triggers.
     /// </summary>
     public bool LoadAchievement(string achievementParse)
     {
@@ -110,7 +111,9 @@ public class AchievementManager: MonoBehaviour
         {
             for (var i = 1; i < achievement.Length - 1; i++)
             {
-                aux.Triggers[i - 1].Count = int.Parse(achievement[i]);
+                int count;
+                if (i > aux.Triggers.Length || !int.TryParse(achievement[i], out count)) return false;
+                aux.Triggers[i - 1].Count = count;
             }
 
             // On Amazon, syncing waits for GameCircle. On Google, SyncAchievGoogle checks sign-in

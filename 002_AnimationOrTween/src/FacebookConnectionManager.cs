@@ -646,13 +646,14 @@ public class FacebookConnectionManager : MonoBehaviour
     }
 	
 	/// <summary>
-	/// The score is sent to the server only while Avaliable, but the local list is always updated
+	/// The score is sent to the server only while Facebook is available (GetFriends included, when
+	/// the fetched scores send back a higher local best), but the local list is always updated
 	/// and re-sorted, so offline leaderboards still show the new score.
 	/// </summary>
 	public void SubmitScore(int score){
 		Debug.Log("trying to post score");
 		
-		if(_currentState == FacebookState.Avaliable){
+		if(IsFacebookAvaliable()){
 			Dictionary<string,object> score_params = new Dictionary<string,object>();			
 			score_params.Add("score",score.ToString());
 			

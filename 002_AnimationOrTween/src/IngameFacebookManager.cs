@@ -67,8 +67,8 @@ public class InGameFacebookManager : MonoBehaviour {
 	void Update () {
 		int totalScore = (int)(RewardTracker.Instance.TotalPoints + RewardTracker.Instance.DistanceRan);
 		// The check is strictly greater than, so tying a friend's score does not count as passing
-		// them.
-		if(_nextFriendToBeat != null && totalScore > _nextFriendToBeat.Score){			
+		// them. A friend being animated out was already counted.
+		if(_nextFriendToBeat != null && !_transitioning && totalScore > _nextFriendToBeat.Score){			
 			MissionTracker.Instance.RegisterFriendPass();
 			GetNextFriendToBeat();
 		} 

@@ -1,6 +1,6 @@
 // Stand-in for Prime31's Facebook graph client (Prime31.Facebook, HTTPVerb, P31Error): answers graph requests from the
 // FACEBOOK_PROFILE file (format in FacebookAndroid.cs), in the plugin's parsed-JSON shape (Dictionary<string, object>,
-// List<object>), on a later frame. Requests need an open session; POSTs need a publish permission.
+// List<object>), on a later frame. Requests need the network and an open session; POSTs need a publish permission.
 // GET "me" (fields=...; "friends" adds {"friends": {"data": [...]}}), "me/friends", "me/scores", "<app>/scores";
 // POST "me/scores" (records "score"), "me/feed" (records a post). Anything else answers an error.
 using System;
@@ -59,6 +59,7 @@ namespace Prime31
             }
             path = path.Trim('/');
             var profile = FacebookProfile.Load();
+            if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable) { error = "The Internet connection appears to be offline"; return null; }
             if (profile?["session"] == null) { error = "An active access token must be used (no open session)"; return null; }
             var me = profile["me"];
             var friends = (profile["friends"] as JsonArray)?.ToList() ?? new List<JsonNode>();
