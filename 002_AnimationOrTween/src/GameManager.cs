@@ -2,13 +2,21 @@ using UnityEngine;
 
 /// <summary>
 /// Main game manager, the Main scene's owner (the endless run's twin of GameGoldDiggerManager).
-/// Awake loads the level systems, spawners, hero and in-game UI; the scene then waits on the tap
-/// to start screen until StartGame begins the run. Pauses freeze time, level and hero.
+///
+/// States:
+///
+///  - StateStart, tap to start: the menu is shown until StartGame
+///  - StatePlay, the run: distance is fed to the reward tracker
+///  - StateGameOver, the hero is dead: after the death cinematic the run is booked and closed
+///  - StatePause, pause state
+///
 /// </summary>
 public class GameManager : MonoBehaviour
 {
 	// variables used in the editor
 	public LevelSettings _settings;
+	public float _gameOverCinematicTime = 2f;
+	public float GameOverCinematicTime { get { return _gameOverCinematicTime; } }
 	public GameObject _heroPrefab;
 	public GameObject _projectileSpawnerPrefab;
 	public GameObject _effectSpawnerPrefab;
@@ -18,11 +26,35 @@ public class GameManager : MonoBehaviour
 	HeroController _hero;
 	public HeroController Hero { get { return _hero; } }
 
-	bool _onTapToStart = true;
-	bool _running;
-	bool _paused;
-
 	static public GameManager Instance { get; private set; }
+
+	#region State Machine
+
+	Fsm<GameManager> _fsm;
+
+	public class GameState : Fsm<GameManager>.StateBase {
+	}
+
+	GameStateStart _stateStart;
+	GameStatePlay _statePlay;
+	GameStateGameOver _stateGameOver;
+	GameStatePause _statePause;
+
+	void InitStateMachine()
+	{
+		_stateStart = new GameStateStart();
+		_statePlay = new GameStatePlay();
+		_stateGameOver = new GameStateGameOver();
+		_statePause = new GameStatePause();
+
+		_fsm = new Fsm<GameManager>(this, new Fsm<GameManager>.StateBase[] {
+			_stateStart,
+			_statePlay,
+			_stateGameOver,
+			_statePause }, _stateStart);
+	}
+
+	#endregion
 
 	/// <summary>
 	/// Instance is set first, so everything loaded here already sees the main game
@@ -41,6 +73,7 @@ public class GameManager : MonoBehaviour
 		LevelManager.Instance.Load(_settings);
 		EventManager.Instance.Load();
 		PowerUpManager.Instance.Load();
+		AchievementManager.Instance.Load();
 
 		// load spawners
 		Instantiate(_projectileSpawnerPrefab);
@@ -50,14 +83,21 @@ public class GameManager : MonoBehaviour
 			Instantiate(_soundControllerPrefab);
 		}
 
-		// load hero
+		// load hero; its weapons fill their pools now, as a beam takes its effects on Start
 		GameObject goHero = Instantiate(_heroPrefab) as GameObject;
 		_hero = goHero.GetComponent<HeroController>();
+		_hero.SetupHeroVehicle(_hero.Vehicle, true);
 
 		// load interfaces
 		GameUIManager.Instance.Load();
+
+		InitStateMachine();
 	}
 
+	/// <summary>
+	/// Entering the start state here, once every loaded object has woken, lets a restart begin the
+	/// run at once.
+	/// </summary>
 	void Start()
 	{
 		// Time scale is global and a pause left in another scene would freeze this one.
@@ -65,6 +105,12 @@ public class GameManager : MonoBehaviour
 		InputManager.Instance.EventInputDown += _hero.InputDown;
 		InputManager.Instance.EventInputUp += _hero.InputUp;
 		InputManager.Instance.EventInputHold += _hero.InputHold;
+
+		ComboBarHandler combo = GameUIManager.Instance.HUDPanel.ComboBarHandler;
+		combo.ComboLevelIncreased += ComboLevelIncreased;
+		combo.ComboBarBecameInactive += ComboBarBecameInactive;
+
+		_fsm.ChangeState();
 	}
 
 	void OnDestroy()
@@ -75,35 +121,62 @@ public class GameManager : MonoBehaviour
 		}
 	}
 
+	void Update()
+	{
+		_fsm.Update();
+	}
+
 	public bool IsOnTapToStart()
 	{
-		return _onTapToStart;
+		return _fsm.CurrentState == _stateStart;
 	}
 
 	public bool IsGameRunning()
 	{
-		return _running && !_paused;
+		return _fsm.CurrentState == _statePlay;
 	}
 
 	/// <summary>
-	/// Leaves the tap to start screen and begins the run; later calls do nothing.
+	/// Leaves the tap to start screen and begins the run; later calls do nothing. The friend to
+	/// beat is asked for last, as it needs the social manager.
 	/// </summary>
 	public void StartGame()
 	{
-		if (!_onTapToStart)
+		if (!IsOnTapToStart())
 		{
 			return;
 		}
-		_onTapToStart = false;
-		_running = true;
+		GameUIManager.Instance.MainScreen.gameObject.SetActive(false);
 
-		_hero.SetupHeroVehicle(_hero.Vehicle, true);
-		_hero.StartPlaying();
+		RewardTracker.Instance.Reset();
+		RewardTracker.Instance.RegisterStartTime();
+		RewardTracker.Instance.CurrentComboMultiplier = 1;
+		MissionTracker.Instance.StartTracking();
+		PlayerSaveUtil.Instance.NumberOfGameSession++;
 		GameUIManager.Instance.GameStarted();
 
-		EventManager.Instance.PlayStartEvent();
+		StartPlaying();
+
+		GameUIManager.Instance.HUDPanel.InGameFacebookManager.GetNextFriendToBeat();
+	}
+
+	/// <summary>
+	/// The vehicle is set up before the hero starts. BGMMenu is stopped before the in-game track
+	/// starts.
+	/// </summary>
+	public void StartPlaying()
+	{
+		_hero.SetupHeroVehicle(_hero.Vehicle, false);
+		_hero.StartPlaying();
+
+		EventManager.Instance.PlayGameEntryEvent();
 		SoundController.Instance.StopBGM("BGMMenu");
+		if (_hero.Character.startSound != string.Empty)
+			SoundController.Instance.PlaySFX(_hero.Character.startSound);
 		SoundController.Instance.PlayBGM("BGMIngame");
+
+		_fsm.SetNextState(_statePlay);
+		_fsm.ChangeState();
 	}
 
 	/// <summary>
@@ -111,16 +184,14 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public void PauseGame()
 	{
-		SetPause(true);
+		TutorialPauseGame();
 
-		PauseScreenHandler pauseHandler = _pauseScreen ? _pauseScreen.GetComponent<PauseScreenHandler>() : null;
-		if (pauseHandler != null)
-		{
-			_pauseScreen.SetActive(true);
-			pauseHandler.DismissPauseScreen += PauseDismissed;
-			pauseHandler.ResumeGame += ResumeGame;
-			pauseHandler.BringInPause();
-		}
+		// Handlers are added on every pause and removed in PauseDismissed.
+		_pauseScreen.SetActive(true);
+		PauseScreenHandler pauseHandler = _pauseScreen.GetComponent<PauseScreenHandler>();
+		pauseHandler.DismissPauseScreen += PauseDismissed;
+		pauseHandler.ResumeGame += ResumeGame;
+		pauseHandler.BringInPause();
 	}
 
 	/// <summary>
@@ -129,11 +200,17 @@ public class GameManager : MonoBehaviour
 	public void TutorialPauseGame()
 	{
 		SetPause(true);
+
+		_fsm.SetNextState(_statePause);
+		_fsm.ChangeState();
 	}
 
 	public void ResumeGame()
 	{
 		SetPause(false);
+
+		_fsm.SetNextState(_statePlay);
+		_fsm.ChangeState();
 	}
 
 	public void PauseDismissed()
@@ -144,22 +221,140 @@ public class GameManager : MonoBehaviour
 		_pauseScreen.SetActive(false);
 	}
 
-	/// <summary>
-	/// Ends the run for leaving the scene: time runs again and the level is unloaded.
-	/// </summary>
-	public void QuitGame()
-	{
-		_running = false;
-		_paused = false;
-		Time.timeScale = 1.0f;
-		LevelManager.Instance.Unload();
-	}
-
 	void SetPause(bool pause)
 	{
-		_paused = pause;
 		Time.timeScale = pause ? 0.0f : 1.0f;
 		LevelManager.Instance.SetPause(pause);
 		_hero.SetPause(pause);
 	}
+
+	/// <summary>
+	/// Per frame of the run: the distance the road moved, and the hero's death.
+	/// </summary>
+	public void UpdateRun()
+	{
+		RewardTracker.Instance.UpdateDistance(SceneBlockManager.Instance.Distance);
+
+		if (_hero.Dead)
+		{
+			_fsm.SetNextState(_stateGameOver);
+		}
+	}
+
+	/// <summary>
+	/// Called when the death cinematic is over; the revive screen is not offered, so the run ends.
+	/// </summary>
+	public void FinishSession()
+	{
+		GameOver();
+		ScreenFlowRecorder.Instance.GoToLevel("CompleteMissionsScene");
+	}
+
+	/// <summary>
+	/// Ends the run from the pause screen, which then goes back to Main itself.
+	/// </summary>
+	public void QuitGame()
+	{
+		Time.timeScale = 1.0f;
+		GameOver();
+	}
+
+	/// <summary>
+	/// Books the run: missions' XP, the coins into the wallet, the best record; then saves and
+	/// unloads the level.
+	/// </summary>
+	public void GameOver()
+	{
+		RewardTracker tracker = RewardTracker.Instance;
+		PlayerSaveUtil save = PlayerSaveUtil.Instance;
+
+		MissionTracker.Instance.CheckForNoneObjectives();
+		tracker.RegisterEndTime();
+
+		tracker.XpBeforeMissions = save.PlayerXp;
+		foreach (MissionInfo mission in tracker.MissisonsCompletedThisRun)
+		{
+			save.PlayerXp += mission.Xp;
+		}
+		MissionTracker.Instance.ProcessCompletedMissionsOnRun();
+
+		save.Wallet.SetCurrency(save.Wallet.PlayerCurrency + tracker.AmountOfCoinGained);
+
+		tracker.RecordPointsBeforeThisRun = save.PlayerBestRecord;
+		int record = (int)tracker.DistanceRan + (int)tracker.TotalPoints;
+		tracker.NewRecord = record > save.PlayerBestRecord;
+		if (tracker.NewRecord)
+		{
+			save.PlayerBestRecord = record;
+		}
+		save.Save();
+
+		_fsm.SetNextState(_statePause);
+		LevelManager.Instance.Unload();
+	}
+
+	/// <summary>
+	/// A full combo bar raises the points multiplier; the bar stops filling at PlayerMaxCombo.
+	/// </summary>
+	void ComboLevelIncreased()
+	{
+		RewardTracker tracker = RewardTracker.Instance;
+		tracker.CurrentComboMultiplier++;
+		GameUIManager.Instance.HUDPanel.ComboBarHandler.ChangeComboLabelLevel(tracker.CurrentComboMultiplier);
+		GameUIManager.Instance.HUDPanel.PlayMultiplierUp(tracker.CurrentComboMultiplier);
+	}
+
+	void ComboBarBecameInactive()
+	{
+		RewardTracker.Instance.CurrentComboMultiplier = 1;
+	}
+}
+
+public class GameStateStart : GameManager.GameState
+{
+	/// <summary>
+	/// A restart or a play from the heroes screen skips the tap.
+	/// </summary>
+	public override void OnEnterState()
+	{
+		if (ScreenFlowRecorder.Instance.StartGameAutomaticly)
+		{
+			_owner.StartGame();
+		}
+	}
+}
+
+public class GameStatePlay : GameManager.GameState
+{
+	public override void Update()
+	{
+		_owner.UpdateRun();
+	}
+}
+
+public class GameStateGameOver : GameManager.GameState
+{
+	private float _timer;
+
+	/// <summary>
+	/// The world stops where the hero died while the death event plays.
+	/// </summary>
+	public override void OnEnterState()
+	{
+		_timer = 0;
+		SceneBlockManager.Instance.SetHalt(true);
+	}
+
+	public override void Update()
+	{
+		_timer += Time.deltaTime;
+		if (_timer >= _owner.GameOverCinematicTime)
+		{
+			_owner.FinishSession();
+		}
+	}
+}
+
+public class GameStatePause : GameManager.GameState
+{
 }

@@ -1,31 +1,26 @@
 using UnityEngine;
 
 /// <summary>
-/// The player's hero: the character model, the vehicle it rides and its upgrades. Touch drags
-/// steer the vehicle sideways within the road while playing; it can be paused, made invulnerable
-/// for a while and transformed (the level switches to the transformation's words until the
-/// HeroTransformation timer runs out).
+/// The player's hero: the character model, the vehicle it rides and its upgrades. The hero prefab
+/// holds one vehicle per hero type (each with its Character); the selected hero's is kept and the
+/// others are switched off. While playing, a held touch steers the vehicle to the touch's place
+/// across the road; a harmful zombie or prop hitting the vehicle kills the hero unless it is
+/// invulnerable or transformed.
 /// </summary>
 public class HeroController : MonoBehaviour
 {
-	public Character _character;
-	public VehicleController _vehicle;
-	/// <summary>
-	/// Sideways world units per screen pixel dragged.
-	/// </summary>
-	public float _inputSensitivity = 0.02f;
 	public float _transformationTime = 10f;
 
+	Character _character;
+	VehicleController _vehicle;
 	VehicleController _currentVehicle;
 	HeroWalletInfo _heroUpgrades;
 	HeroTransformation _transformation;
 	bool _dead;
 	bool _pause;
 	bool _playing;
+	bool _transformed;
 	float _invulnerableTime;
-	int _damageMultiplier = 1;
-	float _inputX;
-	float _targetX;
 
 	public Character Character { get { return _character; } }
 	public VehicleController Vehicle { get { return _vehicle; } }
@@ -48,17 +43,32 @@ public class HeroController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Runs before the vehicles' Start, which overwrites their hero type with the selected one.
+	/// The first vehicle rides when none matches.
+	/// </summary>
 	void Awake()
 	{
-		if (!_character)
+		HeroWalletInfo.HeroType selected = (HeroWalletInfo.HeroType)PlayerSaveUtil.Instance.SelectedHero;
+		VehicleController[] vehicles = GetComponentsInChildren<VehicleController>(true);
+		_vehicle = vehicles[0];
+		foreach (VehicleController vehicle in vehicles)
 		{
-			_character = GetComponentInChildren<Character>();
+			if (vehicle.HeroType == selected)
+			{
+				_vehicle = vehicle;
+			}
 		}
-		if (!_vehicle)
+		foreach (VehicleController vehicle in vehicles)
 		{
-			_vehicle = GetComponentInChildren<VehicleController>();
+			vehicle.gameObject.SetActive(vehicle == _vehicle);
 		}
+		_character = _vehicle.GetComponentInChildren<Character>();
 		_currentVehicle = _vehicle;
+
+		VehicleCollisionBehavior collision = _vehicle.GetComponent<VehicleCollisionBehavior>();
+		collision.AddEventNotifyCollision(OnVehicleCollision);
+		collision.AddEventNotifyTrigger(OnVehicleTrigger);
 
 		_transformation = GetComponent<HeroTransformation>();
 		if (_transformation != null)
@@ -101,7 +111,6 @@ public class HeroController : MonoBehaviour
 	{
 		_dead = false;
 		_playing = true;
-		_targetX = _currentVehicle.transform.position.x;
 		_currentVehicle.ToggleEffects(true);
 		SceneBlockManager.Instance.SetHalt(false);
 	}
@@ -109,10 +118,7 @@ public class HeroController : MonoBehaviour
 	public void SetPause(bool pause)
 	{
 		_pause = pause;
-		if (_currentVehicle)
-		{
-			_currentVehicle.Pause = pause;
-		}
+		_currentVehicle.Pause = pause;
 	}
 
 	public void SetInvulnerable(float time)
@@ -122,14 +128,22 @@ public class HeroController : MonoBehaviour
 		_currentVehicle.Blink(true, _character);
 	}
 
+	/// <summary>
+	/// Multiplies the damage of the vehicle's gun (double damage boost).
+	/// </summary>
 	public void SetDamageMultiplier(int multiplier)
 	{
-		_damageMultiplier = multiplier;
+		VehicleShootBehavior shoot = _currentVehicle.GetComponent<VehicleShootBehavior>();
+		if (shoot != null)
+		{
+			shoot.CurrentDamageMultiplier = multiplier;
+		}
 	}
 
 	public void BeginTransformation(ContentEnums.HeroTransformationType type)
 	{
 		LevelManager.Instance.StartTransformation(type);
+		_transformed = true;
 
 		if (_transformation != null)
 		{
@@ -148,16 +162,16 @@ public class HeroController : MonoBehaviour
 
 	void EndTransformation()
 	{
+		_transformed = false;
 		LevelManager.Instance.FinishTransformation();
 	}
 
 	public void InputDown(Vector3 position)
 	{
-		_inputX = position.x;
 	}
 
 	/// <summary>
-	/// Drags move the steering target by the drag distance, kept between the road's spawn limits.
+	/// The touch's x across the screen picks the place across the road, between the spawn limits.
 	/// </summary>
 	public void InputHold(Vector3 position)
 	{
@@ -167,11 +181,8 @@ public class HeroController : MonoBehaviour
 		}
 
 		SceneBlockManager road = SceneBlockManager.Instance;
-		_targetX = Mathf.Clamp(_targetX + (position.x - _inputX) * _inputSensitivity, road.GetMinSpawnPosition(), road.GetMaxSpawnPosition());
-		_inputX = position.x;
-
 		Vector3 target = _currentVehicle.transform.position;
-		target.x = _targetX;
+		target.x = Mathf.Lerp(road.GetMinSpawnPosition(), road.GetMaxSpawnPosition(), position.x / Screen.width);
 		_currentVehicle.MovePosition(target);
 	}
 
@@ -180,6 +191,50 @@ public class HeroController : MonoBehaviour
 		if (_playing && !_pause && !_dead)
 		{
 			_currentVehicle.Break();
+		}
+	}
+
+	void OnVehicleCollision(Collision collision)
+	{
+		Hit(collision.collider);
+	}
+
+	/// <summary>
+	/// An invulnerable vehicle's collider is a trigger, so hits arrive here too.
+	/// </summary>
+	void OnVehicleTrigger(Collider other)
+	{
+		Hit(other);
+	}
+
+	/// <summary>
+	/// A zombie kills with the death hit event, a prop with the death crash.
+	/// </summary>
+	void Hit(Collider other)
+	{
+		DestructableObjectBehavior destructable = other.GetComponent<DestructableObjectBehavior>();
+		if (!_playing || _dead || destructable == null || !destructable.Harmful || !destructable.Hittable
+			|| _invulnerableTime > 0f || _transformed)
+		{
+			return;
+		}
+
+		_dead = true;
+		_playing = false;
+		_currentVehicle.Break();
+		_currentVehicle.ToggleEffects(false);
+
+		if (other.GetComponent<ZombieController>() != null)
+		{
+			EventManager.Instance.PlayDeathHitEvent();
+			if (_character.deathSound != string.Empty)
+				SoundController.Instance.PlaySFX(_character.deathSound);
+		}
+		else
+		{
+			EventManager.Instance.PlayDeathCrashEvent();
+			if (_character.deathCrashSound != string.Empty)
+				SoundController.Instance.PlaySFX(_character.deathCrashSound);
 		}
 	}
 }

@@ -587,7 +587,7 @@ public class MissionTracker : MonoBehaviour
 
 	void Update()
 	{
-		if (GameManager.Instance.IsGameRunning())
+		if (GameManager.Instance != null && GameManager.Instance.IsGameRunning())
 		{
 			// Distance is the total run so far, not the amount since the last frame.
 			CheckCurrentObjectives(RewardTracker.Instance.DistanceRan);

@@ -6,7 +6,8 @@ using UnityEngine;
 /// Streams the road: keeps blocks (LDRoad elements, prefabs under Resources/Blocks) laid out ahead
 /// of the hero up to _viewDistance, asking for the next block when the road gets short, moves
 /// them toward -z at the world speed and removes those left behind, together with the objects
-/// spawned on them. The world stands still while halted (before the run starts) or paused.
+/// spawned on them. The world stands still while halted (before the run starts and after the
+/// hero's death) or paused; Distance is how far it has moved since the road was loaded.
 /// </summary>
 public class SceneBlockManager : MonoBehaviour
 {
@@ -22,6 +23,7 @@ public class SceneBlockManager : MonoBehaviour
 	private List<GameObject> _objects = new List<GameObject>();
 	private float _roadEnd;
 	private float _worldSpeed;
+	private float _distance;
 	private bool _pause;
 	private bool _halt = true;
 
@@ -29,6 +31,8 @@ public class SceneBlockManager : MonoBehaviour
 	private Action EventRequestBlock;
 
 	private static SceneBlockManager _instance = null;
+
+	public float Distance { get { return _distance; } }
 
 	/// <summary>
 	/// Finds an existing manager, or creates one if the scene has none.
@@ -58,6 +62,7 @@ public class SceneBlockManager : MonoBehaviour
 			_root = new GameObject("SceneBlocks").transform;
 			_root.parent = transform;
 			_roadEnd = 0f;
+			_distance = 0f;
 		}
 	}
 
@@ -150,7 +155,11 @@ public class SceneBlockManager : MonoBehaviour
 		Vector3 position = go.transform.position;
 		go.transform.parent = _blocks[_blocks.Count - 1];
 		go.transform.localPosition = position;
-		_objects.Add(go);
+		// A pooled object comes back on a new block while its old entry may still be listed.
+		if (!_objects.Contains(go))
+		{
+			_objects.Add(go);
+		}
 	}
 
 	/// <summary>
@@ -176,6 +185,7 @@ public class SceneBlockManager : MonoBehaviour
 				block.position = block.position - step;
 			}
 			_roadEnd -= step.z;
+			_distance += step.z;
 		}
 
 		// A block whose end passed the despawn line goes, with what was spawned on it.

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Places the level's props (obstacles) on the road: each LDPropElement names a prefab under
-/// Resources/Props, which is instantiated into the newest road block and goes away with it.
+/// Resources/Props, which is instantiated into the newest road block and goes away with it, or
+/// when it is destroyed.
 /// </summary>
 public class ScenePropManager : MonoBehaviour
 {
@@ -72,16 +73,31 @@ public class ScenePropManager : MonoBehaviour
 		}
 
 		GameObject prop = Instantiate(prefab) as GameObject;
+		// Obstacle missions know their prop by the prefab's name.
+		prop.name = prefab.name;
 		prop.transform.position = new Vector3(element.Position.x, 0.0f, -position);
 		prop.transform.rotation = element.Rotation;
 
 		DestructableObjectBehavior destructable = prop.GetComponent<DestructableObjectBehavior>();
 		if (destructable != null)
 		{
+			// Reset fills the hit points.
+			destructable.Reset();
 			destructable.Harmful = destructable.Harmful && harmful;
+			destructable.AddEventNotifyDeath(delegate { PropDestroyed(prop, destructable); });
 		}
 
 		SceneBlockManager.Instance.AddGameObject(prop);
+	}
+
+	/// <summary>
+	/// A destroyed prop counts for the obstacle missions and gives its points.
+	/// </summary>
+	void PropDestroyed(GameObject prop, DestructableObjectBehavior destructable)
+	{
+		MissionTracker.Instance.RegisterObjectDestruction(prop);
+		RewardTracker.Instance.ProcessPoints(destructable.Points);
+		Destroy(prop);
 	}
 
 	/// <summary>

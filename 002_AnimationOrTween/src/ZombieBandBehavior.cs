@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Band zombie: follows a list of moves copied from the level element, optionally looping them.
+/// Band zombie: follows a list of moves copied from the level element, optionally looping them;
+/// after the last move it stands.
 /// </summary>
-public class ZombieBandBehavior : MonoBehaviour
+public class ZombieBandBehavior : ZombieBehavior
 {
 	/// <summary>
 	/// One step of a band's walk: head at Angle degrees, at Speed units per second, for Duration
@@ -29,4 +30,35 @@ public class ZombieBandBehavior : MonoBehaviour
 
 	public BandMove[] BandMoves { get { return _bandMoves; } set { _bandMoves = value; } }
 	public bool LoopMoves { get { return _loopMoves; } set { _loopMoves = value; } }
+
+	int _move;
+
+	public override void StartMoving()
+	{
+		base.StartMoving();
+		_move = 0;
+	}
+
+	public override void Move(float deltaTime)
+	{
+		if (_move >= _bandMoves.Length)
+		{
+			return;
+		}
+
+		BandMove move = _bandMoves[_move];
+		_heading = move.Angle;
+		Walk(move.Speed, deltaTime);
+
+		_timer += deltaTime;
+		if (_timer >= move.Duration)
+		{
+			_timer = 0f;
+			_move++;
+			if (_loopMoves && _move >= _bandMoves.Length)
+			{
+				_move = 0;
+			}
+		}
+	}
 }

@@ -1,11 +1,20 @@
 using UnityEngine;
 
 /// <summary>
-/// Burning zombie: holds the run settings the spawner copies from the level element.
+/// Burning zombie: stands burning for WarningTime, then runs at the hero at RunSpeed.
 /// </summary>
-public class ZombieBurningBehavior : MonoBehaviour
+public class ZombieBurningBehavior : ZombieBehavior
 {
 	public ZombieBurningInfo _burningInfo;
 
 	public ZombieBurningInfo BurningInfo { get { return _burningInfo ?? (_burningInfo = new ZombieBurningInfo()); } }
+
+	public override void Move(float deltaTime)
+	{
+		_timer += deltaTime;
+		if (_timer > BurningInfo.WarningTime)
+		{
+			Walk(BurningInfo.RunSpeed, deltaTime);
+		}
+	}
 }
