@@ -95,8 +95,7 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Entering the start state here, once every loaded object has woken, lets a restart begin the
-	/// run at once.
+	/// The tap to start state is entered here, so the menu sees it from its first frame.
 	/// </summary>
 	void Start()
 	{
@@ -290,6 +289,7 @@ public class GameManager : MonoBehaviour
 		save.Save();
 
 		_fsm.SetNextState(_statePause);
+		_fsm.ChangeState();
 		LevelManager.Instance.Unload();
 	}
 
@@ -313,9 +313,10 @@ public class GameManager : MonoBehaviour
 public class GameStateStart : GameManager.GameState
 {
 	/// <summary>
-	/// A restart or a play from the heroes screen skips the tap.
+	/// A restart or a play from the heroes screen skips the tap, on the first frame, once every
+	/// loaded object has started.
 	/// </summary>
-	public override void OnEnterState()
+	public override void Update()
 	{
 		if (ScreenFlowRecorder.Instance.StartGameAutomaticly)
 		{

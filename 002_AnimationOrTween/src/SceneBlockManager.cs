@@ -155,11 +155,7 @@ public class SceneBlockManager : MonoBehaviour
 		Vector3 position = go.transform.position;
 		go.transform.parent = _blocks[_blocks.Count - 1];
 		go.transform.localPosition = position;
-		// A pooled object comes back on a new block while its old entry may still be listed.
-		if (!_objects.Contains(go))
-		{
-			_objects.Add(go);
-		}
+		_objects.Add(go);
 	}
 
 	/// <summary>

@@ -1,0 +1,225 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The main run in the Main scene: tap to start, the road, steering and guns, zombies, coins, the
+// HUD and game over.
+public class RunTests
+{
+    static HeroController StartRun(bool invulnerable = false)
+    {
+        GameRuntime.Start("Main");
+        Engine.Step();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        Engine.Step();
+        if (invulnerable) GameManager.Instance.Hero.SetInvulnerable(1000);
+        return GameManager.Instance.Hero;
+    }
+
+    static List<T> Live<T>() where T : Component
+    {
+        return Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).Where(c => c != null).ToList();
+    }
+
+    static void RunUntil(System.Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += Engine.FrameTime) Engine.Step();
+    }
+
+    [Fact]
+    public void TapToStartBeginsTheRun()
+    {
+        GameRuntime.Start("Main");
+        Engine.Run(1);
+        Assert.True(GameManager.Instance.IsOnTapToStart());
+        Assert.False(GameManager.Instance.IsGameRunning());
+        Assert.Equal(0f, SceneBlockManager.Instance.Distance);
+
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        Engine.Step();
+        GameManager.Instance.StartGame();
+
+        Assert.True(GameManager.Instance.IsGameRunning());
+        Assert.False(GameUIManager.Instance.MainScreen.gameObject.activeSelf);
+        Assert.Equal(1, PlayerSaveUtil.Instance.NumberOfGameSession);
+        Assert.Equal(1, RewardTracker.Instance.CurrentComboMultiplier);
+        Assert.Equal(3, MissionTracker.Instance.CurrentMissions.Length);
+    }
+
+    [Fact]
+    public void RestartStartsWithoutTheTap()
+    {
+        GameRuntime.Start();
+        ScreenFlowRecorder.Instance.StartGameAutomaticly = true;
+        Engine.Load("Main");
+        Engine.Step();
+
+        Assert.True(GameManager.Instance.IsGameRunning());
+        Assert.Equal(1, PlayerSaveUtil.Instance.NumberOfGameSession);
+    }
+
+    [Fact]
+    public void RoadKeepsBlocksAheadAndSpeedsUp()
+    {
+        StartRun(invulnerable: true);
+        Engine.Run(2);
+        float before = SceneBlockManager.Instance.Distance;
+        Engine.Run(1);
+        float firstSpeed = SceneBlockManager.Instance.Distance - before;
+
+        Engine.Run(12);
+        var blocks = GameObject.Find("SceneBlocks").transform.Cast<Transform>().Select(t => t.position.z).ToList();
+        Assert.True(blocks.Max() + 17 >= 120, "the road reaches the view distance");
+        Assert.True(blocks.Min() + 17 >= -40, "blocks behind are removed");
+        Assert.InRange(SceneBlockManager.Instance.Distance - RewardTracker.Instance.DistanceRan, 0, 1);
+
+        before = SceneBlockManager.Instance.Distance;
+        Engine.Run(1);
+        Assert.True(SceneBlockManager.Instance.Distance - before > firstSpeed + 1, "the speed ramps up");
+        Assert.NotEmpty(Live<ZombieController>());
+        Assert.NotEmpty(Live<CollectibleController>());
+    }
+
+    [Fact]
+    public void TouchSteersTheVehicleAndItsGunsFire()
+    {
+        HeroController hero = StartRun();
+        Engine.Run(1.5f);
+        Engine.Touch(600, 240, 1);
+        Engine.Run(1);
+        Assert.Equal(2.5f, hero.CurrentVehicle.transform.position.x, 1);
+
+        Engine.Touch(200, 240, 1);
+        Engine.Run(1);
+        Assert.Equal(-2.5f, hero.CurrentVehicle.transform.position.x, 1);
+        Assert.Contains(Live<ProjectileBulletBehavior>(), b => b.transform.position.z > 2);
+    }
+
+    [Fact]
+    public void ZombiesAreShotAndTheirKillsCounted()
+    {
+        StartRun(invulnerable: true);
+        Engine.Run(10);
+
+        RewardTracker tracker = RewardTracker.Instance;
+        Assert.True(tracker.AmountOfZombiesKilled > 0);
+        Assert.True(tracker.TotalPoints > 0);
+        MissionInfo kills = MissionTracker.Instance.CurrentMissions.First(m => m.MissionID == "KillZombies");
+        Assert.Equal(System.Math.Min(5, tracker.AmountOfZombiesKilled), kills.ZombieObjectives[0].Completed);
+    }
+
+    [Fact]
+    public void ZombieDeathIsCountedOnceAndThePoolReusesIt()
+    {
+        StartRun(invulnerable: true);
+        RunUntil(() => Live<ZombieWandererBehavior>().Count > 0, 10);
+        ZombieController zombie = Live<ZombieWandererBehavior>()[0].GetComponent<ZombieController>();
+        var destructable = zombie.GetComponent<DestructableObjectBehavior>();
+        int killed = RewardTracker.Instance.AmountOfZombiesKilled;
+
+        destructable.NotifyDamage(100);
+        destructable.NotifyDamage(100);
+
+        Assert.Equal(killed + 1, RewardTracker.Instance.AmountOfZombiesKilled);
+        Assert.False(zombie.gameObject.activeSelf);
+
+        // Four are allocated: four spawns take them all, the killed one whole again, a fifth finds none.
+        var element = new LDZombieWanderer { PrefabModel = "ZombieWanderer", CategoryTag = "", Rotation = Quaternion.identity, WandererInfo = new ZombieWandererInfo() };
+        for (int i = 0; i < 5; i++) ZombieManager.Instance.SpawnZombie(element, 10, true);
+        Engine.Step();
+        var wanderers = Live<ZombieWandererBehavior>();
+        Assert.Equal(4, wanderers.Count);
+        Assert.Contains(zombie.gameObject, wanderers.Select(w => w.gameObject));
+        Assert.Equal(destructable.HitPointsMax, destructable.HitPoints);
+        Assert.True(destructable.Hittable);
+    }
+
+    [Fact]
+    public void CoinsFlyToTheVehicleAndCount()
+    {
+        HeroController hero = StartRun(invulnerable: true);
+        Engine.Run(1.2f);
+        Engine.Touch(600, 240, 1);
+        Engine.Run(5);
+
+        Assert.Equal(2.5f, hero.CurrentVehicle.transform.position.x, 1);
+        Assert.True(RewardTracker.Instance.AmountOfCoinGained > 0, "coins in the middle lane are pulled in by the magnet");
+        Assert.Equal(RewardTracker.Instance.AmountOfCoinGained, RewardTracker.Instance.CoinCollectionInfo.Count);
+    }
+
+    [Fact]
+    public void HudShowsTheRunLifeBarsAndPointPops()
+    {
+        StartRun(invulnerable: true);
+        Engine.Run(8);
+        RewardTracker tracker = RewardTracker.Instance;
+        HUDLabelsHandler labels = GameUIManager.Instance.HUDPanel.LabelsHandler;
+        Assert.Equal(((int)tracker.DistanceRan).ToString(), labels.DistanceLabel.text);
+        Assert.Equal(tracker.AmountOfCoinGained.ToString(), labels.CoinLabel.text);
+        Assert.Equal(((int)tracker.TotalPoints + (int)tracker.DistanceRan).ToString(), labels.PointLabel.text);
+
+        // One out of the guns' range, so only this test damages it.
+        RunUntil(() => Live<ZombieController>().Any(z => z.transform.position.z > 45), 10);
+        var destructable = Live<ZombieController>().First(z => z.transform.position.z > 45).GetComponent<DestructableObjectBehavior>();
+        destructable.NotifyDamage(1);
+        Engine.Step();
+        Assert.Contains(Live<LifeBar>(), b => b.IsActive);
+
+        float points = tracker.TotalPoints;
+        destructable.NotifyDamage(100);
+        string popped = ((int)(tracker.TotalPoints - points)).ToString();
+        Assert.Contains(Live<PointPop>(), p => p.IsActive && p._pointLabel.text == popped);
+    }
+
+    [Fact]
+    public void DeathEndsTheRunAndBooksIt()
+    {
+        HeroController hero = StartRun();
+        int wallet = PlayerSaveUtil.Instance.Wallet.PlayerCurrency;
+        RunUntil(() => hero.Dead, 30);
+        Assert.True(hero.Dead);
+        Engine.Run(0.5f);
+        float distance = SceneBlockManager.Instance.Distance;
+        Engine.Run(0.5f);
+        Assert.Equal(distance, SceneBlockManager.Instance.Distance);
+        Assert.False(GameManager.Instance.IsGameRunning());
+
+        Engine.Run(1.5f);
+        RewardTracker tracker = RewardTracker.Instance;
+        int record = (int)tracker.DistanceRan + (int)tracker.TotalPoints;
+        Assert.True(tracker.AmountOfCoinGained > 0);
+        Assert.Equal(wallet + tracker.AmountOfCoinGained, PlayerSaveUtil.Instance.Wallet.PlayerCurrency);
+        Assert.True(tracker.NewRecord);
+        Assert.Equal(record, PlayerPrefs.GetInt("PlayerBestRecord"));
+        Assert.Equal(tracker.MissisonsCompletedThisRun.Cast<MissionInfo>().Sum(m => m.Xp), PlayerPrefs.GetInt("PlayerXp"));
+        Assert.Null(GameObject.Find("SceneBlocks"));
+        Assert.True(ScreenFlowRecorder.Instance.LoadingScene, "the game goes on to the missions screen");
+    }
+
+    [Fact]
+    public void AnInvulnerableHeroIsNotKilled()
+    {
+        HeroController hero = StartRun(invulnerable: true);
+        Engine.Run(20);
+        Assert.False(hero.Dead);
+        Assert.True(GameManager.Instance.IsGameRunning());
+    }
+
+    [Fact]
+    public void QuittingBooksTheRunWithoutTheResultScreensAndKeepsAHigherRecord()
+    {
+        StartRun(invulnerable: true);
+        Engine.Run(5);
+        PlayerSaveUtil.Instance.PlayerBestRecord = 100000;
+        int wallet = PlayerSaveUtil.Instance.Wallet.PlayerCurrency;
+
+        GameManager.Instance.QuitGame();
+
+        Assert.Equal(wallet + RewardTracker.Instance.AmountOfCoinGained, PlayerSaveUtil.Instance.Wallet.PlayerCurrency);
+        Assert.False(RewardTracker.Instance.NewRecord);
+        Assert.Equal(100000, PlayerPrefs.GetInt("PlayerBestRecord"));
+        Assert.False(GameManager.Instance.IsGameRunning());
+        Assert.False(ScreenFlowRecorder.Instance.LoadingScene);
+    }
+}
