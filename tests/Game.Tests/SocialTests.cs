@@ -238,9 +238,10 @@ public class SocialTests : IDisposable
         Set(missions, "_allObjectives", new ArrayList { pass });
         typeof(MissionTracker).GetProperty("Instance").SetValue(null, missions);
         var hero = Inactive<HeroController>();
-        hero._character = hero.gameObject.AddComponent<Character>();
-        hero._character.beatFriendSound = "BeatFriend";
-        hero._character.beatOwnSound = "BeatOwn";
+        var character = hero.gameObject.AddComponent<Character>();
+        character.beatFriendSound = "BeatFriend";
+        character.beatOwnSound = "BeatOwn";
+        Set(hero, "_character", character);
         var game = Inactive<GameManager>();
         Set(game, "_hero", hero);
         typeof(GameManager).GetProperty("Instance").SetValue(null, game);
