@@ -6,10 +6,14 @@ using Xunit;
 // played: each test leaves the trackers and the save as a finished run leaves them.
 public class AfterRunTests
 {
-    // The persistent trackers of the Main scene, with the missions of Resources/Missions.
+    // What Main leaves: the language, the doors and the persistent trackers (with the missions of
+    // Resources/Missions).
     static MissionTracker Trackers()
     {
         LocaleManager.LoadDatabase();
+        CameraTransitionController.Instance();
+        Object.Instantiate(Resources.Load("Sounds/SoundController"));
+        Engine.Step();
         new GameObject("RewardTracker").AddComponent<RewardTracker>();
         var go = new GameObject("MissionTracker");
         go.SetActive(false);
@@ -76,5 +80,38 @@ public class AfterRunTests
         Assert.DoesNotContain(rows, r => r.Info.IsCompleted);
         Assert.Equal(new[] { "EasyCoins50", "EasyKill20", "MediumRun2000" }, MissionTracker.Instance.CurrentMissions.Select(m => m.MissionID).OrderBy(s => s));
         Assert.Contains(rows, r => r.Info.MissionID == "MediumRun2000" && r._missionDescription.text == "Run 2000 m in one run");
+    }
+
+    [Fact]
+    public void ReplayRollsToTheDistanceAndSkipToScorePaysTheMilestones()
+    {
+        GameRuntime.Start();
+        Trackers();
+        foreach (float meters in new[] { 100f, 400f, 900f }) RewardTracker.Instance.AddBodyCount(meters, 0, 10);
+        EndRun(1200, 300, 40);
+        Engine.Load("CompleteMissionsScene");
+        Engine.Step();
+        Find<MissionsScreenHandler>().SendMessage("Skip");
+        Engine.Run(2f);
+        Assert.Equal("PointsAnimationScene", Application.loadedLevelName);
+
+        Engine.Run(6f);
+
+        var replay = Find<PointsAnimationScreenHandler>();
+        Assert.Equal(1200f, replay._roadController.DistanceRanSimulated, 0);
+        Assert.Equal("1,200 m", replay._playerWalkedDistanceLabel.text);
+        Assert.Empty(RewardTracker.Instance.ZombieDeathsInfo);
+        Assert.Single(Object.FindObjectsOfType(typeof(ZombieHeadUIController)));
+        Assert.Equal("190", replay._playerCoinsGatheredLabel.text);
+
+        replay.SendMessage("SkipToScore");
+        Engine.Run(2f);
+
+        Assert.Equal("ScoreScene", Application.loadedLevelName);
+        Assert.Equal(100 + 40 + 150, PlayerSaveUtil.Instance.Wallet.PlayerCurrency);
+        Assert.Equal(190, RewardTracker.Instance.AmountOfCoinGained);
+        Assert.Equal("290", Find<ScoreScreenHandler>()._playerCurrency.text);
+        Assert.Equal("190", Find<ScoreScreenHandler>()._coinsCollected.text);
+        Assert.Equal("1,500 pts", Find<ScoreScreenHandler>()._pointsMade.text);
     }
 }
