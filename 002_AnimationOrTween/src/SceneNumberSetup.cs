@@ -12,10 +12,10 @@ public class SceneNumberSetup : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// The shown level is one less than the saved level, while the multiplier is the saved
-		// level itself; for a saved level of 3 this shows level 2 and multiplier 3.
-		_level.text = (PlayerSaveUtil.Instance.PlayerLevel()-1).ToString();
-		_multiplier.text = (PlayerSaveUtil.Instance.PlayerLevel()).ToString();
+		// As on the missions screen: the saved level, and the multiplier one above it; for a saved
+		// level of 3 this shows level 3 and multiplier 4.
+		_level.text = PlayerSaveUtil.Instance.PlayerLevel().ToString();
+		_multiplier.text = (PlayerSaveUtil.Instance.PlayerLevel()+1).ToString();
 		
 		// The best score and its title are switched on only once a record above zero exists;
 		// "#,##0" formats 12345 as 12,345.

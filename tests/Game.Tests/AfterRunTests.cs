@@ -12,6 +12,7 @@ public class AfterRunTests
     {
         LocaleManager.LoadDatabase();
         CameraTransitionController.Instance();
+        AdsManager.Instance.ToString();
         Object.Instantiate(Resources.Load("Sounds/SoundController"));
         Engine.Step();
         new GameObject("RewardTracker").AddComponent<RewardTracker>();
@@ -103,6 +104,7 @@ public class AfterRunTests
         Assert.Empty(RewardTracker.Instance.ZombieDeathsInfo);
         Assert.Single(Object.FindObjectsOfType(typeof(ZombieHeadUIController)));
         Assert.Equal("190", replay._playerCoinsGatheredLabel.text);
+        Assert.True(replay._newRecord.enabled);
 
         replay.SendMessage("SkipToScore");
         Engine.Run(2f);
@@ -113,5 +115,126 @@ public class AfterRunTests
         Assert.Equal("290", Find<ScoreScreenHandler>()._playerCurrency.text);
         Assert.Equal("190", Find<ScoreScreenHandler>()._coinsCollected.text);
         Assert.Equal("1,500 pts", Find<ScoreScreenHandler>()._pointsMade.text);
+    }
+
+    [Fact]
+    public void SkippingAMissionPaysItsCostOrAsksForCoins()
+    {
+        GameRuntime.Start();
+        Trackers();
+        PlayerSaveUtil.Instance.Wallet.PlayerCurrency = 200;
+        Engine.Load("CompleteMissionsScene");
+        Engine.Run(2f);
+        var coins = Rows().Single(r => r.Info.MissionID == "EasyCoins50");
+        var kills = Rows().Single(r => r.Info.MissionID == "EasyKill20");
+
+        coins.SendMessage("CompleteMissionClicked");
+        Engine.Step();
+
+        Assert.Equal(50, PlayerSaveUtil.Instance.Wallet.PlayerCurrency);
+        Assert.Equal(60, PlayerSaveUtil.Instance.PlayerXp);
+        Assert.Contains(MissionTracker.Instance.CompletedMissions.Cast<MissionInfo>(), m => m.MissionID == "EasyCoins50");
+        Assert.False(kills.GetComponentInChildren<BoxCollider>().enabled);
+
+        Engine.Run(4f);
+
+        Assert.Equal("MediumRun2000", coins.Info.MissionID);
+        Assert.True(kills.GetComponentInChildren<BoxCollider>().enabled);
+        kills.SendMessage("CompleteMissionClicked");
+        Engine.Step();
+        Assert.Equal(50, PlayerSaveUtil.Instance.Wallet.PlayerCurrency);
+        Assert.False(kills.Info.IsCompleted);
+    }
+
+    [Fact]
+    public void ScoreScreenShowsTheRunAndTheRecordAndRestartsARun()
+    {
+        GameRuntime.Start();
+        Trackers();
+        EndRun(1200, 300, 40);
+        Engine.Load("ScoreScene");
+        Engine.Run(1f);
+
+        var numbers = Find<SceneNumberSetup>();
+        Assert.Equal(new[] { "1", "2", "1,500 pts" }, new[] { numbers._level.text, numbers._multiplier.text, numbers._bestScore.text });
+        Assert.True(numbers._bestScore.gameObject.activeSelf);
+        var heroes = Find<ScoreScreenHeroAnim>();
+        Assert.Equal(new[] { "Girl" }, heroes._heroes.Where(h => h.activeSelf).Select(h => h.name));
+        Assert.True(heroes._heroes[0].GetComponent<Animation>().IsPlaying("UIcheer"));
+        Assert.True(heroes._recordObject.activeSelf);
+
+        var score = Find<ScoreScreenHandler>();
+        Assert.True(score._extraRewardsButton[0].activeSelf);
+        score.SendMessage("ExtraRewardsClicked");
+        Engine.Run(1f);
+        Assert.Equal(100 + 40 + 50, PlayerSaveUtil.Instance.Wallet.PlayerCurrency);
+        Assert.False(score._extraRewardsButton[0].activeSelf);
+
+        score.SendMessage("RestartGame");
+        Engine.Run(2f);
+        Assert.Equal("Main", Application.loadedLevelName);
+        Assert.True(ScreenFlowRecorder.Instance.StartGameAutomaticly);
+    }
+
+    [Fact]
+    public void CrossingAnXpThresholdRaisesTheLevelAndMultipliers()
+    {
+        GameRuntime.Start();
+        Trackers();
+        PlayerSaveUtil.Instance.PlayerXp = 90;
+        EndRun(800, 0, 0, "EasyRun500");
+        Engine.Load("CompleteMissionsScene");
+        Engine.Step();
+        var handler = Find<MissionsScreenHandler>();
+        Assert.Equal("Level 1 x2 x3", handler._currentLevel.text + " " + handler._currentMultiplierLabel.text + " " + handler._nextMultiplierLabel.text);
+
+        Engine.Run(5f);
+
+        Assert.Equal("Level 2 x3 x4", handler._currentLevel.text + " " + handler._currentMultiplierLabel.text + " " + handler._nextMultiplierLabel.text);
+        Assert.Equal(0f, handler._progressBar.fillAmount);
+        handler.SendMessage("Skip");
+        Engine.Run(2f);
+        Assert.Equal("PointsAnimationScene", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void ARunBelowTheRecordPlaysNoRecordSequenceAndNoCheer()
+    {
+        GameRuntime.Start();
+        Trackers();
+        PlayerSaveUtil.Instance.PlayerBestRecord = 5000;
+        EndRun(1200, 300, 0);
+        Engine.Load("PointsAnimationScene");
+        CameraTransitionController.Instance().SendMessage("TransitionOutFinished");
+        Engine.Run(6f);
+        Assert.False(Find<PointsAnimationScreenHandler>()._newRecord.enabled);
+
+        Engine.Load("ScoreScene");
+        Engine.Run(1f);
+
+        var heroes = Find<ScoreScreenHeroAnim>();
+        Assert.False(heroes._heroes[0].GetComponent<Animation>().isPlaying);
+        Assert.False(heroes._recordObject.activeSelf);
+        Assert.Equal("5,000 pts", Find<SceneNumberSetup>()._bestScore.text);
+    }
+
+    [Fact]
+    public void MissionsOpenFromTheMenuAndTheBackKeyReturns()
+    {
+        GameRuntime.Start();
+        Trackers();
+        Engine.Load("Main");
+        Engine.Run(1f);
+        Find<MainScreenHandler>().SendMessage("OpenMissionsScreen");
+        Engine.Run(2f);
+        Assert.Equal("CompleteMissionsScene", Application.loadedLevelName);
+        var handler = Find<MissionsScreenHandler>();
+        Assert.True(handler._buttonClose.activeSelf);
+        Assert.False(handler._buttonBack.activeSelf);
+
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(2f);
+
+        Assert.Equal("Main", Application.loadedLevelName);
     }
 }
