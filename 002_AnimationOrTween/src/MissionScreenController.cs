@@ -183,15 +183,17 @@ public class MissionScreenController : MonoBehaviour
     }
 
     /// <summary>
-    /// On leaving the screen, the first mission finished this run is replaced by a newly drafted
-    /// one of the same difficulty.
+    /// On leaving the screen, every row still showing a completed mission gets a newly drafted one
+    /// of the same difficulty; the rows themselves are going, so they are not updated.
     /// </summary>
     private void ClearCurrentMissions()
     {
-        if (RewardTracker.Instance.MissisonsCompletedThisRun.Count > 0)
+        foreach (MissionInfoHandler handler in _screenHandler.MissionInfoInstances)
         {
-            _currentCompletedMission = (MissionInfo)RewardTracker.Instance.MissisonsCompletedThisRun[0];
-            GetNewMission();
+            if (handler.Info.IsCompleted)
+            {
+                MissionTracker.Instance.DraftNewMission((int)handler.Info.MissionDificulty);
+            }
         }
     }
 

@@ -237,4 +237,20 @@ public class AfterRunTests
 
         Assert.Equal("Main", Application.loadedLevelName);
     }
+
+    [Fact]
+    public void LeavingTheMissionsScreenAtOnceStillReplacesEveryCompletedMission()
+    {
+        GameRuntime.Start();
+        Trackers();
+        EndRun(800, 0, 0, "EasyRun500", "EasyCoins50");
+        Engine.Load("CompleteMissionsScene");
+        Engine.Step();
+
+        Find<MissionsScreenHandler>().SendMessage("Skip");
+        Engine.Run(2f);
+
+        Assert.Equal("PointsAnimationScene", Application.loadedLevelName);
+        Assert.Equal(new[] { 1, 2, 3 }, MissionTracker.Instance.CurrentMissions.Select(m => m.Indice).OrderBy(i => i));
+    }
 }
