@@ -62,8 +62,10 @@ public class SpecialOfferPopupController : MonoBehaviour
         
         // Update refreshes the countdown only while this flag is set.
         _isShowing = true;
-        // Each call adds one more subscription of both handlers; HidePopup and ItemBought each
-        // remove only their own subscription when they run.
+        // Removed first so each handler is subscribed once however often the popup opens; HidePopup
+        // removes both, so a dismissed popup does not take a later purchase as the pack's.
+        IAPManager.Instance.PurchaseCompleteAndroid -= HidePopup;
+        IAPManager.Instance.PurchaseCompleteAndroid -= ItemBought;
         IAPManager.Instance.PurchaseCompleteAndroid += HidePopup;
         IAPManager.Instance.PurchaseCompleteAndroid += ItemBought;
         // Only the children are toggled, so this object stays active and keeps receiving Update.
@@ -90,6 +92,7 @@ public class SpecialOfferPopupController : MonoBehaviour
     {
         _isShowing = false;
         IAPManager.Instance.PurchaseCompleteAndroid -= HidePopup;
+        IAPManager.Instance.PurchaseCompleteAndroid -= ItemBought;
         Debug.Log("reached here with no crash");
         foreach (Transform child in _instance.gameObject.transform)
         {
