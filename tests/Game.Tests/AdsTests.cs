@@ -29,12 +29,6 @@ public class AdsTests
     {
         GameRuntime.Start("Main");
         var ads = AdsManager.Instance;
-        if (SoundController.Instance == null)
-        {
-            // The sound controller Main makes once its sounds exist; coins play "MoneySpent".
-            var sound = new GameObject("SoundController").AddComponent<SoundController>();
-            sound.SFXBank = new[] { new GameObject("MoneySpent").AddComponent<AudioSource>() };
-        }
         Engine.Step();
         Engine.Step();
         return ads;

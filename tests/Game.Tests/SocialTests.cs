@@ -1,8 +1,6 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -18,38 +16,14 @@ public class SocialTests : IDisposable
         Environment.SetEnvironmentVariable("GAME_OFFLINE", null);
     }
 
-    // A start, then what the menus leave behind before FriendsScene opens: the save with its XP table,
-    // the persistent sound bank (their data belongs to the save and main-run work) and the started
-    // SocialManager.
+    // A start in Main (the save, the sound bank and the run's trackers the other screens keep).
     void Start(bool profile = true, string dataDir = null)
     {
         if (profile && !File.Exists(_profile))
             File.Copy(Path.Combine(Engine.ProjectDir, "stubs/Prime31Facebook/example-profile.json"), _profile);
         Environment.SetEnvironmentVariable("FACEBOOK_PROFILE", profile ? _profile : null);
-        GameRuntime.Start(null, dataDir);
-        try { var save = PlayerSaveUtil.Instance; } catch (ArgumentException) { }
-        if (PlayerSaveUtil.Instance.XpTable == null)
-        {
-            PlayerSaveUtil.Instance.XpTable = ScriptableObject.CreateInstance<XPTable>();
-            PlayerSaveUtil.Instance.XpTable._xpTable = new float[] { 100, 300 };
-        }
-        if (SoundController.Instance == null)
-        {
-            var sound = new GameObject("SoundController").AddComponent<SoundController>();
-            sound.SFXBank = new[] { "MoneySpent", "BeatFriend", "BeatOwn" }.Select(Sound).ToArray();
-            sound.BGMBank = new AudioSource[0];
-            sound._soundObjectRoot = sound.transform;
-            Engine.Step();
-        }
-        var social = SocialManager.Instance;
+        GameRuntime.Start("Main", dataDir);
         Engine.Step();
-    }
-
-    static AudioSource Sound(string name)
-    {
-        var source = new GameObject(name).AddComponent<AudioSource>();
-        source.clip = new AudioClip { length = 1 };
-        return source;
     }
 
     FacebookConnectionManager OpenFriends(bool profile = true, string dataDir = null)
@@ -87,7 +61,7 @@ public class SocialTests : IDisposable
         Connect();
 
         Assert.True(facebook.IsFacebookAvaliable());
-        Assert.Equal(new[] { "Bob 3400pts", "Ann 1200pts", "Cid 800pts" }, RowTexts());
+        Assert.Equal(new[] { "Bob 3400 pts", "Ann 1200 pts", "Cid 800 pts" }, RowTexts());
         var player = Rows()[1];
         Assert.Equal(Screen._playerInfoColor, player.Name.color);
         Assert.NotEqual(Screen._playerInfoColor, Rows()[0].Name.color);
@@ -115,7 +89,7 @@ public class SocialTests : IDisposable
         Connect();
 
         Assert.Equal(5000, (int)Profile["score"]);
-        Assert.Equal(new[] { "Ann 5000pts", "Bob 3400pts", "Cid 800pts" }, RowTexts());
+        Assert.Equal(new[] { "Ann 5000 pts", "Bob 3400 pts", "Cid 800 pts" }, RowTexts());
     }
 
     [Fact]
@@ -126,7 +100,7 @@ public class SocialTests : IDisposable
 
         Connect();
 
-        Assert.Equal("LoginFailedTitle", PopupTitle);
+        Assert.Equal("Sign-in failed", PopupTitle);
         Assert.False(facebook.IsFacebookAvaliable());
         Assert.Empty(Rows());
         Assert.True(Screen._connectToWinObjects[0].activeSelf);
@@ -202,11 +176,7 @@ public class SocialTests : IDisposable
     {
         var facebook = OpenFriends();
         Connect();
-        var girl = ScriptableObject.CreateInstance<HeroUpgradeGroup>();
-        girl._name = "Girl";
-        typeof(PlayerSaveUtil).GetField("_heroUpgrades", BindingFlags.NonPublic | BindingFlags.Instance)
-            .SetValue(PlayerSaveUtil.Instance, new[] { girl });
-        var run = new GameObject("RewardTracker").AddComponent<RewardTracker>();
+        var run = RewardTracker.Instance;
         run.TotalPoints = 900;
         run.DistanceRan = 300;
 
@@ -215,49 +185,35 @@ public class SocialTests : IDisposable
 
         var post = Assert.Single(Posts);
         Assert.Equal("Girl - lvl 1", post["name"].ToString());
-        Assert.Equal("BragMessage1300BragMessage21200BragMessage3", post["caption"].ToString());
+        Assert.Equal("I ran 300 m and scored 1200 points!", post["caption"].ToString());
         Assert.EndsWith("BragGirl.png", post["picture"].ToString());
-        Assert.Equal("PostSucessTitle", PopupTitle);
+        Assert.Equal("Facebook", PopupTitle);
 
         Environment.SetEnvironmentVariable("GAME_OFFLINE", "1");
         facebook.ProcessBrag();
         Engine.Run(0.2f);
         Assert.Single(Posts);
-        Assert.Equal("NoConnection", PopupTitle);
+        Assert.Equal("No connection", PopupTitle);
     }
 
-    // The friend-to-beat panel as the run's HUD holds it, with the run's hero, score and missions.
+    // A run started from Main after connecting: the HUD shows the next friend above the score.
     [Fact]
     public void TheFriendToBeatIsShownAndReplacedWhenPassed()
     {
         OpenFriends();
         Connect();
-        var run = new GameObject("RewardTracker").AddComponent<RewardTracker>();
+        Engine.Load("Main");
+        Engine.Step();
         var pass = new GenericMissionObjective { _type = MissionObjective.ObjectiveType.PassFriend, Quantity = 5 };
-        var missions = Inactive<MissionTracker>();
-        Set(missions, "_allObjectives", new ArrayList { pass });
-        typeof(MissionTracker).GetProperty("Instance").SetValue(null, missions);
-        var hero = Inactive<HeroController>();
-        var character = hero.gameObject.AddComponent<Character>();
-        character.beatFriendSound = "BeatFriend";
-        character.beatOwnSound = "BeatOwn";
-        Set(hero, "_character", character);
-        var game = Inactive<GameManager>();
-        Set(game, "_hero", hero);
-        typeof(GameManager).GetProperty("Instance").SetValue(null, game);
+        MissionTracker.Instance.CurrentMissions[0].Objectives = new[] { pass };
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        Engine.Step();
+        GameManager.Instance.Hero.SetInvulnerable(1000);
+        var ui = GameUIManager.Instance.HUDPanel.InGameFacebookManager._uiHandler;
+        var run = RewardTracker.Instance;
 
-        var go = new GameObject("InGameFacebook");
-        var ui = go.AddComponent<InGameFacebookUIHandler>();
-        ui._photoTexture = new GameObject("Photo").AddComponent<UITexture>();
-        ui._friendScore = new GameObject("Score").AddComponent<UILabel>();
-        ui._inSequence = Sequence();
-        ui._outSequence = Sequence();
-        var beat = go.AddComponent<InGameFacebookManager>();
-        beat._uiHandler = ui;
-
-        beat.GetNextFriendToBeat();
         Engine.Run(1.2f);
-        Assert.Equal("800pts", ui._friendScore.text);
+        Assert.Equal("800 pts", ui._friendScore.text);
         Assert.Equal(0, pass.Completed);
 
         run.TotalPoints = 1000;
@@ -265,31 +221,13 @@ public class SocialTests : IDisposable
         Assert.True(GameRuntime.Find("BeatFriend(Clone)").GetComponent<AudioSource>().isPlaying);
         Engine.Run(1.2f);
         Assert.Equal(1, pass.Completed);
-        Assert.Equal("1200pts", ui._friendScore.text);
+        Assert.Equal("1200 pts", ui._friendScore.text);
 
         run.TotalPoints = 1300;
         Engine.Step();
         Assert.True(GameRuntime.Find("BeatOwn(Clone)").GetComponent<AudioSource>().isPlaying);
         Engine.Run(1.2f);
         Assert.Equal(2, pass.Completed);
-        Assert.Equal("3400pts", ui._friendScore.text);
-    }
-
-    static T Inactive<T>() where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        return go.AddComponent<T>();
-    }
-
-    static void Set(object target, string field, object value) =>
-        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-
-    static TweenSequencer Sequence()
-    {
-        var go = new GameObject("Sequence");
-        var sequence = go.AddComponent<TweenSequencer>();
-        sequence._tweenSequence = new[] { go.AddComponent<TweenPosition>() };
-        return sequence;
+        Assert.Equal("3400 pts", ui._friendScore.text);
     }
 }
