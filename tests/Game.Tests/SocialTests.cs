@@ -115,9 +115,9 @@ public class SocialTests : IDisposable
         Connect();
         var mechanic = AchievementManager.Instance.AchievementList.FindAchievement("Mechanic");
 
-        for (int i = 0; i < 4; i++) AchievementManager.Instance.NotifyTrigger("upgradeHero");
+        for (int i = 0; i < 3; i++) AchievementManager.Instance.NotifyTrigger("upgradeHero");
         Engine.Run(0.2f);
-        Assert.Equal(0.8f, mechanic.VerifyStatus());
+        Assert.Equal(0.75f, mechanic.VerifyStatus());
         Assert.Empty(Posts);
 
         AchievementManager.Instance.NotifyTrigger("upgradeHero");
@@ -125,9 +125,9 @@ public class SocialTests : IDisposable
         Engine.Run(0.2f);
 
         Assert.Equal(1f, mechanic.VerifyStatus());
-        Assert.Equal(5, mechanic.Triggers[0].Count);
+        Assert.Equal(4, mechanic.Triggers[0].Count);
         Assert.EndsWith("BragMechanic.png", Assert.Single(Posts)["picture"].ToString());
-        Assert.StartsWith("Mechanic;5;&AvenueRider;0;", PlayerPrefs.GetString("PlayerAchievements"));
+        Assert.StartsWith("Mechanic;4;&AvenueRider;0;", PlayerPrefs.GetString("PlayerAchievements"));
     }
 
     [Theory]
@@ -161,7 +161,7 @@ public class SocialTests : IDisposable
         Engine.Run(0.5f);
 
         var rows = Engine.Objects.Where(o => o.name == "AchievementInfo(Clone)").Select(o => o.GetComponent<AchievementInfoHandler>()).ToArray();
-        Assert.Equal(new[] { "Mechanic 1/5", "Avenue Rider 1/1", "Bronx Rider 0/1", "Over 9000 0/1" },
+        Assert.Equal(new[] { "Mechanic 1/4", "Avenue Rider 1/1", "Bronx Rider 0/1", "Over 9000 0/1" },
             rows.Select(r => r.Name.text + " " + r.Progression.text));
         Assert.Equal(new[] { 0, 1, 0, 0 }, rows.Select(r => r.IconPos.transform.childCount));
         Assert.False(Screen.gameObject.activeSelf);
