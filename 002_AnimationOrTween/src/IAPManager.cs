@@ -79,6 +79,8 @@ public class IAPManager : MonoBehaviour
             {
                 GameObject o = Instantiate(Resources.Load("IAP/IAPManager")) as GameObject;
                 _instance = o.GetComponent<IAPManager>();
+                // Billing is set up at once, so a purchase made in the same call is not refused.
+                _instance.StartIAP();
             }
 
             return _instance;

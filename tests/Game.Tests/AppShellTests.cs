@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -33,15 +31,6 @@ public class AppShellTests
         go.SendMessage("OnPress", true);
         go.SendMessage("OnPress", false);
         go.SendMessage("OnClick");
-    }
-
-    static string Logged(Action action)
-    {
-        TextWriter old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); } finally { Console.SetOut(old); }
-        return log.ToString();
     }
 
     [Fact]
@@ -79,18 +68,15 @@ public class AppShellTests
         Assert.Equal("SettingsScene", Application.loadedLevelName);
     }
 
-    // MediaBrix is not started here (no ad networks yet), so the queued ad is canceled at once: the
-    // change still waits for the doors and loads the scene once.
     [Fact]
-    public void AQueuedMediaBrixAdThatCannotBeHadLetsTheChangeGoOn()
+    public void AQueuedMediaBrixAdIsShownWhileTheDoorsAreClosed()
     {
         StartMain();
+        Engine.Step(); // MediaBrix answers its start
         Flow.PlaceMediabrixAdsInLoading(MediaBrixAdManager.MediaBrixAdType.Flex);
-        Assert.False(Flow.WaitForAds);
         Flow.GoToLevel("SettingsScene");
-        Engine.Run(0.6f);
-        Assert.Equal("Main", Application.loadedLevelName);
-        string log = Logged(() => Engine.Run(1.4f));
+        string log = GameRuntime.Log(() => Engine.Run(2f));
+        Assert.InRange(log.IndexOf("MediaBrix: showing ad"), 0, log.IndexOf("Loaded scene SettingsScene"));
         Assert.Single(log.Split('\n'), l => l.StartsWith("Loaded scene SettingsScene"));
         Assert.False(Flow.LoadingScene);
     }
@@ -111,7 +97,7 @@ public class AppShellTests
     public void BackWithOnlyOneSceneSeenGoesToTheFirstScene()
     {
         StartMain();
-        string log = Logged(() => { Flow.GoBackALevel(); Engine.Run(1.5f); });
+        string log = GameRuntime.Log(() => { Flow.GoBackALevel(); Engine.Run(1.5f); });
         Assert.Contains("only one lvl was loaded", log);
         Assert.Equal("Splash", Application.loadedLevelName);
     }
@@ -174,7 +160,7 @@ public class AppShellTests
         Assert.False(Sound("LevelUp").isPlaying || Sound("BGMMenu").isPlaying);
 
         PlayerSaveUtil.Instance.SFXOn = true;
-        string log = Logged(() => SoundController.Instance.PlaySFX("NoSuchSound"));
+        string log = GameRuntime.Log(() => SoundController.Instance.PlaySFX("NoSuchSound"));
         Assert.Contains("Error: trying to play this sound NoSuchSound", log);
     }
 }

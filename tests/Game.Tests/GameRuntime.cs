@@ -37,6 +37,16 @@ public static class GameRuntime
         return null;
     }
 
+    // What the game prints (Debug.Log and the stand-ins' logs) while the action runs.
+    public static string Log(Action action)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); } finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
     static void RestoreStatics()
     {
         if (initialStatics == null)

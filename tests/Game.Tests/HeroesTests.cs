@@ -12,11 +12,13 @@ public class HeroesTests
     static string Label(string name) { return GameRuntime.Find(name).GetComponent<UILabel>().text; }
     static bool Active(string path) { return GameObject.Find(path) != null; }
 
-    // Opens the screen on a data folder, after a saved selection when one is given.
+    // Opens the screen from Main, as the program does, on a data folder, after a saved selection when one is given.
     static void Open(string dataDir = null, int savedHero = -1)
     {
         GameRuntime.Start(null, dataDir);
         if (savedHero >= 0) PlayerPrefs.SetInt("PlayerSelectedHero", savedHero);
+        Engine.Load("Main");
+        Engine.Step();
         Engine.Load("HeroesScene");
         Engine.Run(1f);
     }
@@ -141,7 +143,8 @@ public class HeroesTests
 
         Assert.Equal(79, Wallet.PlayerCurrency);
         Assert.Equal(0, HeroInfo(Hero.Girl).HeroLevel);
-        Assert.NotNull(Object.FindObjectOfType(typeof(IAPManager)));
+        Assert.Equal("1,000", UpsellPopupController.Instance._singleCard._hardCurrencyText1.text);
+        Assert.True(UpsellPopupController.Instance._singleCardPanel.activeInHierarchy);
     }
 
     [Fact]
@@ -154,7 +157,8 @@ public class HeroesTests
             Press("UpgradeHeroClicked");
             Press("ConfirmUpgradeHeroClicked", 3f);
         }
-        Assert.Null(Object.FindObjectOfType(typeof(AchievementManager)));
+        var mechanic = AchievementManager.Instance.AchievementList.FindAchievement("Mechanic").GetTrigger("upgradeHero");
+        Assert.Equal(0, mechanic.Count);
         Press("UpgradeHeroClicked");
         Press("ConfirmUpgradeHeroClicked", 3f);
 
@@ -163,7 +167,7 @@ public class HeroesTests
         Assert.Equal(LocaleManager.GetString("MAX"), Label("_levelCost"));
         Assert.True(Active("UpgradeMax"));
         Assert.False(Active("UpgradeButton"));
-        Assert.NotNull(Object.FindObjectOfType(typeof(AchievementManager)));
+        Assert.Equal(1, mechanic.Count);
         Wallet.PlayerCurrency = 10000;
         Assert.Equal(1, HeroesScreenHandler.CanAffordAnyUpgrade());
     }
@@ -202,16 +206,18 @@ public class HeroesTests
     }
 
     [Fact]
-    public void ShieldGoesToTheStoreAndItsPurchaseDressesTheHero()
+    public void ShieldBoughtInTheStoreDressesTheHero()
     {
         Open();
-        Press("ShieldButtonClicked", 1f);
-        Assert.Equal(100, Wallet.PlayerCurrency);
         Assert.True(Active("WeaponLambretta/HighModel/Head"));
+        GoogleIAB.StandInPaid = true;
+        try { Press("ShieldButtonClicked", 2f); }
+        finally { GoogleIAB.StandInOwned.Clear(); }
+        Assert.Equal(1, HeroInfo(Hero.Girl).GetUpgradeLevel(HeroUpgrade.AttributeType.Shield));
+        Assert.Equal(100, Wallet.PlayerCurrency);
 
-        // The store grants the shield, then the OK of its success popup completes the purchase.
-        HeroInfo(Hero.Girl).AddUpgradeOfType(HeroUpgrade.AttributeType.Shield, 1);
-        IAPManager.Instance.gameObject.SendMessage("PurchaseOKPressed");
+        // The OK of the success popup completes the purchase on the screen.
+        PopupController._instance._buttonSingle.SendMessage("OnClick");
         Engine.Step();
 
         Assert.True(Active("ShieldOwned") && !Active("ShieldBuy"));
@@ -232,6 +238,7 @@ public class HeroesTests
 
         Assert.False(HeroInfo(Hero.Santa).Owned);
         Assert.Equal(100, Wallet.PlayerCurrency);
+        Assert.Equal(LocaleManager.GetString("PurchaseCanceledTitle"), PopupController._instance._titleTextLabel.text);
     }
 
     [Fact]
@@ -254,11 +261,11 @@ public class HeroesTests
         Open(dir);
         Browse(Hero.Ninja);
 
-        Press("PlayWithHeroClicked");
+        Press("PlayWithHeroClicked", 2f);
 
-        Assert.Equal((int)Hero.Ninja, PlayerSaveUtil.Instance.SelectedHero);
-        Assert.True(ScreenFlowRecorder.Instance.StartGameAutomaticly);
-        Assert.True(ScreenFlowRecorder.Instance.LoadingScene);
+        Assert.Equal("Main", Application.loadedLevelName);
+        Assert.True(GameManager.Instance.IsGameRunning());
+        Assert.Same(HeroInfo(Hero.Ninja), GameManager.Instance.Hero.HeroUpgrades);
     }
 
     [Fact]

@@ -69,12 +69,7 @@ public class LocaleTests
     public void GetFontCfgFindsByNameElseTheDefaultAndWarnsWhenUnloaded()
     {
         GameRuntime.Start();
-        var log = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try { Assert.Null(LocaleManager.GetFontCfg("Title")); }
-        finally { Console.SetOut(console); }
-        Assert.Contains("CurrentFontCfg not ready!", log.ToString());
+        Assert.Contains("CurrentFontCfg not ready!", GameRuntime.Log(() => Assert.Null(LocaleManager.GetFontCfg("Title"))));
 
         LocaleManager.LoadDatabase(Cfg("Body", new[] { "Body", "Title" }));
 
