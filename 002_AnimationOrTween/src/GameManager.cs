@@ -7,8 +7,8 @@ using UnityEngine;
 ///
 ///  - StateStart, tap to start: the menu is shown until StartGame
 ///  - StatePlay, the run: distance is fed to the reward tracker
-///  - StateGameOver, the hero is dead: after the death cinematic the run is booked and closed
-///  - StatePause, pause state
+///  - StateGameOver, the hero is dead: after the death cinematic the revive screen is offered
+///  - StatePause, pause state (also while the revive screen waits)
 ///
 /// </summary>
 public class GameManager : MonoBehaviour
@@ -22,6 +22,10 @@ public class GameManager : MonoBehaviour
 	public GameObject _effectSpawnerPrefab;
 	public GameObject _soundControllerPrefab;
 	public GameObject _pauseScreen;
+	public GameObject _reviveScreen;
+	public int _reviveCost = 500;
+	public float _reviveInvulnerableTime = 3f;
+	public AdsManager.AdType _secondSponsorType = AdsManager.AdType.AdColony;
 
 	HeroController _hero;
 	public HeroController Hero { get { return _hero; } }
@@ -91,6 +95,7 @@ public class GameManager : MonoBehaviour
 
 		// load interfaces
 		GameUIManager.Instance.Load();
+		_hero.GetComponent<HeroTransformation>().AddEventUpdateTransformation(GameUIManager.Instance.UpdateTransformationBar);
 
 		InitStateMachine();
 	}
@@ -152,8 +157,11 @@ public class GameManager : MonoBehaviour
 		RewardTracker.Instance.RegisterStartTime();
 		RewardTracker.Instance.CurrentComboMultiplier = 1;
 		MissionTracker.Instance.StartTracking();
+		PowerUpManager.Instance.Reset();
 		PlayerSaveUtil.Instance.NumberOfGameSession++;
 		GameUIManager.Instance.GameStarted();
+		GameUIManager.Instance.HUDPanel.PowerUpPanel.GameStarted();
+		StartCoroutine(GameUIManager.Instance.HUDPanel.Tutorial.GameStarted());
 
 		StartPlaying();
 
@@ -180,10 +188,15 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Pauses and shows the pause screen, whose resume button calls ResumeGame.
+	/// Pauses and shows the pause screen, whose resume button calls ResumeGame. Only a running
+	/// game pauses.
 	/// </summary>
 	public void PauseGame()
 	{
+		if (!IsGameRunning())
+		{
+			return;
+		}
 		TutorialPauseGame();
 
 		// Handlers are added on every pause and removed in PauseDismissed.
@@ -242,7 +255,91 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called when the death cinematic is over; the revive screen is not offered, so the run ends.
+	/// Called when the death cinematic is over: the revive screen counts down, the run waiting.
+	/// </summary>
+	public void OfferRevive()
+	{
+		_fsm.SetNextState(_statePause);
+		_fsm.ChangeState();
+
+		_reviveScreen.SetActive(true);
+		ReviveScreenHandler revive = _reviveScreen.GetComponent<ReviveScreenHandler>();
+		revive.RevivePressed = RevivePressed;
+		revive.SponsorReviveFinished = SponsorReviveFinished;
+		revive.DismissReviveScreen = ReviveDismissed;
+		revive.ResetReviveScreen();
+		revive.SetReviveCost(_reviveCost);
+		revive.SecondSponsorType = _secondSponsorType;
+		revive.BringInRevive(!revive.SponsorUsedOnThisGameSession);
+	}
+
+	/// <summary>
+	/// A revive boost pays first, then coins; with too few coins the upsell is offered while the
+	/// countdown waits. Once revived, further presses pay nothing.
+	/// </summary>
+	void RevivePressed()
+	{
+		if (!_hero.Dead)
+		{
+			return;
+		}
+
+		PlayerWallet wallet = PlayerSaveUtil.Instance.Wallet;
+		if (wallet.GetBoostQuantity(BoostWalletInfo.BoostType.Revive) > 0)
+		{
+			wallet.ConsumeBoost(BoostWalletInfo.BoostType.Revive, 1);
+		}
+		else if (wallet.PlayerCurrency >= _reviveCost)
+		{
+			wallet.SetCurrency(wallet.PlayerCurrency - _reviveCost);
+		}
+		else
+		{
+			_reviveScreen.GetComponent<ReviveScreenHandler>().UpsellStarted();
+			IAPManager.Instance.AskForUpsell(_reviveCost);
+			return;
+		}
+		PlayerSaveUtil.Instance.Save();
+		Revive();
+	}
+
+	/// <summary>
+	/// A watched sponsor video revives for free, once per game session.
+	/// </summary>
+	void SponsorReviveFinished()
+	{
+		if (_hero.Dead)
+		{
+			_reviveScreen.GetComponent<ReviveScreenHandler>().SponsorUsedOnThisGameSession = true;
+			Revive();
+		}
+	}
+
+	/// <summary>
+	/// The hero rides on from where it died, invulnerable for a moment, after the revive event.
+	/// </summary>
+	void Revive()
+	{
+		_reviveScreen.SetActive(false);
+		_hero.StartPlaying();
+		_hero.SetInvulnerable(_reviveInvulnerableTime);
+		EventManager.Instance.PlayReviveEvent();
+
+		_fsm.SetNextState(_statePlay);
+		_fsm.ChangeState();
+	}
+
+	/// <summary>
+	/// Giving up or the countdown running out ends the run.
+	/// </summary>
+	void ReviveDismissed()
+	{
+		_reviveScreen.SetActive(false);
+		FinishSession();
+	}
+
+	/// <summary>
+	/// Ends the run and goes on to the missions screen.
 	/// </summary>
 	public void FinishSession()
 	{
@@ -352,7 +449,7 @@ public class GameStateGameOver : GameManager.GameState
 		_timer += Time.deltaTime;
 		if (_timer >= _owner.GameOverCinematicTime)
 		{
-			_owner.FinishSession();
+			_owner.OfferRevive();
 		}
 	}
 }

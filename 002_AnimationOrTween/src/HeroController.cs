@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -5,11 +6,14 @@ using UnityEngine;
 /// holds one vehicle per hero type (each with its Character); the selected hero's is kept and the
 /// others are switched off. While playing, a held touch steers the vehicle to the touch's place
 /// across the road; a harmful zombie or prop hitting the vehicle kills the hero unless it is
-/// invulnerable or transformed.
+/// invulnerable or transformed. The prefab also holds the transformation vehicles (Mecha,
+/// LawnMower), switched off until a transformation pickup switches to one; while transformed,
+/// hits smash what they hit and drain the transformation's time.
 /// </summary>
 public class HeroController : MonoBehaviour
 {
 	public float _transformationTime = 10f;
+	public float _transformationTimePerLevel = 2f;
 
 	Character _character;
 	VehicleController _vehicle;
@@ -21,6 +25,8 @@ public class HeroController : MonoBehaviour
 	bool _playing;
 	bool _transformed;
 	float _invulnerableTime;
+	VehicleController[] _vehicles;
+	List<VehicleController> _readyVehicles = new List<VehicleController>();
 
 	public Character Character { get { return _character; } }
 	public VehicleController Vehicle { get { return _vehicle; } }
@@ -51,6 +57,7 @@ public class HeroController : MonoBehaviour
 	{
 		HeroWalletInfo.HeroType selected = (HeroWalletInfo.HeroType)PlayerSaveUtil.Instance.SelectedHero;
 		VehicleController[] vehicles = GetComponentsInChildren<VehicleController>(true);
+		_vehicles = vehicles;
 		_vehicle = vehicles[0];
 		foreach (VehicleController vehicle in vehicles)
 		{
@@ -65,10 +72,14 @@ public class HeroController : MonoBehaviour
 		}
 		_character = _vehicle.GetComponentInChildren<Character>();
 		_currentVehicle = _vehicle;
+		_readyVehicles.Add(_vehicle);
 
-		VehicleCollisionBehavior collision = _vehicle.GetComponent<VehicleCollisionBehavior>();
-		collision.AddEventNotifyCollision(OnVehicleCollision);
-		collision.AddEventNotifyTrigger(OnVehicleTrigger);
+		foreach (VehicleController vehicle in vehicles)
+		{
+			VehicleCollisionBehavior collision = vehicle.GetComponent<VehicleCollisionBehavior>();
+			collision.AddEventNotifyCollision(OnVehicleCollision);
+			collision.AddEventNotifyTrigger(OnVehicleTrigger);
+		}
 
 		_transformation = GetComponent<HeroTransformation>();
 		if (_transformation != null)
@@ -140,6 +151,9 @@ public class HeroController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Switches to the transformation's vehicle for the time its TransformationTime level gives.
+	/// </summary>
 	public void BeginTransformation(ContentEnums.HeroTransformationType type)
 	{
 		LevelManager.Instance.StartTransformation(type);
@@ -156,14 +170,58 @@ public class HeroController : MonoBehaviour
 			{
 				vehicleType = VehicleWalletInfo.VehicleType.LawnMower;
 			}
-			_transformation.BeginTransformation(vehicleType, _transformationTime);
+			int level = PlayerSaveUtil.Instance.Wallet.GetVehicleUpgradeLvl(vehicleType, VehicleWalletInfo.VehicleUpgradeType.TransformationTime);
+			_transformation.BeginTransformation(vehicleType, _transformationTime + level * _transformationTimePerLevel);
+		}
+
+		foreach (VehicleController vehicle in _vehicles)
+		{
+			if (vehicle.Type == type)
+			{
+				SwitchVehicle(vehicle);
+				EventManager.Instance.PlayTransformationEvent(vehicle.name);
+			}
 		}
 	}
 
+	/// <summary>
+	/// Back on the hero's own vehicle, briefly invulnerable as after a head start.
+	/// </summary>
 	void EndTransformation()
 	{
 		_transformed = false;
 		LevelManager.Instance.FinishTransformation();
+		SwitchVehicle(_vehicle);
+		SetInvulnerable(0.5f);
+	}
+
+	/// <summary>
+	/// The new vehicle takes the old one's place; its weapons fill their pools the first time, once
+	/// it is active.
+	/// </summary>
+	void SwitchVehicle(VehicleController vehicle)
+	{
+		if (vehicle == _currentVehicle)
+		{
+			return;
+		}
+
+		_currentVehicle.ToggleEffects(false);
+		_currentVehicle.gameObject.SetActive(false);
+		vehicle.transform.position = _currentVehicle.transform.position;
+		vehicle.gameObject.SetActive(true);
+		vehicle.Pause = _pause;
+
+		bool firstUse = !_readyVehicles.Contains(vehicle);
+		if (firstUse)
+		{
+			_readyVehicles.Add(vehicle);
+		}
+		SetupHeroVehicle(vehicle, firstUse);
+		if (_playing)
+		{
+			_currentVehicle.ToggleEffects(true);
+		}
 	}
 
 	public void InputDown(Vector3 position)
@@ -208,13 +266,25 @@ public class HeroController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A zombie kills with the death hit event, a prop with the death crash.
+	/// A zombie kills with the death hit event, a prop with the death crash. A transformed vehicle
+	/// smashes it instead, losing time.
 	/// </summary>
 	void Hit(Collider other)
 	{
 		DestructableObjectBehavior destructable = other.GetComponent<DestructableObjectBehavior>();
-		if (!_playing || _dead || destructable == null || !destructable.Harmful || !destructable.Hittable
-			|| _invulnerableTime > 0f || _transformed)
+		if (!_playing || _dead || destructable == null || !destructable.Harmful || !destructable.Hittable)
+		{
+			return;
+		}
+
+		bool zombie = other.GetComponent<ZombieController>() != null;
+		if (_transformed)
+		{
+			destructable.Destruct(-Vector3.forward);
+			_transformation.Hit(zombie ? _currentVehicle.TransformationZombieHitDamage : _currentVehicle.TransformationObjectHitDamage);
+			return;
+		}
+		if (_invulnerableTime > 0f)
 		{
 			return;
 		}
@@ -224,7 +294,7 @@ public class HeroController : MonoBehaviour
 		_currentVehicle.Break();
 		_currentVehicle.ToggleEffects(false);
 
-		if (other.GetComponent<ZombieController>() != null)
+		if (zombie)
 		{
 			EventManager.Instance.PlayDeathHitEvent();
 			if (_character.deathSound != string.Empty)

@@ -185,7 +185,8 @@ public class RunTests
         Assert.Equal(distance, SceneBlockManager.Instance.Distance);
         Assert.False(GameManager.Instance.IsGameRunning());
 
-        Engine.Run(1.5f);
+        // The revive screen comes first; its countdown running out ends the run.
+        RunUntil(() => ScreenFlowRecorder.Instance.LoadingScene, 10);
         RewardTracker tracker = RewardTracker.Instance;
         int record = (int)tracker.DistanceRan + (int)tracker.TotalPoints;
         Assert.True(tracker.AmountOfCoinGained > 0);

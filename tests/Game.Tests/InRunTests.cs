@@ -1,0 +1,263 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The main run's second part: boosts, transformations, missions in the run, cut-ins, pause,
+// tutorials and revive, in the Main scene as the program loads it.
+public class InRunTests
+{
+    // A run after the first session (no movement tutorial), with these missions saved as current.
+    static HeroController StartRun(bool firstSession = false, bool invulnerable = false, params string[] missions)
+    {
+        GameRuntime.Start();
+        if (!firstSession) PlayerPrefs.SetInt("FirstGameSession", 0);
+        if (missions.Length > 0)
+            PlayerPrefs.SetString("PlayerCurrentMissions", string.Join("&", missions.Select((id, i) =>
+            {
+                var info = (MissionInfo)Resources.Load("Missions/" + id);
+                info.Indice = i + 1;
+                return info.ConvertToString();
+            })));
+        Engine.Load("Main");
+        Engine.Step();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        Engine.Step();
+        if (invulnerable) GameManager.Instance.Hero.SetInvulnerable(1000);
+        return GameManager.Instance.Hero;
+    }
+
+    static void RunUntil(System.Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += Engine.FrameTime) Engine.Step();
+    }
+
+    static MissionInfo Mission(string id) { return MissionTracker.Instance.CurrentMissions.First(m => m.MissionID == id); }
+    static PlayerWallet Wallet { get { return PlayerSaveUtil.Instance.Wallet; } }
+    static float Distance { get { return SceneBlockManager.Instance.Distance; } }
+    static HUDHandler Hud { get { return GameUIManager.Instance.HUDPanel; } }
+    static ReviveScreenHandler Revive { get { return GameManager.Instance._reviveScreen.GetComponent<ReviveScreenHandler>(); } }
+
+    [Fact]
+    public void AnOwnedHeadStartIsOfferedSpentOnceAndJumpsAhead()
+    {
+        HeroController hero = StartRun(missions: "UseHeadStart");
+        Engine.Run(2.2f);
+        Assert.True(Hud.PowerUpPanel._leftAnimation.IsPlaying("PowerUpAnimInLeft"), "the boosts slide in");
+        GameObject button = GameRuntime.Find("HeadStartButton");
+        Assert.Equal("1", button.GetComponent<PowerUpButtonHandler>()._quantityLabel.text);
+
+        float before = Distance;
+        button.SendMessage("Activate");
+        button.SendMessage("Activate");
+        Assert.Equal(0, Wallet.GetBoostQuantity(BoostWalletInfo.BoostType.HeadStart));
+        Assert.Equal("0", button.GetComponent<PowerUpButtonHandler>()._quantityLabel.text);
+        Assert.Equal("SuperHeadStartOff", GameRuntime.Find("SuperHeadStartButton").GetComponent<UISprite>().spriteName);
+        Assert.Equal(1, Mission("UseHeadStart").ConsumeObjectives[0].Completed);
+
+        Engine.Run(8);
+        Assert.True(Distance - before > 500, "the head start covers its distance");
+        Assert.False(hero.Dead);
+        Assert.Equal(0, Wallet.GetBoostQuantity(BoostWalletInfo.BoostType.HeadStart));
+    }
+
+    [Fact]
+    public void CutInsHoldInputWorldAndHeroForTheirLength()
+    {
+        HeroController hero = StartRun(invulnerable: true);
+        Engine.Run(2);
+        GameRuntime.Find("DoubleDamageButton").SendMessage("Activate");
+        float held = Distance;
+        Engine.Run(0.8f);
+        Assert.Equal(held, Distance);
+        Assert.True(hero.Pause);
+        Assert.True(Hud.DoubleDamageIcon.enabled);
+        Assert.Equal(2, hero.CurrentVehicle.GetComponent<VehicleShootBehavior>().CurrentDamageMultiplier);
+
+        Engine.Run(0.4f);
+        Assert.False(hero.Pause);
+        Engine.Run(0.5f);
+        Assert.True(Distance > held + 2);
+        Engine.Touch(600, 240, 1);
+        Engine.Run(1);
+        Assert.True(hero.CurrentVehicle.transform.position.x > 1, "input is back");
+    }
+
+    [Fact]
+    public void ATransformationPickupSwitchesTheVehicleAndTheBarUntilItRunsOut()
+    {
+        HeroController hero = StartRun(invulnerable: true);
+        RunUntil(() => hero.CurrentVehicle != hero.Vehicle, 45);
+        VehicleController vehicle = hero.CurrentVehicle;
+        Assert.Contains(vehicle.name, new[] { "Mecha", "LawnMower" });
+        Assert.True(vehicle.gameObject.activeSelf);
+        Assert.False(hero.Vehicle.gameObject.activeSelf);
+
+        Engine.Run(1.5f);
+        Assert.True(Hud.TransformationTimer.gameObject.activeSelf);
+        RunUntil(() => hero.CurrentVehicle == hero.Vehicle, 15);
+        Assert.Equal(hero.Vehicle, hero.CurrentVehicle);
+        Assert.True(hero.Vehicle.gameObject.activeSelf);
+        Assert.False(vehicle.gameObject.activeSelf);
+        Engine.Step();
+        Assert.False(Hud.TransformationTimer.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void HitsDrainTheTransformationAndKillsCountForTheMissionsVehicle()
+    {
+        HeroController hero = StartRun(invulnerable: true, missions: new[] { "KillOnMecha", "KillZombies" });
+        Engine.Run(1.5f);
+        hero.BeginTransformation(ContentEnums.HeroTransformationType.HeroTransformationMecha);
+        Assert.Equal("Mecha", hero.CurrentVehicle.name);
+        Engine.Run(1.5f);
+        int basicKills = Mission("KillZombies").ZombieObjectives[0].Completed;
+        UISlider bar = Hud.TransformationTimer.GetComponent<UISlider>();
+        float elapsed = bar.sliderValue;
+
+        ZombieController zombie = Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<ZombieController>())
+            .First(z => z != null && z.transform.position.z > 10);
+        zombie.transform.position = hero.CurrentVehicle.transform.position;
+        Engine.Step();
+        Assert.False(zombie.gameObject.activeSelf, "the mecha smashes the zombie");
+        Assert.False(hero.Dead);
+        Engine.Run(0.6f);
+        Assert.True(bar.sliderValue - elapsed > 0.15f, "a hit takes two of the ten seconds");
+
+        Assert.True(Mission("KillOnMecha").ZombieObjectives[0].Completed >= 1);
+        Assert.Equal(basicKills, Mission("KillZombies").ZombieObjectives[0].Completed);
+    }
+
+    [Fact]
+    public void ACompletedMissionShowsItsBannerAndThePauseScreenTheProgress()
+    {
+        StartRun(invulnerable: true);
+        RunUntil(() => RewardTracker.Instance.MissisonsCompletedThisRun.Count > 0, 20);
+        Assert.Equal("RunMeters", ((MissionInfo)RewardTracker.Instance.MissisonsCompletedThisRun[0]).MissionID);
+        MissionHudHandler banner = Hud.MissionHandler;
+        Assert.True(banner._missionHUDIn.enabled, "the banner slides in");
+        Assert.Equal("MissionIcon(Clone)", banner._missionIcon.GetChild(0).name);
+
+        Hud.gameObject.SendMessage("PauseGame");
+        Engine.Step();
+        var inspectors = GameManager.Instance._pauseScreen.GetComponentsInChildren<PauseMissionInspector>();
+        Assert.Equal(LocaleManager.GetString("completed"), inspectors[1]._description.text);
+        Assert.Equal(Mission("KillZombies").GetProgressString(), inspectors[0]._progress.text);
+        Assert.Equal("CollectCoins", inspectors[2]._description.text);
+    }
+
+    [Fact]
+    public void PauseHoldsTheRunAndResumeCountsDownFirst()
+    {
+        StartRun(invulnerable: true);
+        Engine.Run(3);
+        Hud.gameObject.SendMessage("PauseGame");
+        GameObject screen = GameRuntime.Find("PauseScreenHandler");
+        Assert.NotNull(screen);
+        float held = Distance;
+        Engine.Run(2);
+        Assert.Equal(held, Distance);
+        Assert.Equal(0f, Time.timeScale);
+
+        screen.SendMessage("Resume");
+        RunUntil(() => GameManager.Instance.IsGameRunning(), 10);
+        Assert.Equal(LocaleManager.GetString("CountDownGo"), screen.GetComponent<PauseScreenHandler>()._timerCountDownLabel.text);
+        Assert.Equal(1f, Time.timeScale);
+        Engine.Run(1.2f);
+        Assert.False(screen.activeSelf);
+        Assert.True(Distance > held + 5);
+
+        // A second pause quits to Main.
+        Hud.gameObject.SendMessage("PauseGame");
+        screen.SendMessage("Quit");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(GameManager.Instance.IsGameRunning());
+        Assert.True(ScreenFlowRecorder.Instance.LoadingScene);
+    }
+
+    [Fact]
+    public void TutorialsOfTheFirstTwoSessionsAreShownAndSaved()
+    {
+        string data = GameRuntime.NewDataDir();
+        GameRuntime.Start("Main", data);
+        Engine.Step();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        GameManager.Instance.Hero.SetInvulnerable(1000);
+        Engine.Run(3.2f);
+        Assert.False(Hud.PowerUpPanel._leftAnimation.isPlaying, "no boosts in the first session");
+        Assert.True(GameRuntime.Find("MovementHint").activeSelf);
+
+        Engine.Touch(400, 240, 0.5f);
+        RunUntil(() => GameRuntime.Find("ComboHint").activeSelf, 8);
+        Assert.False(GameRuntime.Find("MovementHint").activeSelf);
+        Assert.False(GameManager.Instance.IsGameRunning());
+        Assert.Equal(0f, Time.timeScale);
+        Hud.Tutorial.SendMessage("StopComboTutorial");
+        RunUntil(() => GameManager.Instance.IsGameRunning(), 3);
+        Assert.True(GameManager.Instance.IsGameRunning());
+        Assert.False(GameRuntime.Find("ComboHint").activeSelf);
+        GameManager.Instance.QuitGame();
+        Assert.Equal(0, PlayerPrefs.GetInt("FirstGameSession"));
+
+        GameRuntime.Start("Main", data);
+        Engine.Step();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        Engine.Run(3.2f);
+        Assert.True(GameRuntime.Find("HeadStartHint").activeSelf);
+        GameRuntime.Find("HeadStartButton").SendMessage("Activate");
+        Assert.False(Hud.Tutorial.gameObject.activeSelf);
+        Assert.False(PlayerSaveUtil.Instance.SecondGameSession);
+    }
+
+    [Fact]
+    public void DeathOffersTheReviveAndABoostPaysItOnce()
+    {
+        HeroController hero = StartRun();
+        RunUntil(() => hero.Dead, 30);
+        Engine.Run(2.5f);
+        Assert.True(Revive.gameObject.activeSelf);
+        Assert.Equal("500", Revive._reviveCostLabel.text);
+        Assert.True(GameRuntime.Find("SponsorRevive").activeSelf, "the sponsor video is offered first");
+
+        Revive.ScreenRevivePressed();
+        Revive.ScreenRevivePressed();
+        Assert.Equal(0, Wallet.GetBoostQuantity(BoostWalletInfo.BoostType.Revive));
+        Assert.Equal(100, Wallet.PlayerCurrency);
+        Assert.False(hero.Dead);
+        Assert.False(Revive.gameObject.activeSelf);
+        Assert.True(hero.CurrentVehicle.collider.isTrigger, "invulnerable for a moment");
+        float revived = Distance;
+        Engine.Run(2);
+        Assert.True(GameManager.Instance.IsGameRunning());
+        Assert.True(Distance > revived + 5);
+    }
+
+    [Fact]
+    public void ASponsorVideoRevivesOnceThenTooFewCoinsAskForAnUpsell()
+    {
+        HeroController hero = StartRun();
+        Wallet.ConsumeBoost(BoostWalletInfo.BoostType.Revive, 1);
+        RunUntil(() => hero.Dead, 30);
+        Engine.Run(2.5f);
+        Revive.SecondSponsorReviveClicked();
+        Engine.Run(0.2f);
+        Assert.False(hero.Dead);
+        Assert.True(Revive.SponsorUsedOnThisGameSession);
+
+        RunUntil(() => hero.Dead, 30);
+        Engine.Run(2.5f);
+        Assert.False(GameRuntime.Find("SponsorRevive").activeSelf);
+        Assert.True(GameRuntime.Find("Revive").activeSelf);
+        Revive.ScreenRevivePressed();
+        Engine.Step();
+        Assert.True(GameRuntime.Find("UpsellPopupController").activeInHierarchy);
+        string timer = Revive._timmerLabel.text;
+        Engine.Run(3);
+        Assert.Equal(timer, Revive._timmerLabel.text);
+        Assert.True(hero.Dead);
+        Assert.Equal(100, Wallet.PlayerCurrency);
+
+        Revive.IAPFailed("closed");
+        Revive.GameOverPressed();
+        Assert.True(ScreenFlowRecorder.Instance.LoadingScene, "giving up goes on to the missions screen");
+    }
+}
