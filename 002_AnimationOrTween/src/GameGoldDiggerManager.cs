@@ -369,7 +369,7 @@ public class GameGoldDiggerManager : MonoBehaviour {
 
    /// <summary>
    /// Each call adds the whole prize to the wallet again, and both GameOver and ShowResults call
-   /// it.
+   /// it. The prize is the one the result screen computed last.
    /// </summary>
    public void SavePlayerStats()
    {
@@ -383,11 +383,12 @@ public class GameGoldDiggerManager : MonoBehaviour {
       // Freezes the game behind the result screen. SponsorReviveAdFinished sets the scale back to
       // 1.
       Time.timeScale = 0.0f;
-      SavePlayerStats();
       AnaliticsManager.Instance.RegisterEndGoldDiggerGameEvent();
       _resultScreen.gameObject.SetActive(true);
       Debug.Log("[DEBUG]:GameGoldDiggerManager::ShowResults - showing result");
+      // The result screen computes the prize, so it is banked after.
       _resultScreen.BringInResult();
+      SavePlayerStats();
    }
 
    public void TimeIsUp()
