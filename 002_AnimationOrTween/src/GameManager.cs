@@ -420,6 +420,11 @@ public class GameStateStart : GameManager.GameState
 		{
 			_owner.StartGame();
 		}
+		else
+		{
+			// The menu's music plays while the game waits for the tap; StartGame stops it.
+			SoundController.Instance.PlayBGM("BGMMenu");
+		}
 	}
 }
 

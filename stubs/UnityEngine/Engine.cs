@@ -80,10 +80,10 @@ namespace UnityEngine
                 Input.BeginFrame();
                 StartPass();
                 ForEach("FixedUpdate");
+                Physics.Step();
                 ForEach("Update");
                 Scheduler.TickInvokes();
                 Scheduler.Tick(false);
-                Physics.Step();
                 ForEach("LateUpdate");
                 ForEach("OnGUI");
                 GUILayout.pressed.Clear();

@@ -153,6 +153,7 @@ public class AppShellTests
     public void ASoundIsNotPlayedWhileItsKindIsOffOrItsNameUnknown()
     {
         StartMain();
+        SoundController.Instance.StopAllBGM();
         PlayerSaveUtil.Instance.SFXOn = false;
         PlayerSaveUtil.Instance.MusicOn = false;
         SoundController.Instance.PlaySFX("LevelUp");

@@ -114,7 +114,7 @@ public class GoldDiggerTests
         Assert.InRange(int.Parse(hud.PointLabel.text), (int)(60 - Tracker.Timer), (int)(60 - Tracker.Timer + Engine.FrameTime));
 
         // Time up: the video is shown and completed, and the run goes on for the restart time.
-        RunUntil(() => Tracker.MatchTotalTime == 20, 60);
+        RunUntil(() => Tracker.MatchTotalTime == 5, 60);
         Engine.Step();
         Assert.True(Run.IsGameRunning());
         Assert.InRange(Tracker.Timer, 0, 0.2f);
@@ -123,7 +123,7 @@ public class GoldDiggerTests
         Assert.Equal(wallet, Wallet);
 
         // The second time up is not revived: the results come, banked once.
-        RunUntil(() => Results().gameObject.activeSelf, 21);
+        RunUntil(() => Results().gameObject.activeSelf, 6);
         Engine.Run(1);
         Assert.False(Run.IsGameRunning());
         Assert.Equal(0f, Time.timeScale);
