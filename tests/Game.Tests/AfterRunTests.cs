@@ -10,6 +10,7 @@ public class AfterRunTests
     // Resources/Missions).
     static MissionTracker Trackers()
     {
+        PlayerPrefs.SetInt("FirstMissionScreen", 0);
         LocaleManager.LoadDatabase();
         CameraTransitionController.Instance();
         AdsManager.Instance.ToString();

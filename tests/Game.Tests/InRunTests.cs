@@ -209,6 +209,26 @@ public class InRunTests
     }
 
     [Fact]
+    public void TheMissionsScreenTutorialIsShownTheFirstTimeOnly()
+    {
+        string data = GameRuntime.NewDataDir();
+        GameRuntime.Start("Main", data);
+        Engine.Step();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("OpenMissionsScreen");
+        Engine.Run(3);
+        Assert.True(GameRuntime.Find("TutorialHand").activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        GameRuntime.Find("TutorialOk").SendMessage("OnClick");
+        Engine.Run(1);
+        Assert.False(GameRuntime.Find("TutorialHand").activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+
+        GameRuntime.Start("CompleteMissionsScene", data);
+        Engine.Run(1);
+        Assert.False(GameRuntime.Find("TutorialHand").activeSelf);
+    }
+
+    [Fact]
     public void DeathOffersTheReviveAndABoostPaysItOnce()
     {
         HeroController hero = StartRun();
