@@ -138,7 +138,8 @@ public class MissionInfo : ScriptableObject
     public string _description;
     public string Description
     {
-        get { return _description; }
+        // A database mission holds a key, a parsed one the text its setter localized.
+        get { return LocaleManager.GetString(_description); }
         // Every assignment localizes the value, including the one done while parsing.
         set { _description = LocaleManager.GetString(value); }
     }

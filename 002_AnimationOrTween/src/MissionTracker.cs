@@ -54,13 +54,14 @@ public class MissionTracker : MonoBehaviour
 
 	void Awake ()
 	{
-		// Only the first instance becomes Instance, but every copy still builds its own lists
-		// below.
+		// Only the first instance becomes Instance. A copy (the scene loaded again) stops here:
+		// its drafts would renumber and reset the mission assets the instance holds.
 		if (Instance == null)
 		{
 			Instance = this;
 			DontDestroyOnLoad(gameObject);
 		}
+		else return;
 
 		// Order is easy, then medium, then hard; FindMissionById returns the first ID match in
 		// that order.
