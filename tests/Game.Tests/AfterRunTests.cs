@@ -2,97 +2,85 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The screens after a run: missions, the points replay and the score screen. The run itself is not
-// played: each test leaves the trackers and the save as a finished run leaves them.
+// The screens after a run: missions, the points replay and the score screen, after a run started
+// from the Main scene and ended by the game's own game over.
 public class AfterRunTests
 {
-    // What Main leaves: the language, the doors and the persistent trackers (with the missions of
-    // Resources/Missions).
-    static MissionTracker Trackers()
+    // The menu of a new start (the missions screen tutorial already seen), with Main's trackers
+    // and missions.
+    static void Menu()
     {
+        GameRuntime.Start();
         PlayerPrefs.SetInt("FirstMissionScreen", 0);
-        LocaleManager.LoadDatabase();
-        CameraTransitionController.Instance();
-        AdsManager.Instance.ToString();
-        Object.Instantiate(Resources.Load("Sounds/SoundController"));
+        Engine.Load("Main");
         Engine.Step();
-        new GameObject("RewardTracker").AddComponent<RewardTracker>();
-        var go = new GameObject("MissionTracker");
-        go.SetActive(false);
-        var tracker = go.AddComponent<MissionTracker>();
-        tracker._moreMissionCommingSoon = (MissionInfo)Resources.Load("Missions/MoreMissionsSoon");
-        tracker._easyMissions = new[] { "EasyRun500", "EasyCoins50", "EasyKill20" }.Select(n => (MissionInfo)Resources.Load("Missions/" + n)).ToArray();
-        tracker._mediumMissions = new[] { (MissionInfo)Resources.Load("Missions/MediumRun2000") };
-        tracker._hardMissions = new MissionInfo[0];
-        go.SetActive(true);
-        tracker.InitTracker();
-        return tracker;
     }
 
-    // What the game over leaves: the missions completed in the run moved out of the current ones,
-    // their XP added, the coins paid and the record raised.
-    static void EndRun(float distance, float points, int coins, params string[] completed)
+    // A run started from the menu and ended at once with these results (kills at the given
+    // meters) by the game over that giving up the revive calls; it books them and goes on to
+    // the missions screen.
+    static void EndRun(float distance, float points, int coins, params float[] kills)
     {
-        var rewards = RewardTracker.Instance;
-        var save = PlayerSaveUtil.Instance;
-        foreach (var mission in MissionTracker.Instance.CurrentMissions.Where(m => completed.Contains(m.MissionID)))
-        {
-            mission.IsCompleted = true;
-            rewards.AddMissionComplete(mission);
-        }
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        Engine.Step();
+        RewardTracker rewards = RewardTracker.Instance;
+        foreach (float meters in kills) rewards.AddBodyCount(meters, 0, 10);
         rewards.DistanceRan = distance;
         rewards.TotalPoints = points;
         rewards.AmountOfCoinGained = coins;
-        rewards.XpBeforeMissions = save.PlayerXp;
-        foreach (MissionInfo mission in rewards.MissisonsCompletedThisRun) save.PlayerXp += mission.Xp;
-        MissionTracker.Instance.ProcessCompletedMissionsOnRun();
-        save.Wallet.PlayerCurrency += coins;
-        rewards.RecordPointsBeforeThisRun = save.PlayerBestRecord;
-        if (distance + points > save.PlayerBestRecord)
-        {
-            save.PlayerBestRecord = (int)(distance + points);
-            rewards.NewRecord = true;
-        }
+        GameManager.Instance.FinishSession();
+        Engine.Run(2f);
     }
 
     static T Find<T>() where T : Component { return (T)Object.FindObjectOfType(typeof(T)); }
 
     static MissionInfoHandler[] Rows() { return Find<MissionsScreenHandler>().MissionInfoInstances.Cast<MissionInfoHandler>().ToArray(); }
 
-    [Fact]
-    public void MissionsScreenShowsTheRunsMissionsAndDraftsNewOnes()
+    static string Level(MissionsScreenHandler handler)
     {
-        GameRuntime.Start();
-        Trackers();
-        EndRun(800, 200, 30, "EasyRun500");
-        Engine.Load("CompleteMissionsScene");
-        Engine.Step();
+        return handler._currentLevel.text + " " + handler._currentMultiplierLabel.text + " " + handler._nextMultiplierLabel.text;
+    }
 
+    [Fact]
+    public void ADeathShowsTheRunsMissionsTheXpBarLevelsUpAndNewMissionsComeIn()
+    {
+        Menu();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        HeroController hero = GameManager.Instance.Hero;
+        for (float t = 0; t < 30 && !hero.Dead; t += Engine.FrameTime) Engine.Step();
+        Engine.Run(2.5f);
+        GameManager.Instance._reviveScreen.GetComponent<ReviveScreenHandler>().GameOverPressed();
+        Engine.Run(2f);
+
+        Assert.Equal("CompleteMissionsScene", Application.loadedLevelName);
         var rows = Rows();
-        Assert.Equal(3, rows.Length);
-        Assert.Equal("Run 500 m in one run", rows[0]._missionDescription.text);
+        Assert.Equal(new[] { "Kill 5 zombies", "Run 100 m", "Collect 20 coins" }, rows.Select(r => r._missionDescription.text));
+        Assert.True(rows[1].Info.IsCompleted);
         var handler = Find<MissionsScreenHandler>();
-        Assert.Equal("Level 1", handler._currentLevel.text);
-        Assert.Equal("x2", handler._currentMultiplierLabel.text);
-        Assert.Equal(0f, handler._progressBar.fillAmount);
+        Assert.Equal("Level 1 x2 x3", Level(handler));
+        Assert.InRange(handler._progressBar.fillAmount, 0.1f, 0.9f);
 
-        Engine.Run(4f);
+        Engine.Run(5f);
 
-        Assert.Equal(0.34f, handler._progressBar.fillAmount, 2);
+        Assert.Equal("Level 2 x3 x4", Level(handler));
         Assert.DoesNotContain(rows, r => r.Info.IsCompleted);
-        Assert.Equal(new[] { "EasyCoins50", "EasyKill20", "MediumRun2000" }, MissionTracker.Instance.CurrentMissions.Select(m => m.MissionID).OrderBy(s => s));
-        Assert.Contains(rows, r => r.Info.MissionID == "MediumRun2000" && r._missionDescription.text == "Run 2000 m in one run");
+        Assert.Equal("Use a head start", rows[1]._missionDescription.text);
+        Assert.Equal(new[] { "CollectCoins", "KillZombies", "UseHeadStart" }, MissionTracker.Instance.CurrentMissions.Select(m => m.MissionID).OrderBy(s => s));
+        handler.SendMessage("Skip");
+        Engine.Run(2f);
+        Assert.Equal("PointsAnimationScene", Application.loadedLevelName);
+
+        // Main loaded again (its tracker a copy) leaves the missions' places as they are.
+        Engine.Load("Main");
+        Engine.Step();
+        Assert.Equal(new[] { 1, 2, 3 }, MissionTracker.Instance.CurrentMissions.Select(m => m.Indice).OrderBy(i => i));
     }
 
     [Fact]
     public void ReplayRollsToTheDistanceAndSkipToScorePaysTheMilestones()
     {
-        GameRuntime.Start();
-        Trackers();
-        foreach (float meters in new[] { 100f, 400f, 900f }) RewardTracker.Instance.AddBodyCount(meters, 0, 10);
-        EndRun(1200, 300, 40);
-        Engine.Load("CompleteMissionsScene");
-        Engine.Step();
+        Menu();
+        EndRun(1200, 300, 40, 100, 400, 900);
         Find<MissionsScreenHandler>().SendMessage("Skip");
         Engine.Run(2f);
         Assert.Equal("PointsAnimationScene", Application.loadedLevelName);
@@ -121,25 +109,24 @@ public class AfterRunTests
     [Fact]
     public void SkippingAMissionPaysItsCostOrAsksForCoins()
     {
-        GameRuntime.Start();
-        Trackers();
-        PlayerSaveUtil.Instance.Wallet.PlayerCurrency = 200;
-        Engine.Load("CompleteMissionsScene");
-        Engine.Run(2f);
-        var coins = Rows().Single(r => r.Info.MissionID == "EasyCoins50");
-        var kills = Rows().Single(r => r.Info.MissionID == "EasyKill20");
+        Menu();
+        PlayerSaveUtil.Instance.Wallet.PlayerCurrency = 150;
+        Find<MainScreenHandler>().SendMessage("OpenMissionsScreen");
+        Engine.Run(3f);
+        var coins = Rows().Single(r => r.Info.MissionID == "CollectCoins");
+        var kills = Rows().Single(r => r.Info.MissionID == "KillZombies");
 
         coins.SendMessage("CompleteMissionClicked");
         Engine.Step();
 
         Assert.Equal(50, PlayerSaveUtil.Instance.Wallet.PlayerCurrency);
-        Assert.Equal(60, PlayerSaveUtil.Instance.PlayerXp);
-        Assert.Contains(MissionTracker.Instance.CompletedMissions.Cast<MissionInfo>(), m => m.MissionID == "EasyCoins50");
+        Assert.Equal(100, PlayerSaveUtil.Instance.PlayerXp);
+        Assert.Contains(MissionTracker.Instance.CompletedMissions.Cast<MissionInfo>(), m => m.MissionID == "CollectCoins");
         Assert.False(kills.GetComponentInChildren<BoxCollider>().enabled);
 
-        Engine.Run(4f);
+        Engine.Run(8f);
 
-        Assert.Equal("MediumRun2000", coins.Info.MissionID);
+        Assert.Equal("UseHeadStart", coins.Info.MissionID);
         Assert.True(kills.GetComponentInChildren<BoxCollider>().enabled);
         kills.SendMessage("CompleteMissionClicked");
         Engine.Step();
@@ -150,8 +137,7 @@ public class AfterRunTests
     [Fact]
     public void ScoreScreenShowsTheRunAndTheRecordAndRestartsARun()
     {
-        GameRuntime.Start();
-        Trackers();
+        Menu();
         EndRun(1200, 300, 40);
         Engine.Load("ScoreScene");
         Engine.Run(1f);
@@ -174,35 +160,13 @@ public class AfterRunTests
         score.SendMessage("RestartGame");
         Engine.Run(2f);
         Assert.Equal("Main", Application.loadedLevelName);
-        Assert.True(ScreenFlowRecorder.Instance.StartGameAutomaticly);
-    }
-
-    [Fact]
-    public void CrossingAnXpThresholdRaisesTheLevelAndMultipliers()
-    {
-        GameRuntime.Start();
-        Trackers();
-        PlayerSaveUtil.Instance.PlayerXp = 90;
-        EndRun(800, 0, 0, "EasyRun500");
-        Engine.Load("CompleteMissionsScene");
-        Engine.Step();
-        var handler = Find<MissionsScreenHandler>();
-        Assert.Equal("Level 1 x2 x3", handler._currentLevel.text + " " + handler._currentMultiplierLabel.text + " " + handler._nextMultiplierLabel.text);
-
-        Engine.Run(5f);
-
-        Assert.Equal("Level 2 x3 x4", handler._currentLevel.text + " " + handler._currentMultiplierLabel.text + " " + handler._nextMultiplierLabel.text);
-        Assert.Equal(0f, handler._progressBar.fillAmount);
-        handler.SendMessage("Skip");
-        Engine.Run(2f);
-        Assert.Equal("PointsAnimationScene", Application.loadedLevelName);
+        Assert.True(GameManager.Instance.IsGameRunning(), "the run starts without the tap");
     }
 
     [Fact]
     public void ARunBelowTheRecordPlaysNoRecordSequenceAndNoCheer()
     {
-        GameRuntime.Start();
-        Trackers();
+        Menu();
         PlayerSaveUtil.Instance.PlayerBestRecord = 5000;
         EndRun(1200, 300, 0);
         Engine.Load("PointsAnimationScene");
@@ -222,10 +186,7 @@ public class AfterRunTests
     [Fact]
     public void MissionsOpenFromTheMenuAndTheBackKeyReturns()
     {
-        GameRuntime.Start();
-        Trackers();
-        Engine.Load("Main");
-        Engine.Run(1f);
+        Menu();
         Find<MainScreenHandler>().SendMessage("OpenMissionsScreen");
         Engine.Run(2f);
         Assert.Equal("CompleteMissionsScene", Application.loadedLevelName);
@@ -242,11 +203,13 @@ public class AfterRunTests
     [Fact]
     public void LeavingTheMissionsScreenAtOnceStillReplacesEveryCompletedMission()
     {
-        GameRuntime.Start();
-        Trackers();
-        EndRun(800, 0, 0, "EasyRun500", "EasyCoins50");
-        Engine.Load("CompleteMissionsScene");
-        Engine.Step();
+        Menu();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        GameManager.Instance.Hero.SetInvulnerable(1000);
+        for (float t = 0; t < 40 && RewardTracker.Instance.MissisonsCompletedThisRun.Count < 2; t += Engine.FrameTime) Engine.Step();
+        Assert.Equal(2, RewardTracker.Instance.MissisonsCompletedThisRun.Count);
+        GameManager.Instance.FinishSession();
+        Engine.Run(2f);
 
         Find<MissionsScreenHandler>().SendMessage("Skip");
         Engine.Run(2f);

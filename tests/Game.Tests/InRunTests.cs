@@ -142,7 +142,7 @@ public class InRunTests
         var inspectors = GameManager.Instance._pauseScreen.GetComponentsInChildren<PauseMissionInspector>();
         Assert.Equal(LocaleManager.GetString("completed"), inspectors[1]._description.text);
         Assert.Equal(Mission("KillZombies").GetProgressString(), inspectors[0]._progress.text);
-        Assert.Equal("CollectCoins", inspectors[2]._description.text);
+        Assert.Equal("Collect 20 coins", inspectors[2]._description.text);
     }
 
     [Fact]
