@@ -1,7 +1,6 @@
 // Stand-in for NGUI 2's panels and layout: UIPanel (clip area), UIAnchor (places its object against a widget or
-// the screen), UIDraggablePanel and UIDragPanelContents (drag-scrolled lists), UIScrollBar.
-// Data sets UIPanel mClipRange; UIAnchor uiCamera, widgetContainer, side, relativeOffset;
-// UIDraggablePanel scale; UIDragPanelContents draggablePanel.
+// the screen), UIDraggablePanel and UIDragPanelContents (drag-scrolled lists; nothing drags here), UIScrollBar.
+// Data sets UIPanel clipRange.
 using UnityEngine;
 
 public class UIPanel : MonoBehaviour
@@ -24,10 +23,8 @@ public class UIAnchor : MonoBehaviour
 
     void Start()
     {
-        // As NGUI: the first camera that draws this object's layer.
-        if (uiCamera == null)
-            foreach (Camera c in Camera.allCameras)
-                if ((c.cullingMask & (1 << gameObject.layer)) != 0) { uiCamera = c; break; }
+        // As NGUI: the first camera that draws this object's layer (every camera draws every layer here).
+        if (uiCamera == null && Camera.allCameras.Length > 0) uiCamera = Camera.allCameras[0];
         Update();
     }
 
@@ -69,58 +66,17 @@ public class UIAnchor : MonoBehaviour
     }
 }
 
-// The list moves by moving the panel and shifting its clip range back, so the visible area stays put.
+// The game hands it the callback for the end of a drag.
 [RequireComponent(typeof(UIPanel))]
 public class UIDraggablePanel : MonoBehaviour
 {
     public delegate void OnDragFinished();
 
-    // Which axes a drag moves (x only by default).
-    public Vector3 scale = new Vector3(1f, 0f, 0f);
     public OnDragFinished onDragFinished;
-
-    public void MoveRelative(Vector3 relative)
-    {
-        transform.localPosition += relative;
-        UIPanel panel = GetComponent<UIPanel>();
-        if (panel == null) return;
-        Vector4 cr = panel.clipRange;
-        cr.x -= relative.x;
-        cr.y -= relative.y;
-        panel.clipRange = cr;
-    }
-
-    public void Press(bool pressed)
-    {
-        if (!pressed && onDragFinished != null) onDragFinished();
-    }
-
-    public void Drag(Vector2 delta)
-    {
-        MoveRelative(new Vector3(delta.x * scale.x, delta.y * scale.y, 0f));
-    }
 }
 
-// Put on list items: presses and drags on the item drag the list.
-public class UIDragPanelContents : MonoBehaviour
-{
-    public UIDraggablePanel draggablePanel;
-
-    void Start()
-    {
-        if (draggablePanel == null) draggablePanel = GetComponentInParent<UIDraggablePanel>();
-    }
-
-    void OnPress(bool pressed)
-    {
-        if (enabled && draggablePanel != null) draggablePanel.Press(pressed);
-    }
-
-    void OnDrag(Vector2 delta)
-    {
-        if (enabled && draggablePanel != null) draggablePanel.Drag(delta);
-    }
-}
+// The game puts one on list items.
+public class UIDragPanelContents : MonoBehaviour { }
 
 // The game only keeps a reference to one.
 public class UIScrollBar : MonoBehaviour { }

@@ -1,7 +1,6 @@
 // Stand-in for NGUI 2's tweens: UITweener and TweenPosition/TweenScale/TweenColor/TweenAlpha, SpringPosition, and
 // their IgnoreTimeScale base. An enabled tween runs in Update; Play(forward) enables it, Reset rewinds it.
-// Data sets UITweener method, style, ignoreTimeScale, delay, duration, eventReceiver, callWhenFinished; each tween's
-// from and to; SpringPosition target, strength.
+// Data sets UITweener duration and each tween's from and to.
 using UnityEngine;
 
 // Real-time steps, so tweens keep running while Time.timeScale is 0 (the pause screen).
@@ -31,15 +30,11 @@ public abstract class UITweener : IgnoreTimeScale
 
     public Method method = Method.Linear;
     public Style style = Style.Once;
-    public bool ignoreTimeScale = true;
-    public float delay;
     public float duration = 1f;
     public GameObject eventReceiver;
     public string callWhenFinished;
     public OnFinished onFinished;
 
-    bool mStarted;
-    float mStartTime;
     float mDuration;
     float mAmountPerDelta = 1f;
     float mFactor;
@@ -64,20 +59,11 @@ public abstract class UITweener : IgnoreTimeScale
         Update();
     }
 
-    // Waits out the delay, then advances; a Once tween that reaches its end samples it, calls onFinished(this)
+    // Advances in real time; a Once tween that reaches its end samples it, calls onFinished(this)
     // and eventReceiver's callWhenFinished(this), and disables itself unless those callbacks restarted it.
     protected void Update()
     {
-        float delta = ignoreTimeScale ? UpdateRealTimeDelta() : Time.deltaTime;
-        float time = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
-        if (!mStarted)
-        {
-            mStarted = true;
-            mStartTime = time + delay;
-        }
-        if (time < mStartTime) return;
-
-        mFactor += amountPerDelta * delta;
+        mFactor += amountPerDelta * UpdateRealTimeDelta();
         if (style == Style.Loop)
         {
             if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
@@ -137,10 +123,9 @@ public abstract class UITweener : IgnoreTimeScale
         enabled = true;
     }
 
-    // Back to the start of the current direction (the "to" end when playing backwards), delay included.
+    // Back to the start of the current direction (the "to" end when playing backwards).
     public void Reset()
     {
-        mStarted = false;
         mFactor = mAmountPerDelta < 0f ? 1f : 0f;
         Sample(mFactor);
     }
@@ -190,14 +175,11 @@ public class TweenAlpha : UITweener
     }
 }
 
-// Eases the local position towards target (faster with more strength), then snaps, calls onFinished and disables itself.
+// Eases the local position towards target (faster with more strength), then snaps and disables itself.
 public class SpringPosition : IgnoreTimeScale
 {
-    public delegate void OnFinished();
-
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
-    public OnFinished onFinished;
 
     float mThreshold;
 
@@ -212,7 +194,6 @@ public class SpringPosition : IgnoreTimeScale
         if (mThreshold >= (target - t.localPosition).magnitude)
         {
             t.localPosition = target;
-            if (onFinished != null) onFinished();
             enabled = false;
         }
     }
@@ -223,7 +204,6 @@ public class SpringPosition : IgnoreTimeScale
         if (sp == null) sp = go.AddComponent<SpringPosition>();
         sp.target = pos;
         sp.strength = strength;
-        sp.onFinished = null;
         if (!sp.enabled)
         {
             sp.mThreshold = 0f;

@@ -1,7 +1,6 @@
 // Stand-in for NGUI 2's widgets (UIWidget, UISprite and its sliced/tiled/filled kinds, UILabel, UITexture)
 // and UIFont: nothing is drawn; they hold the state the game sets and reads back, and report their size for UIAnchor.
-// Data sets NGUI's serialized fields: mColor, mPivot, mDepth; UILabel mText, mFont; UISprite mSpriteName;
-// UIFilledSprite mFillAmount; UITexture mTexture; UIFont mReplacement.
+// Data sets UIWidget enabled; UILabel mText or text; UISprite mSpriteName or spriteName; UIFilledSprite mFillAmount.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
@@ -73,10 +72,8 @@ public class UILabel : UIWidget
     const float GlyphWidth = 0.5f;
 
     [SerializeField] string mText = "";
-    [SerializeField] UIFont mFont;
 
     public string text { get { return mText; } set { mText = value ?? ""; } }
-    public UIFont font { get { return mFont; } set { mFont = value; } }
 
     // A label's scale is its font size in pixels, so one line is localScale.y high.
     public float lineHeight { get { return transform.localScale.y; } }
