@@ -19,13 +19,8 @@ namespace UnityEngine
             return default(T);
         }
 
-        public void Call(string methodName, params object[] args) { Log<object>(methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { return Log<T>(methodName, args); }
         public void CallStatic(string methodName, params object[] args) { Log<object>(methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { return Log<T>(methodName, args); }
-        public T Get<T>(string fieldName) { return Log<T>(fieldName, null); }
         public T GetStatic<T>(string fieldName) { return Log<T>(fieldName, null); }
-        public override string ToString() { return className; }
         public void Dispose() { }
     }
 

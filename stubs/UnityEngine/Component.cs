@@ -15,20 +15,12 @@ namespace UnityEngine
             get { return go != null ? go.name : base.name; }
             set { if (go != null) go.name = value; else base.name = value; }
         }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public string tag { get { return go.tag; } }
 
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(string type) { return go.GetComponent(type); }
-        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public Component GetComponentInParent(Type type) { return go.GetComponentInParent(type); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
         public Collider collider { get { return go.collider; } }
         public Renderer renderer { get { return go.renderer; } }
@@ -37,14 +29,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        { go.BroadcastMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        { go.SendMessageUpwards(methodName, value, options); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { go.SendMessageUpwards(methodName, options); }
     }
 
     public class Behaviour : Component

@@ -16,11 +16,7 @@ namespace UnityEngine
         public static bool QuitRequested { get; private set; }
 
         static string projectDir, dataDir;
-        public static string ProjectDir
-        {
-            get { return projectDir ?? (projectDir = Environment.GetEnvironmentVariable("GAME_PROJECT_DIR") ?? FindProjectDir()); }
-            set { projectDir = value; }
-        }
+        public static string ProjectDir { get { return projectDir ?? (projectDir = FindProjectDir()); } }
         public static string DataDir
         {
             get { return dataDir ?? (dataDir = Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? Path.Combine(ProjectDir, "data")); }
@@ -36,7 +32,7 @@ namespace UnityEngine
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Object> destroyQueue = new List<Object>();
-        internal static bool inFrame, inEndOfFrame;
+        internal static bool inFrame;
         static int pendingLevel = -1;
         static bool pendingQuit;
         static List<string> sceneNames;
@@ -51,7 +47,7 @@ namespace UnityEngine
                 foreach (Component c in g.comps) c.destroyed = true;
             }
             objects.Clear(); destroyQueue.Clear(); Scheduler.Clear();
-            pendingLevel = -1; pendingQuit = false; QuitRequested = false; inFrame = inEndOfFrame = false;
+            pendingLevel = -1; pendingQuit = false; QuitRequested = false; inFrame = false;
             sceneNames = null;
             Time.Reset(); Input.Reset(); GUILayout.Reset(); Physics.Reset(); Resources.Reset(); Application.Reset();
             if (dataDir != null) DataDir = dataDir; else PlayerPrefs.Unload();
@@ -83,18 +79,15 @@ namespace UnityEngine
                 Physics.Step();
                 ForEach("Update");
                 Scheduler.TickInvokes();
-                Scheduler.Tick(false);
+                Scheduler.Tick();
                 ForEach("LateUpdate");
                 ForEach("OnGUI");
                 GUILayout.pressed.Clear();
-                inEndOfFrame = true;
-                Scheduler.Tick(true);
-                inEndOfFrame = false;
                 ProcessDestroys();
                 ProcessPendingLevel(true);
                 if (pendingQuit) DoQuit();
             }
-            finally { inFrame = inEndOfFrame = false; }
+            finally { inFrame = false; }
         }
 
         static void StartPass()
@@ -302,15 +295,12 @@ namespace UnityEngine
             return true;
         }
 
-        internal static void SendMessage(IEnumerable<GameObject> targets, string name, object value, SendMessageOptions options)
+        internal static void SendMessage(GameObject g, string name, object value, SendMessageOptions options)
         {
             bool found = false;
-            foreach (GameObject g in new List<GameObject>(targets))
-            {
-                if (g.destroyed || !g.activeInHierarchy) continue;
+            if (!g.destroyed && g.activeInHierarchy)
                 foreach (Component c in g.comps.ToArray())
                     if (c is MonoBehaviour && !c.destroyed) found |= CallMessage(c, name, value, value != null);
-            }
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + name + " has no receiver!");
         }

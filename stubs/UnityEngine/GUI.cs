@@ -4,12 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public sealed class GUILayoutOption
-    {
-        internal readonly string kind;
-        internal readonly float value;
-        internal GUILayoutOption(string kind, float value) { this.kind = kind; this.value = value; }
-    }
+    public sealed class GUILayoutOption { }
 
     public static class GUILayout
     {
@@ -18,7 +13,7 @@ namespace UnityEngine
 
         public static bool Button(string text, params GUILayoutOption[] options) { return pressed.Remove(text); }
         public static void Label(string text, params GUILayoutOption[] options) { }
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
-        public static GUILayoutOption Height(float height) { return new GUILayoutOption("Height", height); }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+        public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
     }
 }

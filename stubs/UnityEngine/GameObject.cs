@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        { foreach (Type t in components) AddComponent(t); }
         internal GameObject(string name, bool register)
         {
             this.name = name;
@@ -41,8 +39,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             Component c = Serializer.NewComponent(type);
             c.go = this;
             comps.Add(c);
@@ -57,11 +54,6 @@ namespace UnityEngine
             return null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in comps) if (c.GetType().Name == type && !c.destroyed) return c;
-            return null;
-        }
         public Component[] GetComponents(Type type) { return comps.FindAll(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
         public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
 
@@ -74,13 +66,6 @@ namespace UnityEngine
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect(type, includeInactive).ToArray(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = transform; t != null; t = t.parentT)
-                if (t.go.activeInHierarchy) { Component c = t.go.GetComponent(type); if (c != null) return c; }
-            return null;
-        }
-        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 
         List<Component> Collect(Type type, bool includeInactive)
         {
@@ -100,19 +85,8 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
-        { Engine.SendMessage(new[] { this }, methodName, value, options); }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        { Engine.SendMessage(Engine.Subtree(this), methodName, value, options); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            var list = new List<GameObject>();
-            for (Transform t = transform; t != null; t = t.parentT) list.Add(t.go);
-            Engine.SendMessage(list, methodName, value, options);
-        }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
+        { Engine.SendMessage(this, methodName, value, options); }
 
         public static GameObject Find(string name)
         {
@@ -134,12 +108,6 @@ namespace UnityEngine
         {
             foreach (GameObject g in Engine.LiveObjects()) if (g.tagName == tag && g.activeInHierarchy) return g;
             return null;
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            var list = new List<GameObject>();
-            foreach (GameObject g in Engine.LiveObjects()) if (g.tagName == tag && g.activeInHierarchy) list.Add(g);
-            return list.ToArray();
         }
     }
 

@@ -1,10 +1,9 @@
 // Stand-ins for UnityEngine's animation, audio and rendering parts without a renderer: Animation
 // (named clips that "play" for their length in game time), AudioSource/AudioClip (play for the clip
-// length in real time), Renderer/Material/Texture/TextAsset, ParticleSystem and Camera (a plain
-// projection of world points to the 800x480 screen). A play, and the stop of a playing source, is logged.
+// length in real time), Renderer/Material/Texture/TextAsset, ParticleSystem and Camera (a plain 60-degree
+// perspective projection of world points to the 800x480 screen). A play, and the stop of a playing source, is logged.
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -13,7 +12,6 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length;
-        public WrapMode wrapMode;
     }
 
     // One named clip of an Animation; it advances lazily from game time and a non-looping one
@@ -30,7 +28,7 @@ namespace UnityEngine
         {
             if (on) t += (float)(Time.scaled - last);
             last = Time.scaled;
-            WrapMode m = clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode;
+            WrapMode m = owner.wrapMode;
             if (on && m != WrapMode.Loop && m != WrapMode.PingPong && t >= clip.length)
             {
                 if (m == WrapMode.ClampForever) t = clip.length; else { on = false; t = 0; }
@@ -77,7 +75,6 @@ namespace UnityEngine
         }
         public void Stop() { State(""); foreach (AnimationState s in states) s.Set(false, true); }
         public void Rewind() { State(""); foreach (AnimationState s in states) s.Set(s.Playing, true); }
-        public void Sample() { }
         internal override void EngineEnable() { if (playAutomatically && clip != null) Play(); }
     }
 
@@ -90,9 +87,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f, pitch = 1f;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, playOnAwake = true;
         [NonSerialized] double start = -1;
-        [NonSerialized] float pausedAt = -1;
 
         // Plays in real time (audio ignores timeScale) for the clip length, forever when looping.
         public bool isPlaying
@@ -105,73 +101,44 @@ namespace UnityEngine
             }
         }
         float time { get { return start < 0 ? 0 : (float)(Time.unscaled - start) * Math.Abs(pitch); } }
-        public void Play() { start = Time.unscaled - Math.Max(0, pausedAt) / Math.Max(1e-3f, Math.Abs(pitch)); pausedAt = -1; if (clip != null) Debug.Log("Audio: " + clip.name + " plays"); }
-        public void Stop() { if (isPlaying) Debug.Log("Audio: " + clip.name + " stops"); start = -1; pausedAt = -1; }
-        public void Pause() { if (isPlaying) { pausedAt = time; start = -1; } }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
+        public void Play() { start = Time.unscaled; if (clip != null) Debug.Log("Audio: " + clip.name + " plays"); }
+        public void Stop() { if (isPlaying) Debug.Log("Audio: " + clip.name + " stops"); start = -1; }
         internal override void EngineEnable() { if (playOnAwake && clip != null) Play(); }
     }
 
-    public class Texture : Object
-    {
-        public int width, height;
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
         Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
+    // Nothing is drawn, so a texture offset is not kept.
     public class Material : Object
     {
         public Texture mainTexture;
-        public Color color = Color.white;
-        [NonSerialized] Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         Material() { }
-        public Material(Material source)
-        {
-            name = source.name; mainTexture = source.mainTexture; color = source.color;
-            offsets = new Dictionary<string, Vector2>(source.offsets);
-        }
-        public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-        public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
+        public void SetTextureOffset(string propertyName, Vector2 offset) { }
     }
 
     public class Renderer : Component
     {
         [SerializeField] bool m_Enabled = true;
         public Material[] sharedMaterials = new Material[0];
-        [NonSerialized] bool instanced;
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public Material sharedMaterial
         {
             get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; }
             set { if (sharedMaterials.Length == 0) sharedMaterials = new Material[1]; sharedMaterials[0] = value; }
         }
-        // Like Unity, the first access makes per-renderer copies of the shared materials.
-        void Instance()
-        {
-            if (instanced) return;
-            instanced = true;
-            sharedMaterials = Array.ConvertAll(sharedMaterials, m => m == null ? null : new Material(m) { name = m.name + " (Instance)" });
-        }
-        public Material material { get { Instance(); return sharedMaterial; } set { instanced = true; sharedMaterial = value; } }
-        public Material[] materials
-        {
-            get { Instance(); return (Material[])sharedMaterials.Clone(); }
-            set { instanced = true; sharedMaterials = (Material[])value.Clone(); }
-        }
+        public Material[] materials { get { return sharedMaterials; } }
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
 
-    public class TextAsset : Object
-    {
-        [SerializeField] byte[] data = new byte[0];
-        public string text { get { return Encoding.UTF8.GetString(data); } set { data = Encoding.UTF8.GetBytes(value ?? ""); } }
-        public byte[] bytes { get { return data; } set { data = value ?? new byte[0]; } }
-    }
+    // The game keeps references to some; none is read.
+    public class TextAsset : Object { }
 
     // Plays for `duration` of game time (forever when looping); starts on activation if playOnAwake.
     public class ParticleSystem : Component
@@ -190,16 +157,13 @@ namespace UnityEngine
             }
         }
         public void Play() { start = Time.scaled; }
-        public void Stop() { start = -1; }
         public void Clear() { }
         internal void Activated() { if (playOnAwake) Play(); }
     }
 
     public class Camera : Behaviour
     {
-        public bool orthographic;
-        public float orthographicSize = 5f, fieldOfView = 60f, depth;
-        public int cullingMask = -1;
+        const float FieldOfView = 60f;
         float aspect { get { return (float)Screen.width / Screen.height; } }
 
         public static Camera[] allCameras
@@ -223,8 +187,7 @@ namespace UnityEngine
         }
         public static Camera mainCamera { get { return main; } }
 
-        float HalfHeight(float depth)
-        { return orthographic ? orthographicSize : Math.Max(depth, 1e-4f) * (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2); }
+        static float HalfHeight(float depth) { return Math.Max(depth, 1e-4f) * (float)Math.Tan(FieldOfView * Mathf.Deg2Rad / 2); }
 
         // Camera space ignores the transform's scale, as Unity does; y is up, z is the depth.
         public Vector3 WorldToScreenPoint(Vector3 p)

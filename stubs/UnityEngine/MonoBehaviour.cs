@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's MonoBehaviour and ScriptableObject, with the coroutine and Invoke
-// scheduler (Coroutine, YieldInstruction, WaitForSeconds, WaitForEndOfFrame) the engine ticks each frame.
+// scheduler (Coroutine, YieldInstruction, WaitForSeconds) the engine ticks each frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,17 +9,9 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Scheduler.Start(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { Scheduler.Stop(c => c.owner == this && c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Scheduler.Stop(c => c == routine); }
         public void StopAllCoroutines() { Scheduler.Stop(c => c.owner == this); }
 
-        public void Invoke(string methodName, float time) { Scheduler.invokes.Add(new Scheduler.Invocation { mb = this, method = methodName, at = Time.time + time, rate = -1 }); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        { Scheduler.invokes.Add(new Scheduler.Invocation { mb = this, method = methodName, at = Time.time + time, rate = repeatRate }); }
-        public void CancelInvoke() { Scheduler.invokes.RemoveAll(i => i.mb == this); }
-        public void CancelInvoke(string methodName) { Scheduler.invokes.RemoveAll(i => i.mb == this && i.method == methodName); }
-        public bool IsInvoking() { return Scheduler.invokes.Exists(i => i.mb == this); }
-        public bool IsInvoking(string methodName) { return Scheduler.invokes.Exists(i => i.mb == this && i.method == methodName); }
+        public void Invoke(string methodName, float time) { Scheduler.invokes.Add(new Scheduler.Invocation { mb = this, method = methodName, at = Time.time + time }); }
     }
 
     public class ScriptableObject : Object
@@ -39,13 +31,12 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal bool done, endOfFrame;
+        internal bool done;
         internal int waitFrame;
         internal float waitTime;
         internal Coroutine waitCo;
@@ -54,7 +45,7 @@ namespace UnityEngine
 
     internal static class Scheduler
     {
-        internal class Invocation { public MonoBehaviour mb; public string method; public float at, rate; }
+        internal class Invocation { public MonoBehaviour mb; public string method; public float at; }
         internal static readonly List<Coroutine> running = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
 
@@ -84,9 +75,8 @@ namespace UnityEngine
                 catch (Exception e) { Engine.LogException(e); more = false; }
                 if (!more || co.done) { Finish(co); return; }
                 object y = co.routine.Current;
-                co.waitFrame = Time.frameCount + 1; co.waitTime = -1; co.endOfFrame = false; co.waitCo = null; co.waitWww = null;
+                co.waitFrame = Time.frameCount + 1; co.waitTime = -1; co.waitCo = null; co.waitWww = null;
                 if (y is WaitForSeconds) co.waitTime = Time.time + ((WaitForSeconds)y).seconds;
-                else if (y is WaitForEndOfFrame) { co.endOfFrame = true; if (!Engine.inEndOfFrame && Engine.inFrame) co.waitFrame = Time.frameCount; }
                 else if (y is WWW) co.waitWww = (WWW)y;
                 else if (y is Coroutine || y is IEnumerator)
                 {
@@ -112,13 +102,13 @@ namespace UnityEngine
             running.RemoveAll(c => c.done);
         }
 
-        internal static void Tick(bool endOfFrame)
+        internal static void Tick()
         {
             foreach (Coroutine co in running.ToArray())
             {
                 if (co.done) continue;
                 if (!Alive(co.owner)) { co.done = true; running.Remove(co); continue; }
-                if (co.endOfFrame != endOfFrame || Time.frameCount < co.waitFrame) continue;
+                if (Time.frameCount < co.waitFrame) continue;
                 if (co.waitTime >= 0 && Time.time < co.waitTime) continue;
                 if (co.waitCo != null && !co.waitCo.done) continue;
                 if (co.waitWww != null && !co.waitWww.isDone) continue;
@@ -132,7 +122,7 @@ namespace UnityEngine
             {
                 if (inv.mb.destroyed) { invokes.Remove(inv); continue; }
                 if (Time.time < inv.at || !invokes.Contains(inv)) continue;
-                if (inv.rate > 0) inv.at += inv.rate; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 if (!Engine.CallMessage(inv.mb, inv.method, null, false))
                     Debug.LogError("Trying to Invoke method: " + inv.mb.GetType().Name + "." + inv.method + " couldn't be called.");
             }

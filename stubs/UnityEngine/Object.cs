@@ -27,9 +27,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-        public static Object Instantiate(Object original) { return Serializer.Instantiate(original, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        { return Serializer.Instantiate(original, position, rotation); }
+        public static Object Instantiate(Object original) { return Serializer.Instantiate(original); }
 
         // Marks the object; it goes at the end of the current frame (OnDisable, OnDestroy, children too).
         public static void Destroy(Object obj) { if (!Dead(obj)) Engine.QueueDestroy(obj); }
@@ -46,9 +44,6 @@ namespace UnityEngine
             foreach (Object o in Engine.FindAll(type)) return o;
             return null;
         }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.FindAll(type)).ToArray(); }
-        public static T[] FindObjectsOfType<T>() where T : Object
-        { return new List<Object>(Engine.FindAll(typeof(T))).ConvertAll(o => (T)o).ToArray(); }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-ins for UnityEngine's physics: Collider (Box/Sphere), Rigidbody and Collision. Physics.Step moves non-kinematic bodies by their velocity (no gravity or collision
+// Stand-ins for UnityEngine's physics: Collider (Box), Rigidbody and Collision. Physics.Step moves non-kinematic bodies by their velocity (no gravity or collision
 // response) and turns world-space AABB overlaps into OnTrigger*/OnCollision* messages.
 using System;
 using System.Collections.Generic;
@@ -40,25 +40,15 @@ namespace UnityEngine
         internal override Bounds LocalBounds { get { return new Bounds(center, size); } }
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center = Vector3.zero;
-        public float radius = 0.5f;
-        internal override Bounds LocalBounds { get { return new Bounds(center, Vector3.one * radius * 2); } }
-    }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity = Vector3.zero, angularVelocity = Vector3.zero;
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
     }
 
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     public static class Physics

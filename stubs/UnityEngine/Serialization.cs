@@ -237,8 +237,7 @@ namespace UnityEngine
         static void AddRequired(GameObject g, Type t, Ctx ctx)
         {
             foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && g.GetComponent(req) == null) { AddListed(g, req, default(JsonElement), ctx); AddRequired(g, req, ctx); }
+                if (g.GetComponent(rc.m_Type0) == null) { AddListed(g, rc.m_Type0, default(JsonElement), ctx); AddRequired(g, rc.m_Type0, ctx); }
         }
 
         // Fields first (so "#" references see the whole tree), then Unity defaults and placeholders.
@@ -446,7 +445,7 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static Object Instantiate(Object original, Vector3? pos, Quaternion? rot)
+        internal static Object Instantiate(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -462,8 +461,6 @@ namespace UnityEngine
             }
             GameObject root = CloneTree(src, null, map);
             root.name = src.name + "(Clone)";
-            if (pos.HasValue) root.transform.position = pos.Value;
-            if (rot.HasValue) root.transform.rotation = rot.Value;
             foreach (KeyValuePair<Object, Object> kv in new List<KeyValuePair<Object, Object>>(map))
                 if (kv.Key is Component) CopyFields(kv.Key, kv.Value, map, 0);
             Engine.AddToScene(root);

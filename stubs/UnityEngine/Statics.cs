@@ -16,7 +16,6 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         public static float deltaTime { get { return Engine.FrameTime * scale; } }
         public static float time { get { return (float)scaled; } }
-        public static float unscaledTime { get { return (float)unscaled; } }
         public static float realtimeSinceStartup { get { return (float)unscaled; } }
         public static float timeScale { get { return scale; } set { scale = Math.Max(0f, value); } }
         internal static void Advance() { frameCount++; scaled += deltaTime; unscaled += Engine.FrameTime; }
@@ -62,9 +61,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { int v; return S.ints.TryGetValue(key, out v) ? v : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0f) { float v; return S.floats.TryGetValue(key, out v) ? v : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { string v; return S.strings.TryGetValue(key, out v) ? v : defaultValue; }
-        public static bool HasKey(string key) { return S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { Remove(key); Save(); }
-        public static void DeleteAll() { store = new Store(); Save(); }
         public static void Save()
         {
             Directory.CreateDirectory(Engine.DataDir);
@@ -116,37 +112,29 @@ namespace UnityEngine
         {
             get { return Environment.GetEnvironmentVariable("GAME_OFFLINE") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
-        public static bool isEditor { get { return false; } }
-        public static string persistentDataPath { get { return Engine.DataDir; } }
     }
 
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
     public struct Touch
     {
-        public int fingerId { get; internal set; }
         public Vector2 position { get; internal set; }
-        public Vector2 deltaPosition { get; internal set; }
-        public float deltaTime { get; internal set; }
-        public int tapCount { get; internal set; }
         public TouchPhase phase { get; internal set; }
     }
 
-    // A simulated touch is Began on its first frame, Moved while held, Ended on its last frame;
-    // the mouse mirrors the first touch, as on a phone.
+    // A simulated touch is Began on its first frame, Moved while held, Ended on its last frame.
     public static class Input
     {
-        class Sim { public int id, frames, frame; public Vector2 pos; }
+        class Sim { public int frames, frame; public Vector2 pos; }
         static readonly List<Sim> sims = new List<Sim>();
         static readonly List<Touch> current = new List<Touch>();
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
-        static int nextFinger;
 
         public static bool multiTouchEnabled { get; set; } = true;
         internal static void AddTouch(float x, float y, float seconds)
         {
             int frames = Math.Max(2, (int)Math.Round(seconds / Engine.FrameTime));
-            sims.Add(new Sim { id = nextFinger++, frames = frames, frame = -1, pos = new Vector2(x, y) });
+            sims.Add(new Sim { frames = frames, frame = -1, pos = new Vector2(x, y) });
         }
         internal static void PressKey(KeyCode key) { pressed.Add(key); }
         internal static void Reset() { sims.Clear(); current.Clear(); pressed.Clear(); down.Clear(); multiTouchEnabled = true; }
@@ -159,7 +147,7 @@ namespace UnityEngine
             {
                 s.frame++;
                 TouchPhase ph = s.frame == 0 ? TouchPhase.Began : s.frame == s.frames - 1 ? TouchPhase.Ended : TouchPhase.Moved;
-                current.Add(new Touch { fingerId = s.id, position = s.pos, phase = ph, tapCount = 1, deltaTime = Engine.FrameTime });
+                current.Add(new Touch { position = s.pos, phase = ph });
             }
             down.Clear();
             down.UnionWith(pressed);
@@ -168,14 +156,8 @@ namespace UnityEngine
 
         public static int touchCount { get { return multiTouchEnabled ? current.Count : Math.Min(1, current.Count); } }
         public static Touch GetTouch(int index) { return current[index]; }
-        public static Touch[] touches { get { return current.GetRange(0, touchCount).ToArray(); } }
 
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKey(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-
-        static Vector3 lastMouse;
-        public static Vector3 mousePosition { get { if (current.Count > 0) lastMouse = current[0].position; return lastMouse; } }
     }
 
     public enum KeyCode
@@ -197,9 +179,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, int> layers = new Dictionary<string, int>
         { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 } };
-        public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
         // Built-in names keep Unity's numbers; other names get 8, 9, ... in order of first use.
         public static int NameToLayer(string layerName)
         {
@@ -246,7 +225,6 @@ namespace UnityEngine
         }
 
         // The asset at a path, loaded once and cached (so two loads give the same object).
-        // A non-JSON file (.txt/.csv/.xml/.bytes) loads as a TextAsset.
         internal static Object LoadRaw(string path)
         {
             Object o;
@@ -256,13 +234,6 @@ namespace UnityEngine
             {
                 try { return Serializer.LoadFile(file, x => cache[path] = x); }
                 catch (Exception e) { cache.Remove(path); Debug.LogError("Cannot load " + file + ": " + e.Message); return null; }
-            }
-            foreach (string ext in new[] { ".txt", ".csv", ".xml", ".bytes" })
-            {
-                file = FindPath(Root, path + ext);
-                if (file == null) continue;
-                var ta = new TextAsset { name = Path.GetFileName(path), bytes = File.ReadAllBytes(file) };
-                return cache[path] = ta;
             }
             Debug.LogWarning("Resources.Load: nothing at '" + path + "'");
             return null;

@@ -10,19 +10,17 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        readonly string url;
         volatile bool done;
         string err;
         byte[] data;
 
-        public string url { get; private set; }
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
         public string error { get { return done ? err : null; } }
-        public byte[] bytes { get { return done && data != null ? data : new byte[0]; } }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
+        public string text { get { return done && data != null ? Encoding.UTF8.GetString(data) : ""; } }
 
         public WWW(string url)
         {
@@ -66,22 +64,16 @@ namespace UnityEngine
             return map;
         }
 
-        // A texture named after the file; its size is read from a PNG header (else 8x8, Unity's
-        // "?" image).
+        // A texture named after the file.
         public Texture2D texture
         {
             get
             {
-                byte[] b = bytes;
-                bool png = b.Length >= 24 && b[1] == 'P' && b[2] == 'N' && b[3] == 'G';
-                var t = png ? new Texture2D(BE(b, 16), BE(b, 20)) : new Texture2D(8, 8);
+                var t = new Texture2D(8, 8);
                 Uri u;
                 t.name = Uri.TryCreate(url, UriKind.Absolute, out u) ? Path.GetFileNameWithoutExtension(u.AbsolutePath) : url;
                 return t;
             }
         }
-        static int BE(byte[] b, int i) { return (b[i] << 24) | (b[i + 1] << 16) | (b[i + 2] << 8) | b[i + 3]; }
-
-        public void Dispose() { }
     }
 }
