@@ -1,6 +1,6 @@
 // Stand-in for Amazon's In-App Purchasing plugin (AmazonIAP, AmazonIAPManager, AmazonItem, AmazonReceipt): a store that
 // takes no money. Answers come on a later frame through AmazonIAPManager's events. The SDK reports itself available
-// (test mode) to each onSdkAvailableEvent listener; item data requests answer every asked sku (no price);
+// (test mode) to each onSdkAvailableEvent listener; item data requests answer no items (the game reads none);
 // purchases fail as unpaid.
 // Test hook, for tests only (nothing in the game, host or settings sets it): AmazonIAP.StandInPaid = true makes
 // purchases succeed with a receipt for the sku.
@@ -12,12 +12,8 @@ public static class AmazonIAP
 {
     public static bool StandInPaid;
 
-    public static void initiateItemDataRequest(string[] items)
-    {
-        var found = new List<AmazonItem>();
-        foreach (var sku in items) found.Add(new AmazonItem { sku = sku, price = "" });
-        PluginCallbacks.Later(() => AmazonIAPManager.ItemDataRequestFinished(new List<string>(), found));
-    }
+    public static void initiateItemDataRequest(string[] items) =>
+        PluginCallbacks.Later(() => AmazonIAPManager.ItemDataRequestFinished(new List<string>(), new List<AmazonItem>()));
 
     public static void initiatePurchaseRequest(string sku)
     {
@@ -50,11 +46,7 @@ public static class AmazonIAPManager
     internal static void PurchaseSuccessful(AmazonReceipt receipt) => purchaseSuccessfulEvent?.Invoke(receipt);
 }
 
-public class AmazonItem
-{
-    public string sku;
-    public string price;
-}
+public class AmazonItem { }
 
 public class AmazonReceipt
 {

@@ -1,6 +1,6 @@
 // Stand-in for Prime31's Google In-App Billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo):
 // a store that takes no money. Answers come on a later frame through GoogleIABManager's events, as the plugin's do.
-// init reports billing supported; queryInventory answers the owned purchases and one sku info (no price) per asked sku;
+// init reports billing supported; queryInventory answers the owned purchases (and no sku infos: the game reads none);
 // purchaseProduct fails as an unpaid purchase; consumeProduct uses up an owned purchase.
 // Test hooks, for tests only (nothing in the game, host or settings sets them): GoogleIAB.StandInPaid = true makes
 // purchases succeed (the sku becomes owned until consumed); GoogleIAB.StandInOwned lists the owned skus.
@@ -25,9 +25,7 @@ public static class GoogleIAB
     {
         if (!_started) { PluginCallbacks.Later(() => GoogleIABManager.QueryInventoryFailed("Billing service not set up")); return; }
         var purchases = StandInOwned.ConvertAll(sku => new GooglePurchase { productId = sku });
-        var infos = new List<GoogleSkuInfo>();
-        foreach (var sku in skus) infos.Add(new GoogleSkuInfo { productId = sku, price = "" });
-        PluginCallbacks.Later(() => GoogleIABManager.QueryInventorySucceeded(purchases, infos));
+        PluginCallbacks.Later(() => GoogleIABManager.QueryInventorySucceeded(purchases, new List<GoogleSkuInfo>()));
     }
 
     public static void purchaseProduct(string sku)
@@ -76,8 +74,4 @@ public class GooglePurchase
     public override string ToString() => "<GooglePurchase> productId: " + productId;
 }
 
-public class GoogleSkuInfo
-{
-    public string productId;
-    public string price;
-}
+public class GoogleSkuInfo { }

@@ -1,7 +1,7 @@
 // Stand-in for Prime31's Facebook graph client (Prime31.Facebook, HTTPVerb, P31Error): answers graph requests from the
 // FACEBOOK_PROFILE file (format in FacebookAndroid.cs), in the plugin's parsed-JSON shape (Dictionary<string, object>,
 // List<object>), on a later frame. Requests need the network and an open session; POSTs need a publish permission.
-// GET "me" (fields=...; "friends" adds {"friends": {"data": [...]}}), "me/friends", "me/scores", "<app>/scores";
+// GET "me" (fields=...; "friends" adds {"friends": {"data": [...]}}), "<app>/scores" (the player's and the friends');
 // POST "me/scores" (records "score"), "me/feed" (records a post). Anything else answers an error.
 using System;
 using System.Collections.Generic;
@@ -47,17 +47,6 @@ namespace Prime31
         static object Answer(string path, HTTPVerb verb, Dictionary<string, object> args, out string error)
         {
             error = null;
-            int query = path.IndexOf('?');
-            if (query >= 0)
-            {
-                foreach (var pair in path.Substring(query + 1).Split('&', StringSplitOptions.RemoveEmptyEntries))
-                {
-                    var kv = pair.Split('=', 2);
-                    args[kv[0]] = kv.Length > 1 ? Uri.UnescapeDataString(kv[1]) : "";
-                }
-                path = path.Substring(0, query);
-            }
-            path = path.Trim('/');
             var profile = FacebookProfile.Load();
             if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable) { error = "The Internet connection appears to be offline"; return null; }
             if (profile?["session"] == null) { error = "An active access token must be used (no open session)"; return null; }
@@ -68,18 +57,15 @@ namespace Prime31
             {
                 if (path == "me")
                 {
-                    var user = User(me);
-                    if (!args.TryGetValue("fields", out var fields)) return user;
-                    var wanted = fields.ToString().Split(',').Select(f => f.Trim()).ToList();
-                    var answer = user.Where(f => wanted.Contains(f.Key)).ToDictionary(f => f.Key, f => f.Value);
+                    var wanted = args["fields"].ToString().Split(',');
+                    var answer = User(me).Where(f => wanted.Contains(f.Key)).ToDictionary(f => f.Key, f => f.Value);
                     if (wanted.Contains("friends")) answer["friends"] = Data(friends.Select(f => (object)User(f)));
                     return answer;
                 }
-                if (path == "me/friends") return Data(friends.Select(f => (object)User(f)));
                 if (path.EndsWith("/scores"))
                 {
                     var players = new List<(JsonNode user, JsonNode score)> { (me, profile["score"]) };
-                    if (path != "me/scores") players.AddRange(friends.Select(f => (f, f?["score"])));
+                    players.AddRange(friends.Select(f => (f, f?["score"])));
                     return Data(players.Where(p => p.score != null).OrderByDescending(p => long.Parse(p.score.ToString()))
                         .Select(p => (object)new Dictionary<string, object>
                         {
