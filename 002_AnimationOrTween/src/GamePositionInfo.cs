@@ -7,7 +7,7 @@ public class GamePositionInfo
 	/// <summary>
 	/// Road width in world units; x runs from -RoadWidth/2 (left edge) to RoadWidth/2 (right edge).
 	/// </summary>
-	public const float RoadWidth = 10f;
+	const float RoadWidth = 10f;
 
 	public float Meters;
 	public float XOfEvent;

@@ -11,11 +11,11 @@ using UnityEngine;
 /// </summary>
 public class SceneBlockManager : MonoBehaviour
 {
-	public float _blockLength = 17f;
-	public float _viewDistance = 120f;
-	public float _despawnDistance = -40f;
-	public float _minSpawnPosition = -5f;
-	public float _maxSpawnPosition = 5f;
+	private float _blockLength = 17f;
+	private float _viewDistance = 120f;
+	private float _despawnDistance = -40f;
+	private float _minSpawnPosition = -5f;
+	private float _maxSpawnPosition = 5f;
 
 	private Transform _root;
 	private List<Transform> _blocks = new List<Transform>();
@@ -129,8 +129,7 @@ public class SceneBlockManager : MonoBehaviour
 	{
 		Load();
 
-		GameObject prefab = Resources.Load("Blocks/" + road.PrefabModel) as GameObject;
-		GameObject block = prefab != null ? Instantiate(prefab) as GameObject : new GameObject(road.PrefabModel);
+		GameObject block = Instantiate(Resources.Load("Blocks/" + road.PrefabModel)) as GameObject;
 		block.transform.parent = _root;
 		block.transform.position = new Vector3(0f, 0f, _roadEnd);
 

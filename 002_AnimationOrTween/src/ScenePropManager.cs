@@ -9,7 +9,6 @@ using UnityEngine;
 public class ScenePropManager : MonoBehaviour
 {
 	private Dictionary<string, GameObject> _prefabs = null;
-	private bool _pause;
 
 	private static ScenePropManager _instance = null;
 
@@ -66,12 +65,6 @@ public class ScenePropManager : MonoBehaviour
 			_prefabs[element.PrefabModel] = prefab;
 		}
 
-		if (prefab == null)
-		{
-			Debug.LogWarning("[WARNING]: ScenePropManager::SpawnProp - no prop named " + element.PrefabModel);
-			return;
-		}
-
 		GameObject prop = Instantiate(prefab) as GameObject;
 		// Obstacle missions know their prop by the prefab's name.
 		prop.name = prefab.name;
@@ -101,10 +94,9 @@ public class ScenePropManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Props stand still on their block, so pausing only records the flag.
+	/// Props stand still on their block, so there is nothing to pause.
 	/// </summary>
 	public void SetPause(bool pause)
 	{
-		_pause = pause;
 	}
 }

@@ -7,7 +7,7 @@ public class ZombieBurningBehavior : ZombieBehavior
 {
 	public ZombieBurningInfo _burningInfo;
 
-	public ZombieBurningInfo BurningInfo { get { return _burningInfo ?? (_burningInfo = new ZombieBurningInfo()); } }
+	public ZombieBurningInfo BurningInfo { get { return _burningInfo; } }
 
 	public override void Move(float deltaTime)
 	{

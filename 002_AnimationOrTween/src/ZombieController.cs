@@ -19,11 +19,11 @@ public class ZombieController : PoolableObject
 	/// Spawner category; empty means the zombie is only spawned by its prefab name.
 	/// </summary>
 	public string _categoryTag = string.Empty;
-	public float _outOfScreen = -30f;
+	float _outOfScreen = -30f;
 	/// <summary>
 	/// How much of the combo bar a kill fills.
 	/// </summary>
-	public float _comboIncrease = 0.5f;
+	float _comboIncrease = 0.5f;
 
 	Animation _animations;
 	ZombieBehavior _behavior;

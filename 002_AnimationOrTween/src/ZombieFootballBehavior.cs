@@ -8,7 +8,7 @@ public class ZombieFootballBehavior : ZombieBehavior
 {
 	public ZombieFootballInfo _footBallInfo;
 
-	public ZombieFootballInfo FootBallInfo { get { return _footBallInfo ?? (_footBallInfo = new ZombieFootballInfo()); } }
+	public ZombieFootballInfo FootBallInfo { get { return _footBallInfo; } }
 
 	public override void Move(float deltaTime)
 	{

@@ -9,7 +9,7 @@ public class ZombieWandererBehavior : ZombieBehavior
 {
 	public ZombieWandererInfo _wandererInfo;
 
-	public ZombieWandererInfo WandererInfo { get { return _wandererInfo ?? (_wandererInfo = new ZombieWandererInfo()); } }
+	public ZombieWandererInfo WandererInfo { get { return _wandererInfo; } }
 
 	float _turnFrom;
 	float _turnTo;
