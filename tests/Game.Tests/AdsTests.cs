@@ -1,21 +1,12 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static GameRuntime;
 
 // Ads, rate-us, analytics, game-service sign-in, reminders and the Adunion test screen, with the SDK
 // stand-ins: ads ready and completed a frame later, sign-in signed out, Flurry and notifications logged.
 public class AdsTests
 {
-    static string Log(Action act)
-    {
-        var old = Console.Out;
-        var w = new StringWriter();
-        Console.SetOut(w);
-        try { act(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
-
     static int Count(string log, string text) => log.Split(text).Length - 1;
 
     static void Offline(Action act)

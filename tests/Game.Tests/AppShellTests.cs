@@ -15,7 +15,7 @@ public class AppShellTests
 
     static void GoToSettings()
     {
-        ((MainScreenHandler)UnityEngine.Object.FindObjectOfType(typeof(MainScreenHandler))).SendMessage("OpenSettingsScreen");
+        GameRuntime.Find<MainScreenHandler>().SendMessage("OpenSettingsScreen");
         Engine.Run(2f);
         Assert.Equal("SettingsScene", Application.loadedLevelName);
     }

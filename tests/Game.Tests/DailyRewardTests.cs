@@ -47,7 +47,7 @@ public class DailyRewardTests
         OpenRewards(null, T);
 
         Assert.Equal("DailyRewardScene", Application.loadedLevelName);
-        var screen = (DailyRewardScreenHandler)UnityEngine.Object.FindObjectOfType(typeof(DailyRewardScreenHandler));
+        var screen = GameRuntime.Find<DailyRewardScreenHandler>();
         Assert.Equal(LocaleManager.GetString("Day") + " 1", screen._furthestDayLabel.text);
         Assert.True(Card(0)._counterButton.activeSelf);
         Assert.StartsWith("23h:59m:", Card(0)._counterButton.GetComponent<UILabel>().text);
@@ -56,7 +56,7 @@ public class DailyRewardTests
         Engine.PressKey(KeyCode.Escape);
         Engine.Run(2f);
         Assert.Equal("Main", Application.loadedLevelName);
-        var siren = ((DailyRewardButtonHandler)UnityEngine.Object.FindObjectOfType(typeof(DailyRewardButtonHandler)))._sirenOn;
+        var siren = GameRuntime.Find<DailyRewardButtonHandler>()._sirenOn;
         Assert.False(siren.activeSelf);
 
         M.SetNewServerTime(T.AddDays(1));

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -35,6 +36,25 @@ public static class GameRuntime
         foreach (var go in Engine.Objects)
             if (go.name == name) return go;
         return null;
+    }
+
+    public static T Find<T>() where T : Object { return (T)Object.FindObjectOfType(typeof(T)); }
+
+    // Frames until done() holds, for at most that many seconds.
+    public static void RunUntil(Func<bool> done, float seconds)
+    {
+        for (float t = 0; t < seconds && !done(); t += Engine.FrameTime) Engine.Step();
+    }
+
+    // A run from Main's tap to start, as the program gets there (the first session unless the data folder says otherwise).
+    public static HeroController StartRun(string dataDir = null, bool invulnerable = false)
+    {
+        Start("Main", dataDir);
+        Engine.Step();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        Engine.Step();
+        if (invulnerable) GameManager.Instance.Hero.SetInvulnerable(1000);
+        return GameManager.Instance.Hero;
     }
 
     // What the game prints (Debug.Log and the stand-ins' logs) while the action runs.

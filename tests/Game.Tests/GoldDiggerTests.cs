@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using static GameRuntime;
 
 // The Gold Digger: its visits and the menu banner, the timed run in the GoldDigger scene, its pause,
 // result screen and revive by video.
@@ -11,16 +12,6 @@ public class GoldDiggerTests
     static GameGoldDiggerManager Run { get { return GameGoldDiggerManager.Instance; } }
     static GameGoldDiggerSessionTracker Tracker { get { return GameGoldDiggerSessionTracker.Instance; } }
     static int Wallet { get { return PlayerSaveUtil.Instance.Wallet.PlayerCurrency; } }
-
-    static T Find<T>() where T : UnityEngine.Object
-    {
-        return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
-    }
-
-    static void RunUntil(Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += Engine.FrameTime) Engine.Step();
-    }
 
     // From the menu's Gold Digger button into the running game, as the program gets there.
     static void EnterRun()

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRuntime;
 
 // The main run's second part: boosts, transformations, missions in the run, cut-ins, pause,
 // tutorials and revive, in the Main scene as the program loads it.
@@ -9,7 +10,7 @@ public class InRunTests
     // A run after the first session (no movement tutorial), with these missions saved as current.
     static HeroController StartRun(bool firstSession = false, bool invulnerable = false, params string[] missions)
     {
-        GameRuntime.Start();
+        string dir = GameRuntime.Start();
         if (!firstSession) PlayerPrefs.SetInt("FirstGameSession", 0);
         if (missions.Length > 0)
             PlayerPrefs.SetString("PlayerCurrentMissions", string.Join("&", missions.Select((id, i) =>
@@ -18,17 +19,7 @@ public class InRunTests
                 info.Indice = i + 1;
                 return info.ConvertToString();
             })));
-        Engine.Load("Main");
-        Engine.Step();
-        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
-        Engine.Step();
-        if (invulnerable) GameManager.Instance.Hero.SetInvulnerable(1000);
-        return GameManager.Instance.Hero;
-    }
-
-    static void RunUntil(System.Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += Engine.FrameTime) Engine.Step();
+        return GameRuntime.StartRun(dir, invulnerable);
     }
 
     static MissionInfo Mission(string id) { return MissionTracker.Instance.CurrentMissions.First(m => m.MissionID == id); }

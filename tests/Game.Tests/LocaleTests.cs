@@ -35,7 +35,7 @@ public class LocaleTests
         Assert.Equal("Ends in", LocaleManager.GetString("endsIn"));
         FontCfg font = LocaleManager.CurrentFontCfg[0];
         Assert.Same(font.fontToUse, font.ReferenceFont.replacement);
-        var banner = (GoldDiggerBannerController)UnityEngine.Object.FindObjectOfType(typeof(GoldDiggerBannerController));
+        var banner = GameRuntime.Find<GoldDiggerBannerController>();
         Assert.StartsWith("Ends in ", banner._timeLabel.text);
     }
 

@@ -1,8 +1,8 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRuntime;
 
 // Special offers on the menu, the suggestions that nudge the player and the shop's sponsor rewards.
 public class OfferTests
@@ -30,15 +30,6 @@ public class OfferTests
     }
 
     static bool SuggestionShowing { get { return SuggestedPopupController._instance && SuggestedPopupController._instance.gameObject.activeSelf; } }
-
-    static string Log(Action act)
-    {
-        var old = Console.Out;
-        var w = new StringWriter();
-        Console.SetOut(w);
-        try { act(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
 
     static SponsorController[] OpenGetCoins(string dir = null)
     {

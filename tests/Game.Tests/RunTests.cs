@@ -2,29 +2,15 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRuntime;
 
 // The main run in the Main scene: tap to start, the road, steering and guns, zombies, coins, the
 // HUD and game over.
 public class RunTests
 {
-    static HeroController StartRun(bool invulnerable = false)
-    {
-        GameRuntime.Start("Main");
-        Engine.Step();
-        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
-        Engine.Step();
-        if (invulnerable) GameManager.Instance.Hero.SetInvulnerable(1000);
-        return GameManager.Instance.Hero;
-    }
-
     static List<T> Live<T>() where T : Component
     {
         return Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).Where(c => c != null).ToList();
-    }
-
-    static void RunUntil(System.Func<bool> done, float seconds)
-    {
-        for (float t = 0; t < seconds && !done(); t += Engine.FrameTime) Engine.Step();
     }
 
     [Fact]

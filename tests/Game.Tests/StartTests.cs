@@ -18,6 +18,6 @@ public class StartTests
 
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.NotNull(GameManager.Instance);
-        Assert.NotNull(Object.FindObjectOfType(typeof(MainScreenHandler)));
+        Assert.NotNull(GameRuntime.Find<MainScreenHandler>());
     }
 }
