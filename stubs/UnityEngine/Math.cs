@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's math types: Vector2/3/4, Quaternion, Color, Mathf, Random, Rect, Bounds,
-// Keyframe and AnimationCurve (Hermite evaluation like Unity; keys read from JSON get linear tangents).
+// Keyframe and AnimationCurve (Hermite evaluation like Unity).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -206,29 +205,12 @@ namespace UnityEngine
         { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
-    // JSON form (see Serializer): {"keys": [[t, v], ...]} or just [[t, v], ...]; a key may also be
-    // [t, v, inTangent, outTangent] or {"time":t,"value":v}. Keys given without tangents get the
-    // slopes of their neighbouring segments, so the curve is linear between them.
-    [Serializable]
     public class AnimationCurve
     {
         public Keyframe[] keys;
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys ?? new Keyframe[0]; }
         public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1)
         { return new AnimationCurve(new Keyframe(t0, v0, 0, 0), new Keyframe(t1, v1, 0, 0)); }
-        internal static AnimationCurve FromPoints(List<float[]> pts)
-        {
-            pts.Sort((a, b) => a[0].CompareTo(b[0]));
-            var k = new Keyframe[pts.Count];
-            for (int i = 0; i < k.Length; i++)
-            {
-                float[] p = pts[i];
-                float sIn = i > 0 ? Slope(pts[i - 1], p) : 0, sOut = i < k.Length - 1 ? Slope(p, pts[i + 1]) : 0;
-                k[i] = p.Length >= 4 ? new Keyframe(p[0], p[1], p[2], p[3]) : new Keyframe(p[0], p[1], sIn, sOut);
-            }
-            return new AnimationCurve(k);
-        }
-        static float Slope(float[] a, float[] b) { return b[0] != a[0] ? (b[1] - a[1]) / (b[0] - a[0]) : 0; }
         public float Evaluate(float t)
         {
             if (keys.Length == 0) return 0;

@@ -163,16 +163,6 @@ namespace UnityEngine
             if (t == null) { Debug.LogError("Unknown type '" + typeName + "' in " + file); return null; }
             JsonElement fields;
             if (!root.TryGetProperty("fields", out fields)) fields = default(JsonElement);
-            if (typeof(Component).IsAssignableFrom(t))
-            {
-                var g = new GameObject(Path.GetFileNameWithoutExtension(file), false);
-                AddListed(g, t, fields, ctx);
-                AddRequired(g, t, ctx);
-                ctx.roots.Add(g);
-                register(g);
-                Finish(ctx);
-                return g;
-            }
             var asset = (Object)CreatePlain(t);
             asset.name = Path.GetFileNameWithoutExtension(file);
             register(asset);
@@ -306,16 +296,6 @@ namespace UnityEngine
                 if (t == typeof(Quaternion))
                     return a.Length == 4 ? new Quaternion(a[0], a[1], a[2], a[3]) : Quaternion.Euler(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0));
             }
-            if (t == typeof(AnimationCurve))
-            {
-                JsonElement keys = v;
-                if (v.ValueKind == JsonValueKind.Object && !v.TryGetProperty("keys", out keys)) keys = default(JsonElement);
-                var pts = new List<float[]>();
-                if (keys.ValueKind == JsonValueKind.Array)
-                    foreach (JsonElement k in keys.EnumerateArray())
-                        pts.Add(k.ValueKind == JsonValueKind.Array ? Floats(k) : new[] { k.GetProperty("time").GetSingle(), k.GetProperty("value").GetSingle() });
-                return AnimationCurve.FromPoints(pts);
-            }
             if (t.IsArray || IsList(t))
             {
                 Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
@@ -412,14 +392,13 @@ namespace UnityEngine
                     if (ft == typeof(string)) f.SetValue(target, "");
                     else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (IsList(ft)) f.SetValue(target, Activator.CreateInstance(ft));
-                    else if (ft == typeof(AnimationCurve)) f.SetValue(target, new AnimationCurve());
                     else if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsValueType && depth < 7)
                     { object inst = CreatePlain(ft); Defaults(inst, depth + 1); f.SetValue(target, inst); }
                 }
                 else if (!(v is Object) && !(v is string) && !ft.IsValueType && depth < 7)
                 {
                     if (v is IList) { foreach (object x in (IList)v) if (x != null && !(x is Object) && !(x is string) && !x.GetType().IsValueType) Defaults(x, depth + 1); }
-                    else if (!(v is AnimationCurve)) Defaults(v, depth + 1);
+                    else Defaults(v, depth + 1);
                 }
             }
         }
@@ -513,7 +492,6 @@ namespace UnityEngine
                 foreach (object x in (IList)v) r.Add(CopyValue(x, map, depth));
                 return r;
             }
-            if (v is AnimationCurve) return new AnimationCurve((Keyframe[])((AnimationCurve)v).keys.Clone());
             if (depth > 7) return null;
             object inst = CreatePlain(t);
             CopyFields(v, inst, map, depth + 1);
