@@ -292,7 +292,6 @@ namespace UnityEngine
                 if (t == typeof(Vector3)) return new Vector3(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0));
                 if (t == typeof(Vector4)) return new Vector4(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0), At(a, 3, 0));
                 if (t == typeof(Color)) return new Color(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0), At(a, 3, 1));
-                if (t == typeof(Rect)) return new Rect(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0), At(a, 3, 0));
                 if (t == typeof(Quaternion))
                     return a.Length == 4 ? new Quaternion(a[0], a[1], a[2], a[3]) : Quaternion.Euler(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0));
             }
