@@ -163,16 +163,6 @@ namespace UnityEngine
             if (t == null) { Debug.LogError("Unknown type '" + typeName + "' in " + file); return null; }
             JsonElement fields;
             if (!root.TryGetProperty("fields", out fields)) fields = default(JsonElement);
-            if (typeof(Component).IsAssignableFrom(t))
-            {
-                var g = new GameObject(Path.GetFileNameWithoutExtension(file), false);
-                AddListed(g, t, fields, ctx);
-                AddRequired(g, t, ctx);
-                ctx.roots.Add(g);
-                register(g);
-                Finish(ctx);
-                return g;
-            }
             var asset = (Object)CreatePlain(t);
             asset.name = Path.GetFileNameWithoutExtension(file);
             register(asset);
@@ -237,8 +227,7 @@ namespace UnityEngine
         static void AddRequired(GameObject g, Type t, Ctx ctx)
         {
             foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && g.GetComponent(req) == null) { AddListed(g, req, default(JsonElement), ctx); AddRequired(g, req, ctx); }
+                if (g.GetComponent(rc.m_Type0) == null) { AddListed(g, rc.m_Type0, default(JsonElement), ctx); AddRequired(g, rc.m_Type0, ctx); }
         }
 
         // Fields first (so "#" references see the whole tree), then Unity defaults and placeholders.
@@ -303,19 +292,8 @@ namespace UnityEngine
                 if (t == typeof(Vector3)) return new Vector3(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0));
                 if (t == typeof(Vector4)) return new Vector4(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0), At(a, 3, 0));
                 if (t == typeof(Color)) return new Color(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0), At(a, 3, 1));
-                if (t == typeof(Rect)) return new Rect(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0), At(a, 3, 0));
                 if (t == typeof(Quaternion))
                     return a.Length == 4 ? new Quaternion(a[0], a[1], a[2], a[3]) : Quaternion.Euler(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0));
-            }
-            if (t == typeof(AnimationCurve))
-            {
-                JsonElement keys = v;
-                if (v.ValueKind == JsonValueKind.Object && !v.TryGetProperty("keys", out keys)) keys = default(JsonElement);
-                var pts = new List<float[]>();
-                if (keys.ValueKind == JsonValueKind.Array)
-                    foreach (JsonElement k in keys.EnumerateArray())
-                        pts.Add(k.ValueKind == JsonValueKind.Array ? Floats(k) : new[] { k.GetProperty("time").GetSingle(), k.GetProperty("value").GetSingle() });
-                return AnimationCurve.FromPoints(pts);
             }
             if (t.IsArray || IsList(t))
             {
@@ -413,14 +391,13 @@ namespace UnityEngine
                     if (ft == typeof(string)) f.SetValue(target, "");
                     else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (IsList(ft)) f.SetValue(target, Activator.CreateInstance(ft));
-                    else if (ft == typeof(AnimationCurve)) f.SetValue(target, new AnimationCurve());
                     else if (!typeof(Object).IsAssignableFrom(ft) && !ft.IsValueType && depth < 7)
                     { object inst = CreatePlain(ft); Defaults(inst, depth + 1); f.SetValue(target, inst); }
                 }
                 else if (!(v is Object) && !(v is string) && !ft.IsValueType && depth < 7)
                 {
                     if (v is IList) { foreach (object x in (IList)v) if (x != null && !(x is Object) && !(x is string) && !x.GetType().IsValueType) Defaults(x, depth + 1); }
-                    else if (!(v is AnimationCurve)) Defaults(v, depth + 1);
+                    else Defaults(v, depth + 1);
                 }
             }
         }
@@ -446,7 +423,7 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static Object Instantiate(Object original, Vector3? pos, Quaternion? rot)
+        internal static Object Instantiate(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -462,8 +439,6 @@ namespace UnityEngine
             }
             GameObject root = CloneTree(src, null, map);
             root.name = src.name + "(Clone)";
-            if (pos.HasValue) root.transform.position = pos.Value;
-            if (rot.HasValue) root.transform.rotation = rot.Value;
             foreach (KeyValuePair<Object, Object> kv in new List<KeyValuePair<Object, Object>>(map))
                 if (kv.Key is Component) CopyFields(kv.Key, kv.Value, map, 0);
             Engine.AddToScene(root);
@@ -516,7 +491,6 @@ namespace UnityEngine
                 foreach (object x in (IList)v) r.Add(CopyValue(x, map, depth));
                 return r;
             }
-            if (v is AnimationCurve) return new AnimationCurve((Keyframe[])((AnimationCurve)v).keys.Clone());
             if (depth > 7) return null;
             object inst = CreatePlain(t);
             CopyFields(v, inst, map, depth + 1);
