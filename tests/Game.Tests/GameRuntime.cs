@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -55,6 +56,17 @@ public static class GameRuntime
         Engine.Step();
         if (invulnerable) GameManager.Instance.Hero.SetInvulnerable(1000);
         return GameManager.Instance.Hero;
+    }
+
+    // These missions (Resources "Missions/ID") saved as the current ones, for the next start to load.
+    public static void SaveMissions(params string[] ids)
+    {
+        PlayerPrefs.SetString("PlayerCurrentMissions", string.Join("&", ids.Select((id, i) =>
+        {
+            var info = (MissionInfo)Resources.Load("Missions/" + id);
+            info.Indice = i + 1;
+            return info.ConvertToString();
+        })));
     }
 
     // What the game prints (Debug.Log and the stand-ins' logs) while the action runs.

@@ -8,17 +8,11 @@ using static GameRuntime;
 public class InRunTests
 {
     // A run after the first session (no movement tutorial), with these missions saved as current.
-    static HeroController StartRun(bool firstSession = false, bool invulnerable = false, params string[] missions)
+    static HeroController StartRun(bool invulnerable = false, params string[] missions)
     {
         string dir = GameRuntime.Start();
-        if (!firstSession) PlayerPrefs.SetInt("FirstGameSession", 0);
-        if (missions.Length > 0)
-            PlayerPrefs.SetString("PlayerCurrentMissions", string.Join("&", missions.Select((id, i) =>
-            {
-                var info = (MissionInfo)Resources.Load("Missions/" + id);
-                info.Indice = i + 1;
-                return info.ConvertToString();
-            })));
+        PlayerPrefs.SetInt("FirstGameSession", 0);
+        if (missions.Length > 0) SaveMissions(missions);
         return GameRuntime.StartRun(dir, invulnerable);
     }
 
@@ -113,9 +107,23 @@ public class InRunTests
         Assert.False(hero.Dead);
         Engine.Run(0.6f);
         Assert.True(bar.sliderValue - elapsed > 0.15f, "a hit takes two of the ten seconds");
+        Assert.Contains(Engine.Objects, o => o.activeInHierarchy && o.GetComponent<ProjectileMissileBehavior>() != null);
 
         Assert.True(Mission("KillOnMecha").ZombieObjectives[0].Completed >= 1);
         Assert.Equal(basicKills, Mission("KillZombies").ZombieObjectives[0].Completed);
+    }
+
+    [Fact]
+    public void ADestroyedBarricadeCountsForTheObstacleMissionAndGivesItsPoints()
+    {
+        StartRun(invulnerable: true, missions: "DestroyBarricades");
+        RunUntil(() => GameObject.Find("Barricade") != null, 5);
+        float points = RewardTracker.Instance.TotalPoints;
+
+        GameObject.Find("Barricade").GetComponent<DestructableObjectBehavior>().NotifyDamage(100);
+
+        Assert.Equal(1, Mission("DestroyBarricades").ObstacleObjectives[0].Completed);
+        Assert.Equal(points + 50, RewardTracker.Instance.TotalPoints);
     }
 
     [Fact]
@@ -169,10 +177,7 @@ public class InRunTests
     public void TutorialsOfTheFirstTwoSessionsAreShownAndSaved()
     {
         string data = GameRuntime.NewDataDir();
-        GameRuntime.Start("Main", data);
-        Engine.Step();
-        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
-        GameManager.Instance.Hero.SetInvulnerable(1000);
+        GameRuntime.StartRun(data, invulnerable: true);
         Engine.Run(3.2f);
         Assert.False(Hud.PowerUpPanel._leftAnimation.isPlaying, "no boosts in the first session");
         Assert.True(GameRuntime.Find("MovementHint").activeSelf);
@@ -189,9 +194,7 @@ public class InRunTests
         GameManager.Instance.QuitGame();
         Assert.Equal(0, PlayerPrefs.GetInt("FirstGameSession"));
 
-        GameRuntime.Start("Main", data);
-        Engine.Step();
-        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        GameRuntime.StartRun(data);
         Engine.Run(3.2f);
         Assert.True(GameRuntime.Find("HeadStartHint").activeSelf);
         GameRuntime.Find("HeadStartButton").SendMessage("Activate");
