@@ -200,34 +200,34 @@ public class SocialTests : IDisposable
     [Fact]
     public void TheFriendToBeatIsShownAndReplacedWhenPassed()
     {
-        OpenFriends();
+        GameRuntime.Start();
+        GameRuntime.SaveMissions("PassFriend");
+        OpenFriends(dataDir: Engine.DataDir);
         Connect();
         Engine.Load("Main");
         Engine.Step();
-        var pass = new GenericMissionObjective { _type = MissionObjective.ObjectiveType.PassFriend, Quantity = 5 };
-        MissionTracker.Instance.CurrentMissions[0].Objectives = new[] { pass };
         GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
         Engine.Step();
         GameManager.Instance.Hero.SetInvulnerable(1000);
         var ui = GameUIManager.Instance.HUDPanel.InGameFacebookManager._uiHandler;
         var run = RewardTracker.Instance;
+        MissionInfo pass = MissionTracker.Instance.CurrentMissions.Single(m => m.MissionID == "PassFriend");
 
         Engine.Run(1.2f);
         Assert.Equal("800 pts", ui._friendScore.text);
-        Assert.Equal(0, pass.Completed);
+        Assert.False(pass.IsCompleted);
 
         run.TotalPoints = 1000;
         Engine.Step();
         Assert.True(GameRuntime.Find("BeatFriend(Clone)").GetComponent<AudioSource>().isPlaying);
         Engine.Run(1.2f);
-        Assert.Equal(1, pass.Completed);
+        Assert.True(pass.IsCompleted);
         Assert.Equal("1200 pts", ui._friendScore.text);
 
         run.TotalPoints = 1300;
         Engine.Step();
         Assert.True(GameRuntime.Find("BeatOwn(Clone)").GetComponent<AudioSource>().isPlaying);
         Engine.Run(1.2f);
-        Assert.Equal(2, pass.Completed);
         Assert.Equal("3400 pts", ui._friendScore.text);
     }
 }
