@@ -24,7 +24,7 @@ public class RunTests
 
         GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
         Engine.Step();
-        GameManager.Instance.StartGame();
+        GameManager.Instance.StartGame(); // a second start while running is ignored
 
         Assert.True(GameManager.Instance.IsGameRunning());
         Assert.False(GameUIManager.Instance.MainScreen.gameObject.activeSelf);
@@ -111,7 +111,7 @@ public class RunTests
         Assert.False(zombie.gameObject.activeSelf);
 
         // Four are allocated: four spawns take them all, the killed one whole again, a fifth finds none.
-        var element = new LDZombieWanderer { PrefabModel = "ZombieWanderer", CategoryTag = "", Rotation = Quaternion.identity, WandererInfo = new ZombieWandererInfo() };
+        var element = ((LevelDesignWord)Resources.Load("Levels/Words/Word1")).WandererElements[0];
         for (int i = 0; i < 5; i++) ZombieManager.Instance.SpawnZombie(element, 10, true);
         Engine.Step();
         var wanderers = Live<ZombieWandererBehavior>();
@@ -185,12 +185,16 @@ public class RunTests
     }
 
     [Fact]
-    public void AnInvulnerableHeroIsNotKilled()
+    public void AZombieOnTheVehicleKillsTheHeroUnlessItIsInvulnerable()
     {
-        HeroController hero = StartRun(invulnerable: true);
-        Engine.Run(20);
-        Assert.False(hero.Dead);
-        Assert.True(GameManager.Instance.IsGameRunning());
+        foreach (bool invulnerable in new[] { true, false })
+        {
+            HeroController hero = StartRun(invulnerable: invulnerable);
+            Engine.Run(1.5f);
+            Live<ZombieController>().First(z => z.transform.position.z > 10).transform.position = hero.CurrentVehicle.transform.position;
+            Engine.Step();
+            Assert.Equal(!invulnerable, hero.Dead);
+        }
     }
 
     [Fact]
