@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameRuntime;
 
 // The screens after a run: missions, the points replay and the score screen, after a run started
 // from the Main scene and ended by the game's own game over.
@@ -32,8 +33,6 @@ public class AfterRunTests
         Engine.Run(2f);
     }
 
-    static T Find<T>() where T : Component { return (T)Object.FindObjectOfType(typeof(T)); }
-
     static MissionInfoHandler[] Rows() { return Find<MissionsScreenHandler>().MissionInfoInstances.Cast<MissionInfoHandler>().ToArray(); }
 
     static string Level(MissionsScreenHandler handler)
@@ -46,8 +45,7 @@ public class AfterRunTests
     {
         Menu();
         GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
-        HeroController hero = GameManager.Instance.Hero;
-        for (float t = 0; t < 30 && !hero.Dead; t += Engine.FrameTime) Engine.Step();
+        RunUntil(() => GameManager.Instance.Hero.Dead, 30);
         Engine.Run(2.5f);
         GameManager.Instance._reviveScreen.GetComponent<ReviveScreenHandler>().GameOverPressed();
         Engine.Run(2f);
@@ -206,7 +204,7 @@ public class AfterRunTests
         Menu();
         GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
         GameManager.Instance.Hero.SetInvulnerable(1000);
-        for (float t = 0; t < 40 && RewardTracker.Instance.MissisonsCompletedThisRun.Count < 2; t += Engine.FrameTime) Engine.Step();
+        RunUntil(() => RewardTracker.Instance.MissisonsCompletedThisRun.Count == 2, 40);
         Assert.Equal(2, RewardTracker.Instance.MissisonsCompletedThisRun.Count);
         GameManager.Instance.FinishSession();
         Engine.Run(2f);
