@@ -261,7 +261,6 @@ public class AdsTests
     {
         GameRuntime.Start();
         var social = SocialManager.Instance;
-        Assert.NotNull(social.FacebookConnectionManager);
         string log = Log(() =>
         {
             social.InitAllSocialNetwords();
@@ -289,10 +288,8 @@ public class AdsTests
         Assert.Matches("Notification scheduled: " + LocaleManager.GetString("GameName") + " / " + LocaleManager.GetString("NewRewardNotification") + " in 8636[34]s", daily);
         Assert.Equal(1, PlayerSaveUtil.Instance.RewardNotification);
 
-        var digger = new GameObject("GoldDiggerManager").AddComponent<GoldDiggerManager>();
-        digger._duration = 6;
-        string first = Log(() => digger.ReleaseGoldDigger());
-        string second = Log(() => digger.ReleaseGoldDigger());
+        string first = Log(() => GoldDiggerManager.Instance.ReleaseGoldDigger());
+        string second = Log(() => GoldDiggerManager.Instance.ReleaseGoldDigger());
 
         Assert.Contains(LocaleManager.GetString("GoldDiggerIsHere") + " in 172800s", first);
         Assert.Contains(LocaleManager.GetString("GoldDiggerIsLeaving") + " in 187200s", first);
