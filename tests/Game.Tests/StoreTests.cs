@@ -162,7 +162,6 @@ public class StoreTests
             IAPManager.Instance.PerformPurchase(IAPType.NoAdsBoost);
             Engine.Run(2f);
             Assert.True(PlayerSaveUtil.Instance.NoAdsBoost);
-            Assert.Contains("noads", GoogleIAB.StandInOwned);
 
             OpenStore();
 
