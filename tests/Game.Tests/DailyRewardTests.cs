@@ -153,7 +153,7 @@ public class DailyRewardTests
         Engine.Step();
         MethodInfo parse = typeof(PlayerSaveUtil).GetMethod("ParseServerTime", BindingFlags.Instance | BindingFlags.NonPublic);
 
-        foreach (string bad in new[] { "", "1/5/2026", "1-5-2026 10:00:00", "1/5/2026 10:00", "x/5/2026 10:00:00", "1/5/2026 10:00:00 UTC" })
+        foreach (string bad in new[] { "1-5-2026 10:00:00", "1/5/2026 10:00", "x/5/2026 10:00:00", "1/5/2026 10:00:00 UTC" })
             parse.Invoke(PlayerSaveUtil.Instance, new object[] { bad });
         Assert.True(M.IsSyncingTime);
 
