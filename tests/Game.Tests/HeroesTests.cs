@@ -268,28 +268,19 @@ public class HeroesTests
         Assert.Same(HeroInfo(Hero.Ninja), GameManager.Instance.Hero.HeroUpgrades);
     }
 
-    [Fact]
-    public void MainMenuBadgeCountsAffordableHeroUpgradesAndHidesAtNone()
+    [Theory]
+    [InlineData(100, "2")] // the level (80) and the magnet (50)
+    [InlineData(80, "1")] // a cost is bought only with more coins than it
+    [InlineData(50, null)]
+    public void MainMenuBadgeCountsAffordableHeroUpgradesAndHidesAtNone(int coins, string badge)
     {
-        string dir = GameRuntime.Start("Main");
-        Engine.Step();
-        var badge = GameRuntime.Find("HeroesUpgradesBadge");
-        Assert.True(badge.activeInHierarchy);
-        Assert.Equal("2", badge.GetComponent<AffordableItemsController>()._label.text);
-        PlayerSaveUtil.Instance.Wallet.PlayerCurrency = 80;
-        PlayerSaveUtil.Instance.Save();
-
-        GameRuntime.Start("Main", dir);
+        GameRuntime.Start();
+        PlayerPrefs.SetInt("PlayerWalletCurrency", coins);
+        Engine.Load("Main");
         Engine.Step();
 
-        badge = GameRuntime.Find("HeroesUpgradesBadge");
-        Assert.Equal("1", badge.GetComponent<AffordableItemsController>()._label.text);
-        PlayerSaveUtil.Instance.Wallet.PlayerCurrency = 50;
-        PlayerSaveUtil.Instance.Save();
-
-        GameRuntime.Start("Main", dir);
-        Engine.Step();
-
-        Assert.False(GameRuntime.Find("HeroesUpgradesBadge").activeSelf);
+        var label = GameRuntime.Find("HeroesUpgradesBadge").GetComponent<AffordableItemsController>()._label;
+        Assert.Equal(badge != null, label.gameObject.activeInHierarchy);
+        if (badge != null) Assert.Equal(badge, label.text);
     }
 }
