@@ -246,7 +246,7 @@ public class InRunTests
     }
 
     [Fact]
-    public void ASponsorVideoRevivesOnceThenTooFewCoinsAskForAnUpsell()
+    public void ASponsorVideoRevivesOnceThenTooFewCoinsAskForAnUpsellAndEnoughPay()
     {
         HeroController hero = StartRun();
         Wallet.ConsumeBoost(BoostWalletInfo.BoostType.Revive, 1);
@@ -270,8 +270,11 @@ public class InRunTests
         Assert.True(hero.Dead);
         Assert.Equal(100, Wallet.PlayerCurrency);
 
+        // The upsell closed, enough coins pay the revive.
         Revive.IAPFailed("closed");
-        Revive.GameOverPressed();
-        Assert.True(ScreenFlowRecorder.Instance.LoadingScene, "giving up goes on to the missions screen");
+        Wallet.PlayerCurrency = 600;
+        Revive.ScreenRevivePressed();
+        Assert.False(hero.Dead);
+        Assert.Equal(100, Wallet.PlayerCurrency);
     }
 }
