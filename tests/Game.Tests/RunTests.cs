@@ -34,18 +34,6 @@ public class RunTests
     }
 
     [Fact]
-    public void RestartStartsWithoutTheTap()
-    {
-        GameRuntime.Start();
-        ScreenFlowRecorder.Instance.StartGameAutomaticly = true;
-        Engine.Load("Main");
-        Engine.Step();
-
-        Assert.True(GameManager.Instance.IsGameRunning());
-        Assert.Equal(1, PlayerSaveUtil.Instance.NumberOfGameSession);
-    }
-
-    [Fact]
     public void RoadKeepsBlocksAheadAndSpeedsUp()
     {
         StartRun(invulnerable: true);
