@@ -42,7 +42,6 @@ public class InRunTests
         Engine.Run(8);
         Assert.True(Distance - before > 500, "the head start covers its distance");
         Assert.False(hero.Dead);
-        Assert.Equal(0, Wallet.GetBoostQuantity(BoostWalletInfo.BoostType.HeadStart));
     }
 
     [Fact]

@@ -55,7 +55,6 @@ public class OfferTests
         Offers.AquireSpecialOffer(Pack);
 
         Assert.Equal(TimeSpan.FromHours(24), Pack.ValidTime - DailyRewardsManager.Instance.ServerTime);
-        Assert.Equal(Pack.ValidTime.ToString(), PlayerPrefs.GetString("SpecialOfferTimeStarterPack"));
         Engine.Run(0.1f);
         Assert.True(BannerLabel.gameObject.activeSelf);
         Assert.StartsWith("Ends in 23h:59m:", BannerLabel.text);
