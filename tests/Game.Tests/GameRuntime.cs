@@ -70,6 +70,17 @@ public static class GameRuntime
     }
 
     // What the game prints (Debug.Log and the stand-ins' logs) while the action runs.
+    // The main menu's badge of that name on a new start with these coins: its label, or null when hidden.
+    public static string MainMenuBadge(string name, int coins)
+    {
+        Start();
+        PlayerPrefs.SetInt("PlayerWalletCurrency", coins);
+        Engine.Load("Main");
+        Engine.Step();
+        var label = Find(name).GetComponent<AffordableItemsController>()._label;
+        return label.gameObject.activeInHierarchy ? label.text : null;
+    }
+
     public static string Log(Action action)
     {
         TextWriter console = Console.Out;

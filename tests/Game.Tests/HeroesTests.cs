@@ -274,13 +274,6 @@ public class HeroesTests
     [InlineData(50, null)]
     public void MainMenuBadgeCountsAffordableHeroUpgradesAndHidesAtNone(int coins, string badge)
     {
-        GameRuntime.Start();
-        PlayerPrefs.SetInt("PlayerWalletCurrency", coins);
-        Engine.Load("Main");
-        Engine.Step();
-
-        var label = GameRuntime.Find("HeroesUpgradesBadge").GetComponent<AffordableItemsController>()._label;
-        Assert.Equal(badge != null, label.gameObject.activeInHierarchy);
-        if (badge != null) Assert.Equal(badge, label.text);
+        Assert.Equal(badge, GameRuntime.MainMenuBadge("HeroesUpgradesBadge", coins));
     }
 }

@@ -235,13 +235,6 @@ public class StoreTests
     [InlineData(40, null)]
     public void ShopBadgeCountsWhatTheCoinsCanBuy(int coins, string badge)
     {
-        GameRuntime.Start();
-        PlayerPrefs.SetInt("PlayerWalletCurrency", coins);
-        Engine.Load("Main");
-        Engine.Step();
-
-        var label = GameRuntime.Find("ShopBadge").GetComponent<AffordableItemsController>()._label;
-        Assert.Equal(badge != null, label.gameObject.activeInHierarchy);
-        if (badge != null) Assert.Equal(badge, label.text);
+        Assert.Equal(badge, GameRuntime.MainMenuBadge("ShopBadge", coins));
     }
 }
