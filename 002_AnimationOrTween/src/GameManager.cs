@@ -15,7 +15,7 @@ public class GameManager : MonoBehaviour
 {
 	// variables used in the editor
 	public LevelSettings _settings;
-	public float _gameOverCinematicTime = 2f;
+	float _gameOverCinematicTime = 2f;
 	public float GameOverCinematicTime { get { return _gameOverCinematicTime; } }
 	public GameObject _heroPrefab;
 	public GameObject _projectileSpawnerPrefab;
@@ -23,9 +23,9 @@ public class GameManager : MonoBehaviour
 	public GameObject _soundControllerPrefab;
 	public GameObject _pauseScreen;
 	public GameObject _reviveScreen;
-	public int _reviveCost = 500;
-	public float _reviveInvulnerableTime = 3f;
-	public AdsManager.AdType _secondSponsorType = AdsManager.AdType.AdColony;
+	int _reviveCost = 500;
+	float _reviveInvulnerableTime = 3f;
+	AdsManager.AdType _secondSponsorType = AdsManager.AdType.AdColony;
 
 	HeroController _hero;
 	public HeroController Hero { get { return _hero; } }

@@ -12,8 +12,8 @@ using UnityEngine;
 /// </summary>
 public class HeroController : MonoBehaviour
 {
-	public float _transformationTime = 10f;
-	public float _transformationTimePerLevel = 2f;
+	float _transformationTime = 10f;
+	float _transformationTimePerLevel = 2f;
 
 	Character _character;
 	VehicleController _vehicle;
