@@ -59,36 +59,19 @@ public class UICheckbox : MonoBehaviour
     public bool isChecked { get; set; } = true;
 }
 
-// A bar: sliderValue (0..1) sizes the foreground (its fill amount when it is a filled sprite, else its width).
+// A bar: sliderValue (0..1) is shown as the fill amount of its foreground (a filled sprite) when it has one.
 public class UISlider : MonoBehaviour
 {
     public Transform foreground;
-    [SerializeField] float rawValue = 1f;
-    // The foreground's scale at value 1 (its scale when first set).
-    Vector2 fullSize = Vector2.zero;
+    float mValue = 1f;
 
-    public float sliderValue { get { return rawValue; } set { Set(value, false); } }
-
-    void Start()
+    public float sliderValue
     {
-        Set(rawValue, true);
-    }
-
-    void Set(float input, bool force)
-    {
-        float val = Mathf.Clamp01(input);
-        if (val < 0.001f) val = 0f;
-        if (!force && val == rawValue) return;
-        rawValue = val;
-        if (foreground != null)
+        get { return mValue; }
+        set
         {
-            UIFilledSprite filled = foreground.GetComponent<UIFilledSprite>();
-            if (filled != null) filled.fillAmount = val;
-            else
-            {
-                if (fullSize == Vector2.zero) fullSize = foreground.localScale;
-                foreground.localScale = new Vector3(fullSize.x * val, fullSize.y, foreground.localScale.z);
-            }
+            mValue = Mathf.Clamp01(value);
+            if (foreground != null) foreground.GetComponent<UIFilledSprite>().fillAmount = mValue;
         }
     }
 }

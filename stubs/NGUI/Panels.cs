@@ -11,58 +11,50 @@ public class UIPanel : MonoBehaviour
     public Vector4 clipRange { get { return mClipRange; } set { mClipRange = value; } }
 }
 
+// Every frame puts its object on the chosen side of widgetContainer's box, or of the screen (seen through uiCamera,
+// else the main camera) when no widget is set, moved by relativeOffset times the box's width and height.
 public class UIAnchor : MonoBehaviour
 {
-    public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
+    public enum Side { Center, Right, Bottom }
 
     public Camera uiCamera;
     public UIWidget widgetContainer;
     public Side side = Side.Center;
-    // Offset in fractions of the container's (or screen's) width and height.
     public Vector2 relativeOffset = Vector2.zero;
 
     void Start()
     {
-        // As NGUI: the first camera that draws this object's layer (every camera draws every layer here).
-        if (uiCamera == null && Camera.allCameras.Length > 0) uiCamera = Camera.allCameras[0];
-        Update();
+        if (uiCamera == null) uiCamera = Camera.main;
     }
 
-    // Every frame, like NGUI 2: the object is put on the chosen side of the widget, or of the screen when no widget is set.
     void Update()
     {
-        Rect r;
+        float w = Screen.width, h = Screen.height, x = w / 2, y = h / 2;
         if (widgetContainer != null)
         {
-            Transform wt = widgetContainer.transform;
-            Vector3 ls = wt.localScale, lp = wt.localPosition;
-            Vector2 size = widgetContainer.relativeSize, off = widgetContainer.pivotOffset;
-            float w = size.x * ls.x, h = size.y * ls.y;
-            r = new Rect(lp.x + off.x * w, lp.y + (off.y - 1f) * h, w, h);
+            // The widget stands on its pivot; its box is relativeSize times its scale.
+            Transform box = widgetContainer.transform;
+            w = widgetContainer.relativeSize.x * box.localScale.x;
+            h = widgetContainer.relativeSize.y * box.localScale.y;
+            x = box.localPosition.x + (widgetContainer.pivotOffset.x + 0.5f) * w;
+            y = box.localPosition.y + (widgetContainer.pivotOffset.y - 0.5f) * h;
         }
-        else if (uiCamera != null) r = new Rect(0f, 0f, Screen.width, Screen.height);
+        if (side == Side.Right) x += w / 2;
+        if (side == Side.Bottom) y -= h / 2;
+        Vector3 p = new Vector3(x + relativeOffset.x * w, y + relativeOffset.y * h, 0f);
+
+        if (widgetContainer != null)
+        {
+            if (widgetContainer.transform.parent != null) p = widgetContainer.transform.parent.TransformPoint(p);
+            p.z = transform.position.z;
+        }
+        else if (uiCamera != null)
+        {
+            p.z = uiCamera.WorldToScreenPoint(transform.position).z;
+            p = uiCamera.ScreenToWorldPoint(p);
+        }
         else return;
-
-        Vector3 v = new Vector3(r.x + r.width * 0.5f, r.y + r.height * 0.5f, 0f);
-        if (side == Side.Right || side == Side.TopRight || side == Side.BottomRight) v.x = r.x + r.width;
-        else if (side == Side.Left || side == Side.TopLeft || side == Side.BottomLeft) v.x = r.x;
-        if (side == Side.Top || side == Side.TopRight || side == Side.TopLeft) v.y = r.y + r.height;
-        else if (side == Side.Bottom || side == Side.BottomRight || side == Side.BottomLeft) v.y = r.y;
-        v.x = Mathf.Round(v.x + relativeOffset.x * r.width);
-        v.y = Mathf.Round(v.y + relativeOffset.y * r.height);
-
-        if (widgetContainer != null)
-        {
-            Transform parent = widgetContainer.transform.parent;
-            if (parent != null) v = parent.TransformPoint(v);
-            v.z = transform.position.z;
-        }
-        else
-        {
-            v.z = uiCamera.WorldToScreenPoint(transform.position).z;
-            v = uiCamera.ScreenToWorldPoint(v);
-        }
-        if (transform.position != v) transform.position = v;
+        transform.position = p;
     }
 }
 

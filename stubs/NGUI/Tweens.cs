@@ -1,30 +1,11 @@
-// Stand-in for NGUI 2's tweens: UITweener and TweenPosition/TweenScale/TweenColor/TweenAlpha, SpringPosition, and
-// their IgnoreTimeScale base. An enabled tween runs in Update; Play(forward) enables it, Reset rewinds it.
-// Data sets UITweener duration and each tween's from and to.
+// Stand-in for NGUI 2's tweens: UITweener and TweenPosition/TweenScale/TweenColor/TweenAlpha, and SpringPosition.
+// An enabled tween goes in a straight line from `from` to `to` (or back) over `duration` seconds of real time, so it
+// also runs while Time.timeScale is 0 (the pause screen). Data sets UITweener duration and each tween's from and to.
 using UnityEngine;
 
-// Real-time steps, so tweens keep running while Time.timeScale is 0 (the pause screen).
-public class IgnoreTimeScale : MonoBehaviour
+public abstract class UITweener : MonoBehaviour
 {
-    float mTimeStart;
-
-    protected void OnEnable()
-    {
-        mTimeStart = Time.realtimeSinceStartup;
-    }
-
-    protected float UpdateRealTimeDelta()
-    {
-        float now = Time.realtimeSinceStartup;
-        float delta = Mathf.Clamp(now - mTimeStart, 0f, 1f);
-        mTimeStart = now;
-        return delta;
-    }
-}
-
-public abstract class UITweener : IgnoreTimeScale
-{
-    public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
+    public enum Method { Linear }
     public enum Style { Once, Loop, PingPong }
     public delegate void OnFinished(UITweener tween);
 
@@ -35,102 +16,47 @@ public abstract class UITweener : IgnoreTimeScale
     public string callWhenFinished;
     public OnFinished onFinished;
 
-    float mDuration;
-    float mAmountPerDelta = 1f;
-    float mFactor;
+    bool forward = true;
+    float done;       // 0 at from, 1 at to
+    float lastTime;
 
-    // Signed progress per second: 1/duration, negative while playing backwards.
-    float amountPerDelta
+    void OnEnable()
     {
-        get
-        {
-            if (mDuration != duration)
-            {
-                mDuration = duration;
-                float sign = mAmountPerDelta < 0f ? -1f : 1f;
-                mAmountPerDelta = (duration > 0f ? 1f / duration : 1000f) * sign;
-            }
-            return mAmountPerDelta;
-        }
+        lastTime = Time.realtimeSinceStartup;
     }
 
-    protected void Start()
+    // At the end of its way it calls onFinished(this) and eventReceiver's callWhenFinished(this), then stops unless
+    // those turned it round or reset it.
+    void Update()
     {
-        Update();
+        float step = duration > 0f ? (Time.realtimeSinceStartup - lastTime) / duration : 1f;
+        lastTime = Time.realtimeSinceStartup;
+        done = Mathf.Clamp01(forward ? done + step : done - step);
+        OnUpdate(done);
+        if (done != End) return;
+        if (onFinished != null) onFinished(this);
+        if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
+            eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
+        if (done == End) enabled = false;
     }
 
-    // Advances in real time; a Once tween that reaches its end samples it, calls onFinished(this)
-    // and eventReceiver's callWhenFinished(this), and disables itself unless those callbacks restarted it.
-    protected void Update()
-    {
-        mFactor += amountPerDelta * UpdateRealTimeDelta();
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f)
-            {
-                mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-                mAmountPerDelta = -mAmountPerDelta;
-            }
-            else if (mFactor < 0f)
-            {
-                mFactor = -mFactor;
-                mFactor -= Mathf.Floor(mFactor);
-                mAmountPerDelta = -mAmountPerDelta;
-            }
-        }
+    float End { get { return forward ? 1f : 0f; } }
 
-        if (style == Style.Once && (mFactor > 1f || mFactor < 0f))
-        {
-            mFactor = Mathf.Clamp01(mFactor);
-            Sample(mFactor);
-            if (onFinished != null) onFinished(this);
-            if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-                eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-            if ((mFactor == 1f && mAmountPerDelta > 0f) || (mFactor == 0f && mAmountPerDelta < 0f)) enabled = false;
-        }
-        else Sample(mFactor);
-    }
-
-    void Sample(float factor)
-    {
-        float val = Mathf.Clamp01(factor);
-        if (method == Method.EaseIn) val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-        else if (method == Method.EaseOut) val = Mathf.Sin(0.5f * Mathf.PI * val);
-        else if (method == Method.EaseInOut) val -= Mathf.Sin(val * 2f * Mathf.PI) / (2f * Mathf.PI);
-        else if (method == Method.BounceIn) val = Bounce(val);
-        else if (method == Method.BounceOut) val = 1f - Bounce(1f - val);
-        OnUpdate(val);
-    }
-
-    static float Bounce(float val)
-    {
-        if (val < 0.363636f) return 7.5685f * val * val;
-        if (val < 0.727272f) { val -= 0.545454f; return 7.5625f * val * val + 0.75f; }
-        if (val < 0.909090f) { val -= 0.818181f; return 7.5625f * val * val + 0.9375f; }
-        val -= 0.9545454f;
-        return 7.5625f * val * val + 0.984375f;
-    }
-
-    // Runs from the current point towards the end (forward) or the start (backwards).
+    // Runs on from where it is, towards `to` (forward) or `from`.
     public void Play(bool forward)
     {
-        mAmountPerDelta = Mathf.Abs(amountPerDelta);
-        if (!forward) mAmountPerDelta = -mAmountPerDelta;
+        this.forward = forward;
         enabled = true;
     }
 
-    // Back to the start of the current direction (the "to" end when playing backwards).
+    // Back to where the way in the current direction starts.
     public void Reset()
     {
-        mFactor = mAmountPerDelta < 0f ? 1f : 0f;
-        Sample(mFactor);
+        done = 1f - End;
+        OnUpdate(done);
     }
 
-    protected abstract void OnUpdate(float factor);
+    protected abstract void OnUpdate(float done);
 }
 
 public class TweenPosition : UITweener
@@ -138,7 +64,7 @@ public class TweenPosition : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    protected override void OnUpdate(float factor) { transform.localPosition = from * (1f - factor) + to * factor; }
+    protected override void OnUpdate(float done) { transform.localPosition = Vector3.Lerp(from, to, done); }
 }
 
 public class TweenScale : UITweener
@@ -146,7 +72,7 @@ public class TweenScale : UITweener
     public Vector3 from = Vector3.one;
     public Vector3 to = Vector3.one;
 
-    protected override void OnUpdate(float factor) { transform.localScale = from * (1f - factor) + to * factor; }
+    protected override void OnUpdate(float done) { transform.localScale = Vector3.Lerp(from, to, done); }
 }
 
 // Colours the first widget on this object or its children.
@@ -155,10 +81,10 @@ public class TweenColor : UITweener
     public Color from = Color.white;
     public Color to = Color.white;
 
-    protected override void OnUpdate(float factor)
+    protected override void OnUpdate(float done)
     {
         UIWidget w = GetComponentInChildren<UIWidget>();
-        if (w != null) w.color = Color.Lerp(from, to, factor);
+        if (w != null) w.color = Color.Lerp(from, to, done);
     }
 }
 
@@ -168,34 +94,22 @@ public class TweenAlpha : UITweener
     public float from = 1f;
     public float to = 1f;
 
-    protected override void OnUpdate(float factor)
+    protected override void OnUpdate(float done)
     {
         UIWidget w = GetComponentInChildren<UIWidget>();
-        if (w != null) w.alpha = Mathf.Lerp(from, to, factor);
+        if (w != null) w.alpha = Mathf.Lerp(from, to, done);
     }
 }
 
-// Eases the local position towards target (faster with more strength), then snaps and disables itself.
-public class SpringPosition : IgnoreTimeScale
+// A spring as stiff as can be: its object is at the target on the next frame, and it stops.
+public class SpringPosition : MonoBehaviour
 {
-    public Vector3 target = Vector3.zero;
-    public float strength = 10f;
-
-    float mThreshold;
+    Vector3 target;
 
     void Update()
     {
-        float delta = UpdateRealTimeDelta();
-        Transform t = transform;
-        if (mThreshold == 0f) mThreshold = (target - t.localPosition).magnitude * 0.001f;
-        // NGUI's spring: each millisecond covers strength/1000 of what is left.
-        float ms = Mathf.Round(delta * 1000f);
-        t.localPosition = Vector3.Lerp(t.localPosition, target, 1f - Mathf.Pow(1f - 0.001f * strength, ms));
-        if (mThreshold >= (target - t.localPosition).magnitude)
-        {
-            t.localPosition = target;
-            enabled = false;
-        }
+        transform.localPosition = target;
+        enabled = false;
     }
 
     public static SpringPosition Begin(GameObject go, Vector3 pos, float strength)
@@ -203,12 +117,7 @@ public class SpringPosition : IgnoreTimeScale
         SpringPosition sp = go.GetComponent<SpringPosition>();
         if (sp == null) sp = go.AddComponent<SpringPosition>();
         sp.target = pos;
-        sp.strength = strength;
-        if (!sp.enabled)
-        {
-            sp.mThreshold = 0f;
-            sp.enabled = true;
-        }
+        sp.enabled = true;
         return sp;
     }
 }
