@@ -92,8 +92,8 @@ public class AchievementManager: MonoBehaviour
 
     /// <summary>
     /// Expects "name;count;count;...;". The last field is never parsed, so "A;3;5;" sets
-    /// Triggers[0]=3 and Triggers[1]=5. It returns false for an unknown name, a non-numeric count
-    /// or more counts than triggers.
+    /// Triggers[0]=3 and Triggers[1]=5. It returns false only for an unknown name. A non-numeric
+    /// count or more counts than triggers throws.
     /// </summary>
     public bool LoadAchievement(string achievementParse)
     {
@@ -111,9 +111,7 @@ public class AchievementManager: MonoBehaviour
         {
             for (var i = 1; i < achievement.Length - 1; i++)
             {
-                int count;
-                if (i > aux.Triggers.Length || !int.TryParse(achievement[i], out count)) return false;
-                aux.Triggers[i - 1].Count = count;
+                aux.Triggers[i - 1].Count = int.Parse(achievement[i]);
             }
 
             // On Amazon, syncing waits for GameCircle. On Google, SyncAchievGoogle checks sign-in

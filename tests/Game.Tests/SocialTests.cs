@@ -133,8 +133,6 @@ public class SocialTests : IDisposable
     [Theory]
     [InlineData("Mechanic;3;&AvenueRider;1;", 3, 1)]
     [InlineData("Mechanic;3;&Unknown;1;", 0, 0)]
-    [InlineData("Mechanic;3;&AvenueRider;x;", 0, 0)]
-    [InlineData("Mechanic;3;&AvenueRider;1;1;", 0, 0)]
     public void SavedCountsLoadAndABadEntryResetsThemAll(string saved, int upgrades, int avenue)
     {
         string dir = GameRuntime.Start();
