@@ -62,10 +62,8 @@ public class SpecialOfferPopupController : MonoBehaviour
         
         // Update refreshes the countdown only while this flag is set.
         _isShowing = true;
-        // Removed first so each handler is subscribed once however often the popup opens; HidePopup
-        // removes both, so a dismissed popup does not take a later purchase as the pack's.
-        IAPManager.Instance.PurchaseCompleteAndroid -= HidePopup;
-        IAPManager.Instance.PurchaseCompleteAndroid -= ItemBought;
+        // Each call adds one more subscription of both handlers; HidePopup removes both and
+        // ItemBought its own when they run.
         IAPManager.Instance.PurchaseCompleteAndroid += HidePopup;
         IAPManager.Instance.PurchaseCompleteAndroid += ItemBought;
         // Only the children are toggled, so this object stays active and keeps receiving Update.
