@@ -27,11 +27,10 @@ public static class AmazonIAP
 
 public static class AmazonIAPManager
 {
-    static Action<bool> _sdkAvailable;
     public static event Action<bool> onSdkAvailableEvent
     {
-        add { _sdkAvailable += value; PluginCallbacks.Later(() => value(true)); }
-        remove { _sdkAvailable -= value; }
+        add { PluginCallbacks.Later(() => value(true)); }
+        remove { }
     }
     public static event Action<string> onGetUserIdResponseEvent;
     public static event Action itemDataRequestFailedEvent;

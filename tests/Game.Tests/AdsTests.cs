@@ -38,10 +38,8 @@ public class AdsTests
         Assert.NotNull(ads.AdBuddizManager);
         Assert.NotNull(ads.SomaManager);
         Assert.Contains("heyzap inited", log);
-        Assert.True(HZInterstitialAd.isAvailable("KAZ"));
+        Assert.True(ads.HeyzapManager.AdAvailable);
         Assert.True(ads.MediaBrixAdManager.MediabrixAvaliable);
-        Assert.True(AdColony.IsV4VCAvailable());
-        Assert.True(Vungle.isAdvertAvailable());
         Assert.DoesNotContain("letang", log);
 
         Engine.Run(2f);
@@ -56,15 +54,15 @@ public class AdsTests
         GameRuntime.Start();
         PlayerSaveUtil.Instance.NoAdsBoost = true;
         var ads = AdsManager.Instance;
-        Offline(() => Engine.Step());
-        Assert.False(AdColony.IsV4VCAvailable());
-
+        string offline = Log(() => Offline(() => { Engine.Step(); ads.AdColonyManager.ShowVideo(); }));
         Engine.Step();
         Engine.Step();
+        string online = Log(() => { ads.AdColonyManager.ShowVideo(); ads.VungleManager.VungleShowVideo(0); });
 
-        Assert.True(AdColony.IsV4VCAvailable());
-        Assert.True(Vungle.isAdvertAvailable());
-        Assert.False(HZInterstitialAd.isAvailable("KAZ"));
+        Assert.Contains("V4VC FAILED!", offline);
+        Assert.Contains("AdColony: showing video ad", online);
+        Assert.Contains("Vungle: showing incentivized ad", online);
+        Assert.False(ads.HeyzapManager.AdAvailable);
         Assert.False(ads.MediaBrixAdManager.MediabrixAvaliable);
     }
 

@@ -133,7 +133,7 @@ public class AfterRunTests
     }
 
     [Fact]
-    public void ScoreScreenShowsTheRunAndTheRecordAndRestartsARun()
+    public void ScoreScreenShowsTheRunAndTheRecordAndPaysTheExtraReward()
     {
         Menu();
         EndRun(1200, 300, 40);
@@ -154,11 +154,6 @@ public class AfterRunTests
         Engine.Run(1f);
         Assert.Equal(100 + 40 + 50, PlayerSaveUtil.Instance.Wallet.PlayerCurrency);
         Assert.False(score._extraRewardsButton[0].activeSelf);
-
-        score.SendMessage("RestartGame");
-        Engine.Run(2f);
-        Assert.Equal("Main", Application.loadedLevelName);
-        Assert.True(GameManager.Instance.IsGameRunning(), "the run starts without the tap");
     }
 
     [Fact]

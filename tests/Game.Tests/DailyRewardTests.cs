@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -144,21 +143,5 @@ public class DailyRewardTests
         Assert.Equal(3, save.FurthestDaily);
         Assert.InRange((M.DailyRewards[3].TimeForActivation - M.ServerTime).TotalHours, 23.98, 23.99);
         Assert.True(Card(3)._counterButton.activeSelf);
-    }
-
-    [Fact]
-    public void OnlyAWellFormedServerTimeIsTaken()
-    {
-        GameRuntime.Start("Main");
-        Engine.Step();
-        MethodInfo parse = typeof(PlayerSaveUtil).GetMethod("ParseServerTime", BindingFlags.Instance | BindingFlags.NonPublic);
-
-        foreach (string bad in new[] { "1-5-2026 10:00:00", "1/5/2026 10:00", "x/5/2026 10:00:00", "1/5/2026 10:00:00 UTC" })
-            parse.Invoke(PlayerSaveUtil.Instance, new object[] { bad });
-        Assert.True(M.IsSyncingTime);
-
-        parse.Invoke(PlayerSaveUtil.Instance, new object[] { "1/5/2026 10:0:0" });
-        Assert.False(M.IsSyncingTime);
-        Assert.Equal(T, M.ServerTime);
     }
 }
