@@ -52,6 +52,11 @@ public class CollectibleCoinBehavior : CollectibleBehaviorBase
     // Update is called once per frame
     void Update()
     {
+        // Only a hero on the run pulls coins, not the idle one on the menu.
+        if (!GameManagerWrapper.Instance.GetHero().Playing)
+        {
+            return;
+        }
 
         // The distance is scaled by 0.1 * MagnetVelocity before the range check. For example, a
         // gap of 20 with MagnetVelocity 5 gives 10. _magnetLvl must be a valid index into

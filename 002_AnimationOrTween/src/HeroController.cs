@@ -33,6 +33,7 @@ public class HeroController : MonoBehaviour
 	public VehicleController CurrentVehicle { get { return _currentVehicle; } }
 	public bool Dead { get { return _dead; } }
 	public bool Pause { get { return _pause; } }
+	public bool Playing { get { return _playing; } }
 
 	/// <summary>
 	/// The saved upgrades of the selected hero, read on first use.

@@ -60,6 +60,7 @@ public class VehicleBeamShootBehavior : MonoBehaviour {
 			e.transform.parent = transform;
 			e.transform.position = _middleGun.position;
 			e.transform.rotation = _middleGun.rotation;
+			e.gameObject.SetActive(false);
 			
 			_beamBehavior[i] = e.GetComponent<BeamBehavior>();
 		}

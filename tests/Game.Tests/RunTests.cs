@@ -122,6 +122,24 @@ public class RunTests
         Assert.Equal(RewardTracker.Instance.AmountOfCoinGained, RewardTracker.Instance.CoinCollectionInfo.Count);
     }
 
+    // The Lambretta's magnet (Main reloaded, its road opening with a coin near the hero) and Santa's beam.
+    [Theory]
+    [InlineData(HeroWalletInfo.HeroType.Girl)]
+    [InlineData(HeroWalletInfo.HeroType.Santa)]
+    public void NothingIsCollectedBeforeTheTap(HeroWalletInfo.HeroType type)
+    {
+        string dir = GameRuntime.Start();
+        PlayerPrefs.SetInt("PlayerSelectedHero", (int)type);
+        StartRun(dir, invulnerable: true);
+        Engine.Run(3);
+        string log = Log(() => { Engine.Load("Main"); Engine.Run(3); });
+        Assert.DoesNotContain("Exception", log);
+        Assert.DoesNotContain("CoinPickup plays", log);
+
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        Assert.Contains("CoinPickup plays", Log(() => Engine.Run(3)));
+    }
+
     [Fact]
     public void HudShowsTheRunLifeBarsAndPointPops()
     {
