@@ -24,6 +24,7 @@ public class HeroController : MonoBehaviour
 	bool _pause;
 	bool _playing;
 	bool _transformed;
+	bool _shieldUsed;
 	float _invulnerableTime;
 	VehicleController[] _vehicles;
 	List<VehicleController> _readyVehicles = new List<VehicleController>();
@@ -268,7 +269,7 @@ public class HeroController : MonoBehaviour
 
 	/// <summary>
 	/// A zombie kills with the death hit event, a prop with the death crash. A transformed vehicle
-	/// smashes it instead, losing time.
+	/// smashes it instead, losing time; a Shield upgrade's armour takes the run's first such hit.
 	/// </summary>
 	void Hit(Collider other)
 	{
@@ -287,6 +288,12 @@ public class HeroController : MonoBehaviour
 		}
 		if (_invulnerableTime > 0f)
 		{
+			return;
+		}
+		if (!_shieldUsed && HeroUpgrades.GetUpgradeLevel(HeroUpgrade.AttributeType.Shield) > 0)
+		{
+			_shieldUsed = true;
+			EventManager.Instance.PlayHeroHitEvent();
 			return;
 		}
 

@@ -113,6 +113,22 @@ public class InRunTests
     }
 
     [Fact]
+    public void AShieldTakesTheRunsFirstHitAndTheNextEndsTheRun()
+    {
+        HeroController hero = StartRun();
+        Wallet.GetHeroOfType(HeroWalletInfo.HeroType.Girl).AddUpgradeOfType(HeroUpgrade.AttributeType.Shield, 1);
+        foreach (bool dies in new[] { false, true })
+        {
+            Engine.Run(1.5f);
+            Engine.Objects.Select(o => o.GetComponent<ZombieController>())
+                .First(z => z != null && z.gameObject.activeInHierarchy && z.transform.position.z > 10).transform.position = hero.CurrentVehicle.transform.position;
+            Engine.Step();
+            Assert.Equal(dies, hero.Dead);
+            Assert.Equal(!dies, GameRuntime.Find("HeroHitEvent").activeInHierarchy);
+        }
+    }
+
+    [Fact]
     public void ADestroyedBarricadeCountsForTheObstacleMissionAndGivesItsPoints()
     {
         StartRun(invulnerable: true, missions: "DestroyBarricades");
