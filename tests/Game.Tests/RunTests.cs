@@ -140,6 +140,22 @@ public class RunTests
         Assert.Contains("CoinPickup plays", Log(() => Engine.Run(3)));
     }
 
+    // A coin passing 9 units to the side is out of the first level's reach and within the last's.
+    [Theory]
+    [InlineData(0, false)]
+    [InlineData(3, true)]
+    public void EachMagnetLevelReachesFurther(int level, bool pulled)
+    {
+        string dir = GameRuntime.Start();
+        PlayerPrefs.SetInt("HeroUpgradeGirlMagnet", level);
+        HeroController hero = StartRun(dir, invulnerable: true);
+        Engine.Run(1.5f);
+        CollectibleCoinBehavior coin = Live<CollectibleCoinBehavior>().First(c => c.transform.position.z > 10);
+        coin.transform.position = hero.CurrentVehicle.transform.position + new Vector3(9, 0, 0);
+        Engine.Run(1);
+        Assert.Equal(pulled, coin.transform.position.x < 8);
+    }
+
     [Fact]
     public void HudShowsTheRunLifeBarsAndPointPops()
     {
