@@ -157,6 +157,17 @@ public class RunTests
     }
 
     [Fact]
+    public void ALongRunEntersADistrictAndCountsItsRide()
+    {
+        StartRun(invulnerable: true);
+        AchievementDatabase achievements = AchievementManager.Instance.AchievementList;
+        System.Func<int> rides = () => achievements.FindAchievement("AvenueRider").GetTrigger("rideAvenue").Count
+            + achievements.FindAchievement("BronxRider").GetTrigger("rideBronx").Count;
+        RunUntil(() => rides() > 0, 60);
+        Assert.Equal(1, rides());
+    }
+
+    [Fact]
     public void HudShowsTheRunLifeBarsAndPointPops()
     {
         StartRun(invulnerable: true);
