@@ -53,7 +53,8 @@ public class HeroController : MonoBehaviour
 
 	/// <summary>
 	/// Runs before the vehicles' Start, which overwrites their hero type with the selected one.
-	/// The first vehicle rides when none matches.
+	/// The first vehicle rides when none matches. The hero is every vehicle's base position, the
+	/// rest pose the transformations' steering tilts from.
 	/// </summary>
 	void Awake()
 	{
@@ -78,6 +79,7 @@ public class HeroController : MonoBehaviour
 
 		foreach (VehicleController vehicle in vehicles)
 		{
+			vehicle.VehicleBasePosition = transform;
 			VehicleCollisionBehavior collision = vehicle.GetComponent<VehicleCollisionBehavior>();
 			collision.AddEventNotifyCollision(OnVehicleCollision);
 			collision.AddEventNotifyTrigger(OnVehicleTrigger);

@@ -112,6 +112,24 @@ public class InRunTests
         Assert.Equal(basicKills, Mission("KillZombies").ZombieObjectives[0].Completed);
     }
 
+    // The mecha tilts its root against the move, the mower yaws toward it.
+    [Theory]
+    [InlineData(ContentEnums.HeroTransformationType.HeroTransformationMecha, "RootTransform", -1)]
+    [InlineData(ContentEnums.HeroTransformationType.HeroTransformationLawMower, "LawnMower", 1)]
+    public void TransformationVehiclesSteerIntoTheirMove(ContentEnums.HeroTransformationType type, string turned, int sign)
+    {
+        HeroController hero = StartRun(invulnerable: true);
+        Engine.Run(1.5f);
+        Assert.DoesNotContain("Exception", Log(() =>
+        {
+            hero.BeginTransformation(type);
+            Engine.Run(1.5f);
+            Engine.Touch(600, 240, 1);
+            Engine.Run(0.2f);
+        }));
+        Assert.True(sign * GameRuntime.Find(turned).transform.localRotation.y > 0.05f);
+    }
+
     [Fact]
     public void AShieldTakesTheRunsFirstHitAndTheNextEndsTheRun()
     {
