@@ -24,6 +24,7 @@ public class HeroController : MonoBehaviour
 	bool _pause;
 	bool _playing;
 	bool _transformed;
+	bool _shieldUsed;
 	float _invulnerableTime;
 	VehicleController[] _vehicles;
 	List<VehicleController> _readyVehicles = new List<VehicleController>();
@@ -33,6 +34,7 @@ public class HeroController : MonoBehaviour
 	public VehicleController CurrentVehicle { get { return _currentVehicle; } }
 	public bool Dead { get { return _dead; } }
 	public bool Pause { get { return _pause; } }
+	public bool Playing { get { return _playing; } }
 
 	/// <summary>
 	/// The saved upgrades of the selected hero, read on first use.
@@ -51,7 +53,8 @@ public class HeroController : MonoBehaviour
 
 	/// <summary>
 	/// Runs before the vehicles' Start, which overwrites their hero type with the selected one.
-	/// The first vehicle rides when none matches.
+	/// The first vehicle rides when none matches. The hero is every vehicle's base position, the
+	/// rest pose the transformations' steering tilts from.
 	/// </summary>
 	void Awake()
 	{
@@ -76,6 +79,7 @@ public class HeroController : MonoBehaviour
 
 		foreach (VehicleController vehicle in vehicles)
 		{
+			vehicle.VehicleBasePosition = transform;
 			VehicleCollisionBehavior collision = vehicle.GetComponent<VehicleCollisionBehavior>();
 			collision.AddEventNotifyCollision(OnVehicleCollision);
 			collision.AddEventNotifyTrigger(OnVehicleTrigger);
@@ -267,7 +271,7 @@ public class HeroController : MonoBehaviour
 
 	/// <summary>
 	/// A zombie kills with the death hit event, a prop with the death crash. A transformed vehicle
-	/// smashes it instead, losing time.
+	/// smashes it instead, losing time; a Shield upgrade's armour takes the run's first such hit.
 	/// </summary>
 	void Hit(Collider other)
 	{
@@ -286,6 +290,12 @@ public class HeroController : MonoBehaviour
 		}
 		if (_invulnerableTime > 0f)
 		{
+			return;
+		}
+		if (!_shieldUsed && HeroUpgrades.GetUpgradeLevel(HeroUpgrade.AttributeType.Shield) > 0)
+		{
+			_shieldUsed = true;
+			EventManager.Instance.PlayHeroHitEvent();
 			return;
 		}
 

@@ -122,6 +122,51 @@ public class RunTests
         Assert.Equal(RewardTracker.Instance.AmountOfCoinGained, RewardTracker.Instance.CoinCollectionInfo.Count);
     }
 
+    // The Lambretta's magnet (Main reloaded, its road opening with a coin near the hero) and Santa's beam.
+    [Theory]
+    [InlineData(HeroWalletInfo.HeroType.Girl)]
+    [InlineData(HeroWalletInfo.HeroType.Santa)]
+    public void NothingIsCollectedBeforeTheTap(HeroWalletInfo.HeroType type)
+    {
+        string dir = GameRuntime.Start();
+        PlayerPrefs.SetInt("PlayerSelectedHero", (int)type);
+        StartRun(dir, invulnerable: true);
+        Engine.Run(3);
+        string log = Log(() => { Engine.Load("Main"); Engine.Run(3); });
+        Assert.DoesNotContain("Exception", log);
+        Assert.DoesNotContain("CoinPickup plays", log);
+
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        Assert.Contains("CoinPickup plays", Log(() => Engine.Run(3)));
+    }
+
+    // A coin passing 9 units to the side is out of the first level's reach and within the last's.
+    [Theory]
+    [InlineData(0, false)]
+    [InlineData(3, true)]
+    public void EachMagnetLevelReachesFurther(int level, bool pulled)
+    {
+        string dir = GameRuntime.Start();
+        PlayerPrefs.SetInt("HeroUpgradeGirlMagnet", level);
+        HeroController hero = StartRun(dir, invulnerable: true);
+        Engine.Run(1.5f);
+        CollectibleCoinBehavior coin = Live<CollectibleCoinBehavior>().First(c => c.transform.position.z > 10);
+        coin.transform.position = hero.CurrentVehicle.transform.position + new Vector3(9, 0, 0);
+        Engine.Run(1);
+        Assert.Equal(pulled, coin.transform.position.x < 8);
+    }
+
+    [Fact]
+    public void ALongRunEntersADistrictAndCountsItsRide()
+    {
+        StartRun(invulnerable: true);
+        AchievementDatabase achievements = AchievementManager.Instance.AchievementList;
+        System.Func<int> rides = () => achievements.FindAchievement("AvenueRider").GetTrigger("rideAvenue").Count
+            + achievements.FindAchievement("BronxRider").GetTrigger("rideBronx").Count;
+        RunUntil(() => rides() > 0, 60);
+        Assert.Equal(1, rides());
+    }
+
     [Fact]
     public void HudShowsTheRunLifeBarsAndPointPops()
     {
