@@ -162,6 +162,7 @@ public class GameManager : MonoBehaviour
 		GameUIManager.Instance.GameStarted();
 		GameUIManager.Instance.HUDPanel.PowerUpPanel.GameStarted();
 		StartCoroutine(GameUIManager.Instance.HUDPanel.Tutorial.GameStarted());
+		AdsManager.Instance.MediaBrixAdManager.StartMediaBrixViews();
 
 		StartPlaying();
 

@@ -245,6 +245,27 @@ public class InRunTests
     }
 
     [Fact]
+    public void AnUnlockedMediaBrixVideoPlaysOnTheReviveScreenAndRevivesOnce()
+    {
+        // From the splash, which starts the ad networks before Main.
+        GameRuntime.Start();
+        PlayerPrefs.SetInt("FirstGameSession", 0);
+        Engine.Load("Splash");
+        RunUntil(() => GameManager.Instance != null, 5);
+        Engine.Step();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        HeroController hero = GameManager.Instance.Hero;
+        AdsManager.Instance.gameObject.SendMessage("UnlockMediaBrixRevive");
+        RunUntil(() => hero.Dead, 30);
+        RunUntil(() => !hero.Dead, 5);
+        Assert.False(hero.Dead);
+
+        RunUntil(() => hero.Dead, 30);
+        Engine.Run(4);
+        Assert.True(hero.Dead);
+    }
+
+    [Fact]
     public void ASponsorVideoRevivesOnceThenTooFewCoinsAskForAnUpsellAndEnoughPay()
     {
         HeroController hero = StartRun();
