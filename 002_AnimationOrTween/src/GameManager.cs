@@ -413,12 +413,13 @@ public class GameStateStart : GameManager.GameState
 {
 	/// <summary>
 	/// A restart or a play from the heroes screen skips the tap, on the first frame, once every
-	/// loaded object has started.
+	/// loaded object has started; only that one load of Main.
 	/// </summary>
 	public override void Update()
 	{
 		if (ScreenFlowRecorder.Instance.StartGameAutomaticly)
 		{
+			ScreenFlowRecorder.Instance.StartGameAutomaticly = false;
 			_owner.StartGame();
 		}
 		else

@@ -159,6 +159,12 @@ public class AfterRunTests
         Engine.Run(2f);
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.True(GameManager.Instance.IsGameRunning(), "the run starts without the tap");
+
+        // Quit from the pause screen: Main waits for the tap again.
+        GameUIManager.Instance.HUDPanel.SendMessage("PauseGame");
+        GameManager.Instance._pauseScreen.SendMessage("Quit");
+        Engine.Run(2f);
+        Assert.True(GameManager.Instance.IsOnTapToStart());
     }
 
     [Fact]
