@@ -275,8 +275,10 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A revive boost pays first, then coins; with too few coins the upsell is offered while the
-	/// countdown waits. Once revived, further presses pay nothing.
+	/// A revive boost pays first, then coins: the wallet and this run's coins, as the revive screen
+	/// counts them (the wallet may stay below zero until GameOver books the run's coins); with too
+	/// few coins the upsell is offered while the countdown waits. Once revived, further presses pay
+	/// nothing.
 	/// </summary>
 	void RevivePressed()
 	{
@@ -290,7 +292,7 @@ public class GameManager : MonoBehaviour
 		{
 			wallet.ConsumeBoost(BoostWalletInfo.BoostType.Revive, 1);
 		}
-		else if (wallet.PlayerCurrency >= _reviveCost)
+		else if (wallet.PlayerCurrency + RewardTracker.Instance.AmountOfCoinGained >= _reviveCost)
 		{
 			wallet.SetCurrency(wallet.PlayerCurrency - _reviveCost);
 		}

@@ -245,6 +245,23 @@ public class InRunTests
     }
 
     [Fact]
+    public void CoinsPayTheReviveOutOfTheWalletAndTheRunsCoinsAsTheScreenCountsThem()
+    {
+        HeroController hero = StartRun();
+        Wallet.ConsumeBoost(BoostWalletInfo.BoostType.Revive, 1);
+        RunUntil(() => hero.Dead, 30);
+        int coins = RewardTracker.Instance.AmountOfCoinGained;
+        Assert.True(coins > 0);
+        Wallet.PlayerCurrency = 500 - coins;
+        Engine.Run(2.5f);
+        Assert.Equal("500", Revive._playerCurrencyLabel.text);
+
+        Revive.ScreenRevivePressed();
+        Assert.False(hero.Dead);
+        Assert.Equal(-coins, Wallet.PlayerCurrency);
+    }
+
+    [Fact]
     public void AnUnlockedMediaBrixVideoPlaysOnTheReviveScreenAndRevivesOnce()
     {
         // From the splash, which starts the ad networks before Main.
