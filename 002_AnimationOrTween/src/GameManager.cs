@@ -381,7 +381,8 @@ public class GameManager : MonoBehaviour
 		save.Wallet.SetCurrency(save.Wallet.PlayerCurrency + tracker.AmountOfCoinGained);
 
 		tracker.RecordPointsBeforeThisRun = save.PlayerBestRecord;
-		int record = (int)tracker.DistanceRan + (int)tracker.TotalPoints;
+		// Rounded as the score screen's "#,##0" shows the run's points and distance.
+		int record = (int)System.Math.Round(tracker.TotalPoints + tracker.DistanceRan, System.MidpointRounding.AwayFromZero);
 		tracker.NewRecord = record > save.PlayerBestRecord;
 		if (tracker.NewRecord)
 		{

@@ -105,6 +105,19 @@ public class AfterRunTests
     }
 
     [Fact]
+    public void TheNewRecordIsSavedAsTheScoreScreenRoundsTheRun()
+    {
+        Menu();
+        EndRun(120.6f, 40, 0);
+        Find<MissionsScreenHandler>().SendMessage("Skip");
+        Engine.Run(2f);
+        Find<PointsAnimationScreenHandler>().SendMessage("SkipToScore");
+        Engine.Run(2f);
+        Assert.Equal("161 pts", Find<ScoreScreenHandler>()._pointsMade.text);
+        Assert.Equal("161 pts", Find<SceneNumberSetup>()._bestScore.text);
+    }
+
+    [Fact]
     public void SkippingAMissionPaysItsCostOrAsksForCoins()
     {
         Menu();

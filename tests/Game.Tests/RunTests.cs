@@ -162,7 +162,7 @@ public class RunTests
         // The revive screen comes first; its countdown running out ends the run.
         RunUntil(() => ScreenFlowRecorder.Instance.LoadingScene, 10);
         RewardTracker tracker = RewardTracker.Instance;
-        int record = (int)tracker.DistanceRan + (int)tracker.TotalPoints;
+        int record = (int)System.Math.Round(tracker.DistanceRan + tracker.TotalPoints, System.MidpointRounding.AwayFromZero);
         Assert.True(tracker.AmountOfCoinGained > 0);
         Assert.Equal(wallet + tracker.AmountOfCoinGained, PlayerSaveUtil.Instance.Wallet.PlayerCurrency);
         Assert.True(tracker.NewRecord);
