@@ -92,19 +92,24 @@ public class GameManager : MonoBehaviour
 		GameObject goHero = Instantiate(_heroPrefab) as GameObject;
 		_hero = goHero.GetComponent<HeroController>();
 		_hero.SetupHeroVehicle(_hero.Vehicle, true);
+		EffectSpawner.Instance.AllocateEffects(_hero.Vehicle._tagEffectVehicleExplosion, 1);
 
 		// load interfaces
 		GameUIManager.Instance.Load();
-		_hero.GetComponent<HeroTransformation>().AddEventUpdateTransformation(GameUIManager.Instance.UpdateTransformationBar);
+		HeroTransformation transformation = _hero.GetComponent<HeroTransformation>();
+		transformation.AddEventSetupTransformation(GameUIManager.Instance.SetupTransformationBar);
+		transformation.AddEventUpdateTransformation(GameUIManager.Instance.UpdateTransformationBar);
 
 		InitStateMachine();
 	}
 
 	/// <summary>
-	/// The tap to start state is entered here, so the menu sees it from its first frame.
+	/// The tap to start state is entered here, so the menu sees it from its first frame. The
+	/// game-service sign-in starts with the first Main (SocialManager runs it once).
 	/// </summary>
 	void Start()
 	{
+		SocialManager.Instance.InitAllSocialNetwords();
 		// Time scale is global and a pause left in another scene would freeze this one.
 		Time.timeScale = 1.0f;
 		InputManager.Instance.EventInputDown += _hero.InputDown;
@@ -164,6 +169,8 @@ public class GameManager : MonoBehaviour
 		StartCoroutine(GameUIManager.Instance.HUDPanel.Tutorial.GameStarted());
 		AdsManager.Instance.MediaBrixAdManager.StartMediaBrixViews();
 
+		// The start close-up plays first and chains into the game entry.
+		EventManager.Instance.PlayStartEvent();
 		StartPlaying();
 
 		GameUIManager.Instance.HUDPanel.InGameFacebookManager.GetNextFriendToBeat();
@@ -240,6 +247,10 @@ public class GameManager : MonoBehaviour
 		Time.timeScale = pause ? 0.0f : 1.0f;
 		LevelManager.Instance.SetPause(pause);
 		_hero.SetPause(pause);
+		if (pause)
+			GameUIManager.Instance.HUDPanel.PauseAllAnims();
+		else
+			GameUIManager.Instance.HUDPanel.ResumeAllAnims();
 	}
 
 	/// <summary>
@@ -361,7 +372,7 @@ public class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// Books the run: missions' XP, the coins into the wallet, the best record; then saves and
-	/// unloads the level.
+	/// unloads the level, a cut-in still playing cancelled.
 	/// </summary>
 	public void GameOver()
 	{
@@ -392,6 +403,7 @@ public class GameManager : MonoBehaviour
 
 		_fsm.SetNextState(_statePause);
 		_fsm.ChangeState();
+		EventManager.Instance.CancelAllEvents();
 		LevelManager.Instance.Unload();
 	}
 
@@ -446,12 +458,13 @@ public class GameStateGameOver : GameManager.GameState
 	private float _timer;
 
 	/// <summary>
-	/// The world stops where the hero died while the death event plays.
+	/// The world stops where the hero died, its vehicle exploding, while the death event plays.
 	/// </summary>
 	public override void OnEnterState()
 	{
 		_timer = 0;
 		SceneBlockManager.Instance.SetHalt(true);
+		_owner.Hero.CurrentVehicle.PlayVehicleExplosionEffect();
 	}
 
 	public override void Update()

@@ -93,6 +93,7 @@ public class InRunTests
         Engine.Run(1.5f);
         hero.BeginTransformation(ContentEnums.HeroTransformationType.HeroTransformationMecha);
         Assert.Equal("Mecha", hero.CurrentVehicle.name);
+        Assert.True(Hud.TransformationTimer.gameObject.activeSelf, "the bar is set up as it begins");
         Engine.Run(1.5f);
         int basicKills = Mission("KillZombies").ZombieObjectives[0].Completed;
         UISlider bar = Hud.TransformationTimer.GetComponent<UISlider>();
@@ -141,6 +142,22 @@ public class InRunTests
         Assert.Equal(LocaleManager.GetString("completed"), inspectors[1]._description.text);
         Assert.Equal(Mission("KillZombies").GetProgressString(), inspectors[0]._progress.text);
         Assert.Equal("Collect 20 coins", inspectors[2]._description.text);
+    }
+
+    [Fact]
+    public void TheRunStartsWithTheCloseUpAQuitCancelsTheCutInAndSignInStartsOnce()
+    {
+        string log = Log(() => StartRun());
+        Assert.True(GameRuntime.Find("StartCloseup").activeSelf);
+        Engine.Run(1.1f);
+        Assert.True(GameRuntime.Find("GameEntry").activeSelf, "the close-up chains into the game entry");
+
+        Hud.gameObject.SendMessage("PauseGame");
+        GameManager.Instance._pauseScreen.SendMessage("Quit");
+        Assert.False(GameRuntime.Find("GameEntry").activeSelf);
+        log += Log(() => Engine.Run(2f));
+        Assert.True(GameManager.Instance.IsOnTapToStart());
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "PlayServices will authenticate"));
     }
 
     [Fact]
@@ -226,6 +243,8 @@ public class InRunTests
     {
         HeroController hero = StartRun();
         RunUntil(() => hero.Dead, 30);
+        Engine.Step();
+        Assert.True(GameRuntime.Find("VehicleExplosion").activeInHierarchy);
         Engine.Run(2.5f);
         Assert.True(Revive.gameObject.activeSelf);
         Assert.Equal("500", Revive._reviveCostLabel.text);

@@ -59,7 +59,7 @@ public class RunTests
     public void TouchSteersTheVehicleAndItsGunsFire()
     {
         HeroController hero = StartRun();
-        Engine.Run(1.5f);
+        Engine.Run(2.5f);
         Engine.Touch(600, 240, 1);
         Engine.Run(1);
         Assert.Equal(2.5f, hero.CurrentVehicle.transform.position.x, 1);
@@ -113,7 +113,7 @@ public class RunTests
     public void CoinsFlyToTheVehicleAndCount()
     {
         HeroController hero = StartRun(invulnerable: true);
-        Engine.Run(1.2f);
+        Engine.Run(2.2f);
         Engine.Touch(600, 240, 1);
         Engine.Run(5);
 
