@@ -92,19 +92,24 @@ public class GameManager : MonoBehaviour
 		GameObject goHero = Instantiate(_heroPrefab) as GameObject;
 		_hero = goHero.GetComponent<HeroController>();
 		_hero.SetupHeroVehicle(_hero.Vehicle, true);
+		EffectSpawner.Instance.AllocateEffects(_hero.Vehicle._tagEffectVehicleExplosion, 1);
 
 		// load interfaces
 		GameUIManager.Instance.Load();
-		_hero.GetComponent<HeroTransformation>().AddEventUpdateTransformation(GameUIManager.Instance.UpdateTransformationBar);
+		HeroTransformation transformation = _hero.GetComponent<HeroTransformation>();
+		transformation.AddEventSetupTransformation(GameUIManager.Instance.SetupTransformationBar);
+		transformation.AddEventUpdateTransformation(GameUIManager.Instance.UpdateTransformationBar);
 
 		InitStateMachine();
 	}
 
 	/// <summary>
-	/// The tap to start state is entered here, so the menu sees it from its first frame.
+	/// The tap to start state is entered here, so the menu sees it from its first frame. The
+	/// game-service sign-in starts with the first Main (SocialManager runs it once).
 	/// </summary>
 	void Start()
 	{
+		SocialManager.Instance.InitAllSocialNetwords();
 		// Time scale is global and a pause left in another scene would freeze this one.
 		Time.timeScale = 1.0f;
 		InputManager.Instance.EventInputDown += _hero.InputDown;
@@ -162,7 +167,10 @@ public class GameManager : MonoBehaviour
 		GameUIManager.Instance.GameStarted();
 		GameUIManager.Instance.HUDPanel.PowerUpPanel.GameStarted();
 		StartCoroutine(GameUIManager.Instance.HUDPanel.Tutorial.GameStarted());
+		AdsManager.Instance.MediaBrixAdManager.StartMediaBrixViews();
 
+		// The start close-up plays first and chains into the game entry.
+		EventManager.Instance.PlayStartEvent();
 		StartPlaying();
 
 		GameUIManager.Instance.HUDPanel.InGameFacebookManager.GetNextFriendToBeat();
@@ -239,6 +247,10 @@ public class GameManager : MonoBehaviour
 		Time.timeScale = pause ? 0.0f : 1.0f;
 		LevelManager.Instance.SetPause(pause);
 		_hero.SetPause(pause);
+		if (pause)
+			GameUIManager.Instance.HUDPanel.PauseAllAnims();
+		else
+			GameUIManager.Instance.HUDPanel.ResumeAllAnims();
 	}
 
 	/// <summary>
@@ -274,8 +286,10 @@ public class GameManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A revive boost pays first, then coins; with too few coins the upsell is offered while the
-	/// countdown waits. Once revived, further presses pay nothing.
+	/// A revive boost pays first, then coins: the wallet and this run's coins, as the revive screen
+	/// counts them (the wallet may stay below zero until GameOver books the run's coins); with too
+	/// few coins the upsell is offered while the countdown waits. Once revived, further presses pay
+	/// nothing.
 	/// </summary>
 	void RevivePressed()
 	{
@@ -289,7 +303,7 @@ public class GameManager : MonoBehaviour
 		{
 			wallet.ConsumeBoost(BoostWalletInfo.BoostType.Revive, 1);
 		}
-		else if (wallet.PlayerCurrency >= _reviveCost)
+		else if (wallet.PlayerCurrency + RewardTracker.Instance.AmountOfCoinGained >= _reviveCost)
 		{
 			wallet.SetCurrency(wallet.PlayerCurrency - _reviveCost);
 		}
@@ -358,7 +372,7 @@ public class GameManager : MonoBehaviour
 
 	/// <summary>
 	/// Books the run: missions' XP, the coins into the wallet, the best record; then saves and
-	/// unloads the level.
+	/// unloads the level, a cut-in still playing cancelled.
 	/// </summary>
 	public void GameOver()
 	{
@@ -378,7 +392,8 @@ public class GameManager : MonoBehaviour
 		save.Wallet.SetCurrency(save.Wallet.PlayerCurrency + tracker.AmountOfCoinGained);
 
 		tracker.RecordPointsBeforeThisRun = save.PlayerBestRecord;
-		int record = (int)tracker.DistanceRan + (int)tracker.TotalPoints;
+		// Rounded as the score screen's "#,##0" shows the run's points and distance.
+		int record = (int)System.Math.Round(tracker.TotalPoints + tracker.DistanceRan, System.MidpointRounding.AwayFromZero);
 		tracker.NewRecord = record > save.PlayerBestRecord;
 		if (tracker.NewRecord)
 		{
@@ -388,6 +403,7 @@ public class GameManager : MonoBehaviour
 
 		_fsm.SetNextState(_statePause);
 		_fsm.ChangeState();
+		EventManager.Instance.CancelAllEvents();
 		LevelManager.Instance.Unload();
 	}
 
@@ -412,12 +428,13 @@ public class GameStateStart : GameManager.GameState
 {
 	/// <summary>
 	/// A restart or a play from the heroes screen skips the tap, on the first frame, once every
-	/// loaded object has started.
+	/// loaded object has started; only that one load of Main.
 	/// </summary>
 	public override void Update()
 	{
 		if (ScreenFlowRecorder.Instance.StartGameAutomaticly)
 		{
+			ScreenFlowRecorder.Instance.StartGameAutomaticly = false;
 			_owner.StartGame();
 		}
 		else
@@ -441,12 +458,13 @@ public class GameStateGameOver : GameManager.GameState
 	private float _timer;
 
 	/// <summary>
-	/// The world stops where the hero died while the death event plays.
+	/// The world stops where the hero died, its vehicle exploding, while the death event plays.
 	/// </summary>
 	public override void OnEnterState()
 	{
 		_timer = 0;
 		SceneBlockManager.Instance.SetHalt(true);
+		_owner.Hero.CurrentVehicle.PlayVehicleExplosionEffect();
 	}
 
 	public override void Update()

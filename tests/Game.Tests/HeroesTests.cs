@@ -266,6 +266,12 @@ public class HeroesTests
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.True(GameManager.Instance.IsGameRunning());
         Assert.Same(HeroInfo(Hero.Ninja), GameManager.Instance.Hero.HeroUpgrades);
+
+        // Quit from the pause screen: Main waits for the tap again.
+        GameUIManager.Instance.HUDPanel.SendMessage("PauseGame");
+        GameManager.Instance._pauseScreen.SendMessage("Quit");
+        Engine.Run(2f);
+        Assert.True(GameManager.Instance.IsOnTapToStart());
     }
 
     [Theory]

@@ -93,6 +93,7 @@ public class InRunTests
         Engine.Run(1.5f);
         hero.BeginTransformation(ContentEnums.HeroTransformationType.HeroTransformationMecha);
         Assert.Equal("Mecha", hero.CurrentVehicle.name);
+        Assert.True(Hud.TransformationTimer.gameObject.activeSelf, "the bar is set up as it begins");
         Engine.Run(1.5f);
         int basicKills = Mission("KillZombies").ZombieObjectives[0].Completed;
         UISlider bar = Hud.TransformationTimer.GetComponent<UISlider>();
@@ -137,7 +138,7 @@ public class InRunTests
         Wallet.GetHeroOfType(HeroWalletInfo.HeroType.Girl).AddUpgradeOfType(HeroUpgrade.AttributeType.Shield, 1);
         foreach (bool dies in new[] { false, true })
         {
-            Engine.Run(1.5f);
+            Engine.Run(2.5f);
             Engine.Objects.Select(o => o.GetComponent<ZombieController>())
                 .First(z => z != null && z.gameObject.activeInHierarchy && z.transform.position.z > 10).transform.position = hero.CurrentVehicle.transform.position;
             Engine.Step();
@@ -175,6 +176,22 @@ public class InRunTests
         Assert.Equal(LocaleManager.GetString("completed"), inspectors[1]._description.text);
         Assert.Equal(Mission("KillZombies").GetProgressString(), inspectors[0]._progress.text);
         Assert.Equal("Collect 20 coins", inspectors[2]._description.text);
+    }
+
+    [Fact]
+    public void TheRunStartsWithTheCloseUpAQuitCancelsTheCutInAndSignInStartsOnce()
+    {
+        string log = Log(() => StartRun());
+        Assert.True(GameRuntime.Find("StartCloseup").activeSelf);
+        Engine.Run(1.1f);
+        Assert.True(GameRuntime.Find("GameEntry").activeSelf, "the close-up chains into the game entry");
+
+        Hud.gameObject.SendMessage("PauseGame");
+        GameManager.Instance._pauseScreen.SendMessage("Quit");
+        Assert.False(GameRuntime.Find("GameEntry").activeSelf);
+        log += Log(() => Engine.Run(2f));
+        Assert.True(GameManager.Instance.IsOnTapToStart());
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(log, "PlayServices will authenticate"));
     }
 
     [Fact]
@@ -260,6 +277,8 @@ public class InRunTests
     {
         HeroController hero = StartRun();
         RunUntil(() => hero.Dead, 30);
+        Engine.Step();
+        Assert.True(GameRuntime.Find("VehicleExplosion").activeInHierarchy);
         Engine.Run(2.5f);
         Assert.True(Revive.gameObject.activeSelf);
         Assert.Equal("500", Revive._reviveCostLabel.text);
@@ -276,6 +295,44 @@ public class InRunTests
         Engine.Run(2);
         Assert.True(GameManager.Instance.IsGameRunning());
         Assert.True(Distance > revived + 5);
+    }
+
+    [Fact]
+    public void CoinsPayTheReviveOutOfTheWalletAndTheRunsCoinsAsTheScreenCountsThem()
+    {
+        HeroController hero = StartRun();
+        Wallet.ConsumeBoost(BoostWalletInfo.BoostType.Revive, 1);
+        RunUntil(() => hero.Dead, 30);
+        int coins = RewardTracker.Instance.AmountOfCoinGained;
+        Assert.True(coins > 0);
+        Wallet.PlayerCurrency = 500 - coins;
+        Engine.Run(2.5f);
+        Assert.Equal("500", Revive._playerCurrencyLabel.text);
+
+        Revive.ScreenRevivePressed();
+        Assert.False(hero.Dead);
+        Assert.Equal(-coins, Wallet.PlayerCurrency);
+    }
+
+    [Fact]
+    public void AnUnlockedMediaBrixVideoPlaysOnTheReviveScreenAndRevivesOnce()
+    {
+        // From the splash, which starts the ad networks before Main.
+        GameRuntime.Start();
+        PlayerPrefs.SetInt("FirstGameSession", 0);
+        Engine.Load("Splash");
+        RunUntil(() => GameManager.Instance != null, 5);
+        Engine.Step();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        HeroController hero = GameManager.Instance.Hero;
+        AdsManager.Instance.gameObject.SendMessage("UnlockMediaBrixRevive");
+        RunUntil(() => hero.Dead, 30);
+        RunUntil(() => !hero.Dead, 5);
+        Assert.False(hero.Dead);
+
+        RunUntil(() => hero.Dead, 30);
+        Engine.Run(4);
+        Assert.True(hero.Dead);
     }
 
     [Fact]

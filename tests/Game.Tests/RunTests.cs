@@ -59,7 +59,7 @@ public class RunTests
     public void TouchSteersTheVehicleAndItsGunsFire()
     {
         HeroController hero = StartRun();
-        Engine.Run(1.5f);
+        Engine.Run(2.5f);
         Engine.Touch(600, 240, 1);
         Engine.Run(1);
         Assert.Equal(2.5f, hero.CurrentVehicle.transform.position.x, 1);
@@ -113,7 +113,7 @@ public class RunTests
     public void CoinsFlyToTheVehicleAndCount()
     {
         HeroController hero = StartRun(invulnerable: true);
-        Engine.Run(1.2f);
+        Engine.Run(2.2f);
         Engine.Touch(600, 240, 1);
         Engine.Run(5);
 
@@ -207,7 +207,7 @@ public class RunTests
         // The revive screen comes first; its countdown running out ends the run.
         RunUntil(() => ScreenFlowRecorder.Instance.LoadingScene, 10);
         RewardTracker tracker = RewardTracker.Instance;
-        int record = (int)tracker.DistanceRan + (int)tracker.TotalPoints;
+        int record = (int)System.Math.Round(tracker.DistanceRan + tracker.TotalPoints, System.MidpointRounding.AwayFromZero);
         Assert.True(tracker.AmountOfCoinGained > 0);
         Assert.Equal(wallet + tracker.AmountOfCoinGained, PlayerSaveUtil.Instance.Wallet.PlayerCurrency);
         Assert.True(tracker.NewRecord);
