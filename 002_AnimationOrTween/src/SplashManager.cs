@@ -9,6 +9,10 @@ public class SplashManager : MonoBehaviour
     UISplashManager _uiSplashManager;
 	// Use this for initialization
 	void Awake () {
+        if (!LocaleManager.Initialized)
+        {
+            LocaleManager.LoadDatabase();
+        }
         _uiSplashManager = _uiSplashManagerInstance.GetComponent<UISplashManager>();
 	}
 

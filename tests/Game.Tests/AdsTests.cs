@@ -283,9 +283,9 @@ public class AdsTests
     [Fact]
     public void RemindersAreScheduledAndTheGoldDiggerOnesRescheduled()
     {
-        GameRuntime.Start();
+        GameRuntime.Start("Splash");
         string daily = Log(() => DailyRewardsManager.Instance.AddRewardNotification(null));
-        Assert.Matches("Notification scheduled: " + LocaleManager.GetString("GameName") + " / " + LocaleManager.GetString("NewRewardNotification") + " in 8636[34]s", daily);
+        Assert.Matches("Notification scheduled: " + LocaleManager.GetString("GameName") + " / A new reward is waiting! in 8636[34]s", daily);
         Assert.Equal(1, PlayerSaveUtil.Instance.RewardNotification);
 
         string first = Log(() => GoldDiggerManager.Instance.ReleaseGoldDigger());
