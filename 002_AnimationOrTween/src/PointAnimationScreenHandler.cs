@@ -169,7 +169,7 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 			SocialManager.Instance.FacebookConnectionManager.AddActionToQueue(ButtonBragPressed);
 			SocialManager.Instance.FacebookConnectionManager.ChangeState(FacebookConnectionManager.FacebookState.LogIn);
 		}
-		if (!SocialManager.Instance.FacebookConnectionManager.HasAllPermissions()){
+		else if (!SocialManager.Instance.FacebookConnectionManager.HasAllPermissions()){
 			SocialManager.Instance.FacebookConnectionManager.AddActionToQueue(ButtonBragPressed);
 			SocialManager.Instance.FacebookConnectionManager.ChangeState(FacebookConnectionManager.FacebookState.GettingPermission);
 		}	

@@ -196,6 +196,23 @@ public class SocialTests : IDisposable
         Assert.Equal("No connection", PopupTitle);
     }
 
+    [Fact]
+    public void BragOnThePointsScreenSignsInAndPostsOnce()
+    {
+        Start();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        Engine.Step();
+        GameManager.Instance.FinishSession();
+        Engine.Run(2f);
+        GameRuntime.Find("MissionsScreenHandler").SendMessage("Skip");
+        Engine.Run(2f);
+
+        GameRuntime.Find("PointsAnimationScreenHandler").SendMessage("ButtonBragPressed");
+        Engine.Run(2f);
+
+        Assert.Single(Posts);
+    }
+
     // A run started from Main after connecting: the HUD shows the next friend above the score.
     [Fact]
     public void TheFriendToBeatIsShownAndReplacedWhenPassed()
