@@ -407,6 +407,7 @@ public class IAPManager : MonoBehaviour
     public void PerformUpsell(IAPProduct upsellProduct)
     {
         PopupController.Instance().DismissPopUp();
+        UpsellPopupController.Instance.StartedPerformingUpsell();
         if (upsellProduct != null)
         {
             AnaliticsManager.Instance.RegisterIAPUpsell(upsellProduct);

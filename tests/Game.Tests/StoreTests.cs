@@ -67,7 +67,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void CoinPurchaseTakesThePriceAndRefreshesTheCardsAndAShortfallOpensTheUpsell()
+    public void CoinPurchaseTakesThePriceAndRefreshesTheCardsAndAShortfallOpensTheUpsellThatItsPackCloses()
     {
         var store = OpenStore(coins: 400);
         var mecha = Cards(store)[0];
@@ -93,6 +93,9 @@ public class StoreTests
         Assert.Equal(250, Wallet.PlayerCurrency);
         Assert.Equal(0, Wallet.GetBoostQuantity(BoostWalletInfo.BoostType.SuperHeadStart));
         Assert.True(UpsellPopupController.Instance._singleCardPanel.activeInHierarchy);
+
+        Buy(UpsellPopupController.Instance._singleCard);
+        Assert.False(UpsellPopupController.Instance.gameObject.activeSelf);
     }
 
     [Fact]
