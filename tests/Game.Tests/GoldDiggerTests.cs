@@ -13,12 +13,18 @@ public class GoldDiggerTests
     static GameGoldDiggerSessionTracker Tracker { get { return GameGoldDiggerSessionTracker.Instance; } }
     static int Wallet { get { return PlayerSaveUtil.Instance.Wallet.PlayerCurrency; } }
 
-    // From the menu's Gold Digger button into the running game, as the program gets there.
+    static GameObject Button { get { return Find("GoldDiggerButton"); } }
+
+    // A visit (the first server time arms it two days ahead, the next is an hour into it), then the
+    // banner's button into the running game, as the program gets there.
     static void EnterRun()
     {
         GameRuntime.Start("Main");
-        Engine.Run(1);
-        GameUIManager.Instance.MainScreen.gameObject.SendMessage("GoToGoldDigger");
+        Engine.Step();
+        DailyRewardsManager.Instance.SetNewServerTime(T);
+        DailyRewardsManager.Instance.SetNewServerTime(PlayerSaveUtil.Instance.GoldDiggerTimmer.AddHours(1));
+        Engine.Run(0.5f);
+        Button.SendMessage("OnClick");
         RunUntil(() => Application.loadedLevelName == "GoldDigger", 5);
         Engine.Step();
         Assert.True(Run.IsGameRunning());
@@ -44,6 +50,7 @@ public class GoldDiggerTests
         DateTime next = PlayerSaveUtil.Instance.GoldDiggerTimmer;
         Assert.InRange((next - T).TotalHours, 47.99, 48.01);
         Assert.False(banner._timeLabel.gameObject.activeSelf);
+        Assert.False(Button.activeInHierarchy);
 
         DailyRewardsManager.Instance.SetNewServerTime(next.AddHours(1));
         Engine.Run(0.5f);
@@ -53,7 +60,7 @@ public class GoldDiggerTests
         Assert.StartsWith("Ends in 4h:59m:", banner._timeLabel.text);
 
         int reminder = PlayerSaveUtil.Instance.Notification1;
-        banner.gameObject.SendMessage("GoldDiggerClicked");
+        Button.SendMessage("OnClick");
         Assert.Equal(1, released);
         Assert.False(Digger.GoldDiggerActive);
         Assert.False(banner._timeLabel.gameObject.activeSelf);
