@@ -379,7 +379,7 @@ public class AnaliticsManager : MonoBehaviour
     }
 
 	// Use this for initialization
-	void Start () 
+	void Awake () 
     {
         StartSession();
 	}

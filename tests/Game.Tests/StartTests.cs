@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -19,5 +20,20 @@ public class StartTests
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.NotNull(GameManager.Instance);
         Assert.NotNull(GameRuntime.Find<MainScreenHandler>());
+    }
+
+    [Fact]
+    public void TheAnalyticsSessionStartsBeforeTheFirstEvent()
+    {
+        string log = GameRuntime.Log(() =>
+        {
+            GameRuntime.Start("Main");
+            Engine.Step();
+            GameUIManager.Instance.MainScreen.gameObject.SendMessage("OpenFriendsScreen");
+        });
+
+        var flurry = log.Split('\n').Where(l => l.StartsWith("Flurry: ")).ToArray();
+        Assert.True(flurry.Length > 1);
+        Assert.StartsWith("Flurry: session started", flurry[0]);
     }
 }
