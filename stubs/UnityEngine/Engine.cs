@@ -75,8 +75,11 @@ namespace UnityEngine
                 Time.Advance();
                 Input.BeginFrame();
                 StartPass();
-                ForEach("FixedUpdate");
-                Physics.Step();
+                if (Time.timeScale > 0)
+                {
+                    ForEach("FixedUpdate");
+                    Physics.Step();
+                }
                 ForEach("Update");
                 Scheduler.TickInvokes();
                 Scheduler.Tick();

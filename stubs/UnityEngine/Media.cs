@@ -101,7 +101,8 @@ namespace UnityEngine
             }
         }
         float time { get { return start < 0 ? 0 : (float)(Time.unscaled - start) * Math.Abs(pitch); } }
-        public void Play() { start = Time.unscaled; if (clip != null) Debug.Log("Audio: " + clip.name + " plays"); }
+        // A source on an inactive object does not play.
+        public void Play() { if (!gameObject.activeInHierarchy) return; start = Time.unscaled; if (clip != null) Debug.Log("Audio: " + clip.name + " plays"); }
         public void Stop() { if (isPlaying) Debug.Log("Audio: " + clip.name + " stops"); start = -1; }
         internal override void EngineEnable() { if (playOnAwake && clip != null) Play(); }
     }
