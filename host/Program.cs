@@ -57,6 +57,10 @@ static class Program
                 Engine.PressGui(w[1]);
                 Engine.Step();
                 return true;
+            case "pause":
+                Engine.Background(F(w[1]));
+                Engine.Step();
+                return true;
             case "wait":
                 Engine.Run(w.Count > 1 ? F(w[1]) : 1f);
                 return true;
@@ -71,14 +75,23 @@ static class Program
         }
     }
 
-    // The object by name (an instantiated prefab's "(Clone)" aside), else the one carrying a component of that class.
+    // The object by name (an instantiated prefab's "(Clone)" aside), else the one carrying a component of that class;
+    // NAME#N is the Nth such active object in the order `show` lists them.
     static GameObject Find(string name)
     {
-        var found = GameObject.Find(name);
+        int n = 1, hash = name.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out n)) name = name.Substring(0, hash);
+        var found = n == 1 ? GameObject.Find(name) : null;
         if (found != null) return found;
-        var active = Engine.Objects.Where(o => o.activeInHierarchy).ToList();
-        return active.FirstOrDefault(o => o.name.Replace("(Clone)", "") == name)
-            ?? active.FirstOrDefault(o => o.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == name));
+        var active = Engine.Objects.Where(o => o.transform.parent == null && o.activeSelf).SelectMany(o => Listed(o.transform)).ToList();
+        var matches = active.Where(o => o.name.Replace("(Clone)", "") == name).ToList();
+        if (matches.Count == 0) matches = active.Where(o => o.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == name)).ToList();
+        return matches.ElementAtOrDefault(n - 1);
+    }
+
+    static IEnumerable<GameObject> Listed(Transform t)
+    {
+        return new[] { t.gameObject }.Concat(t.Cast<Transform>().Where(c => c.gameObject.activeSelf).SelectMany(Listed));
     }
 
     static void Show()
@@ -112,6 +125,7 @@ static class Program
         float f;
         if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
         if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
+        if (s == "true" || s == "false") return s == "true";
         return s;
     }
 

@@ -59,6 +59,8 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) { Input.PressKey(key); }
         public static void PressGui(string caption) { GUILayout.pressed.Add(caption); }
         public static void Pause(bool paused) { Broadcast("OnApplicationPause", paused, true); }
+        // The app in the background for that long: paused, the real-time clock moves on with no frames, resumed.
+        public static void Background(float seconds) { Pause(true); Time.unscaled += seconds; Pause(false); }
 
         public static void Run(float seconds)
         {
