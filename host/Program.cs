@@ -1,6 +1,6 @@
 // The start: does Unity's part for the game's scripts. It builds the first scene (or the scene named
-// as the first argument, as the editor starts any scene), runs the frame loop and takes commands on
-// standard input (see README.md).
+// as the first argument, as the editor starts a scene; README.md says which start alone), runs the
+// frame loop and takes commands on standard input (see README.md).
 using System;
 using System.Collections.Generic;
 using System.Globalization;

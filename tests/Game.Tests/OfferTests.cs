@@ -35,6 +35,8 @@ public class OfferTests
     {
         GameRuntime.Start(null, dir);
         PlayerPrefs.SetInt("PlayerWalletCurrency", 100);
+        Engine.Load("Main");
+        Engine.Step();
         Engine.Load("StoreScene");
         Engine.Run(0.5f);
         GameRuntime.Find("StoreSceneManager").SendMessage("GetCoinsButtonPressed");

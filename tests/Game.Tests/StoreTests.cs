@@ -6,12 +6,14 @@ using Xunit;
 // The shop scene, coin purchases, in-app purchases through the billing stand-ins, the upsell and the popups.
 public class StoreTests
 {
-    // A fresh start in the shop on the given billing platform, after its first list is built.
+    // A fresh start in the shop, opened from Main, on the given billing platform, after its first list is built.
     static StoreManager OpenStore(bool amazon = false, int coins = 100)
     {
         GameRuntime.Start();
         PlayerPrefs.SetInt("PlayerWalletCurrency", coins);
         SocialManager.Instance._isAmazonPlatform = amazon;
+        Engine.Load("Main");
+        Engine.Step();
         Engine.Load("StoreScene");
         Engine.Run(0.5f);
         return GameRuntime.Find("StoreManager").GetComponent<StoreManager>();
