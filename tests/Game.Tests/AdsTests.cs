@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static GameRuntime;
@@ -237,11 +238,12 @@ public class AdsTests
     }
 
     [Fact]
-    public void AnalyticsStartsItsSessionOnceAndKeepsLoggingAcrossScenes()
+    public void AnalyticsStartsItsSessionOnceBeforeTheFirstEventAndKeepsLoggingAcrossScenes()
     {
-        GameRuntime.Start("Main");
         string log = Log(() =>
         {
+            GameRuntime.Start("Main");
+            Engine.Step();
             AnaliticsManager.Instance.RegisterExtraRewards();
             Engine.Step();
             Engine.Load("AdunionEntry");
@@ -249,6 +251,7 @@ public class AdsTests
             Engine.Step();
         });
 
+        Assert.StartsWith("Flurry: session started", log.Split('\n').First(l => l.StartsWith("Flurry: ")));
         Assert.Contains("Flurry: Extra_reward_served {} (timed)", log);
         Assert.Contains("Flurry: Suggestion_Accepted {ItemAcceptedOnSuggested=Shop}", log);
         Assert.Equal(1, Count(log, "Flurry: session started (YOUR_ANDROID_FLURRY_API_KEY)"));

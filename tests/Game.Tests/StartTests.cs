@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -20,20 +19,5 @@ public class StartTests
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.NotNull(GameManager.Instance);
         Assert.NotNull(GameRuntime.Find<MainScreenHandler>());
-    }
-
-    [Fact]
-    public void TheAnalyticsSessionStartsBeforeTheFirstEvent()
-    {
-        string log = GameRuntime.Log(() =>
-        {
-            GameRuntime.Start("Main");
-            Engine.Step();
-            GameUIManager.Instance.MainScreen.gameObject.SendMessage("OpenFriendsScreen");
-        });
-
-        var flurry = log.Split('\n').Where(l => l.StartsWith("Flurry: ")).ToArray();
-        Assert.True(flurry.Length > 1);
-        Assert.StartsWith("Flurry: session started", flurry[0]);
     }
 }
