@@ -38,8 +38,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             Component c = Serializer.NewComponent(type);
             c.go = this;
             comps.Add(c);

@@ -11,7 +11,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) { return Scheduler.Start(this, routine); }
         public void StopAllCoroutines() { Scheduler.Stop(c => c.owner == this); }
 
-        public void Invoke(string methodName, float time) { Scheduler.invokes.Add(new Scheduler.Invocation { mb = this, method = methodName, at = Time.time + time }); }
     }
 
     public class ScriptableObject : Object
