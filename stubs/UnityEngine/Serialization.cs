@@ -14,7 +14,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -52,8 +51,7 @@ namespace UnityEngine
                 foreach (Type t in all)
                 {
                     if (t == null || !typeof(Object).IsAssignableFrom(t)) continue;
-                    foreach (string key in new[] { t.Name, t.FullName.Replace('+', '.') })
-                        if (!types.ContainsKey(key) || an == "Game") types[key] = t;
+                    if (!types.ContainsKey(t.Name) || an == "Game") types[t.Name] = t;
                 }
             }
         }
@@ -99,11 +97,7 @@ namespace UnityEngine
         }
 
         internal static Component NewComponent(Type type) { return (Component)Activator.CreateInstance(type, true); }
-        static object CreatePlain(Type t)
-        {
-            try { return Activator.CreateInstance(t, true); }
-            catch (MissingMethodException) { return RuntimeHelpers.GetUninitializedObject(t); }
-        }
+        static object CreatePlain(Type t) { return Activator.CreateInstance(t, true); }
 
         // ---- loading ----
         class Ctx
@@ -191,7 +185,7 @@ namespace UnityEngine
             if (parent != null) g.transform.AttachRaw(parent);
             JsonElement v;
             if (e.TryGetProperty("tag", out v)) g.tag = v.GetString();
-            if (e.TryGetProperty("layer", out v)) g.layer = v.ValueKind == JsonValueKind.String ? LayerMask.NameToLayer(v.GetString()) : v.GetInt32();
+            if (e.TryGetProperty("layer", out v)) g.layer = v.GetInt32();
             if (e.TryGetProperty("active", out v)) g.activeFlag = v.GetBoolean();
             if (e.TryGetProperty("position", out v)) g.transform.localPosition = (Vector3)ReadValue(v, typeof(Vector3), ctx, null);
             if (e.TryGetProperty("rotation", out v)) g.transform.localRotation = (Quaternion)ReadValue(v, typeof(Quaternion), ctx, null);
@@ -201,7 +195,6 @@ namespace UnityEngine
                 foreach (JsonElement c in v.EnumerateArray())
                 {
                     string tn = Str(c, "type");
-                    if (tn == "Transform") continue;
                     Type t = tn == null ? null : FindType(tn);
                     if (t == null || !typeof(Component).IsAssignableFrom(t) || t.IsAbstract)
                     { Debug.LogWarning("Unknown component type '" + tn + "' on " + g.name + " in " + ctx.file); continue; }
@@ -279,21 +272,17 @@ namespace UnityEngine
         static object ReadValue(JsonElement v, Type t, Ctx ctx, GameObject owner, string fieldName = null)
         {
             if (v.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
-            if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
-            if (t == typeof(bool)) return v.ValueKind == JsonValueKind.True || (v.ValueKind == JsonValueKind.Number && v.GetDouble() != 0);
-            if (t.IsEnum)
-                return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
-            if (t.IsPrimitive)
-                return Convert.ChangeType(v.ValueKind == JsonValueKind.String ? decimal.Parse(v.GetString(), CultureInfo.InvariantCulture) : v.GetDecimal(), t, CultureInfo.InvariantCulture);
+            if (t == typeof(string)) return v.GetString();
+            if (t == typeof(bool)) return v.GetBoolean();
+            if (t.IsEnum) return Enum.Parse(t, v.GetString(), true);
+            if (t.IsPrimitive) return Convert.ChangeType(v.GetDecimal(), t, CultureInfo.InvariantCulture);
             if (v.ValueKind == JsonValueKind.Array && t.IsValueType)
             {
                 float[] a = Floats(v);
-                if (t == typeof(Vector2)) return new Vector2(At(a, 0, 0), At(a, 1, 0));
                 if (t == typeof(Vector3)) return new Vector3(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0));
                 if (t == typeof(Vector4)) return new Vector4(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0), At(a, 3, 0));
                 if (t == typeof(Color)) return new Color(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0), At(a, 3, 1));
-                if (t == typeof(Quaternion))
-                    return a.Length == 4 ? new Quaternion(a[0], a[1], a[2], a[3]) : Quaternion.Euler(At(a, 0, 0), At(a, 1, 0), At(a, 2, 0));
+                if (t == typeof(Quaternion)) return new Quaternion(a[0], a[1], a[2], a[3]);
             }
             if (t.IsArray || IsList(t))
             {
