@@ -1,5 +1,5 @@
 // Stand-ins for UnityEngine's script attributes: SerializeField (read by the serializer),
-// RequireComponent (honoured by AddComponent and the loader), and editor-only markers.
+// RequireComponent (honoured by the loader), and editor-only markers.
 using System;
 
 namespace UnityEngine

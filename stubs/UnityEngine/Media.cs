@@ -175,7 +175,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-        // The first enabled camera tagged MainCamera, else any enabled camera.
         public static Camera main
         {
             get

@@ -56,7 +56,6 @@ namespace UnityEngine
             }
         }
 
-        // ---- which fields Unity would serialize ----
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
         static bool IsSerialized(FieldInfo f)
@@ -99,7 +98,6 @@ namespace UnityEngine
         internal static Component NewComponent(Type type) { return (Component)Activator.CreateInstance(type, true); }
         static object CreatePlain(Type t) { return Activator.CreateInstance(t, true); }
 
-        // ---- loading ----
         class Ctx
         {
             public string file;
@@ -108,8 +106,6 @@ namespace UnityEngine
             public readonly List<KeyValuePair<object, JsonElement>> pending = new List<KeyValuePair<object, JsonElement>>();
             public readonly List<Component> built = new List<Component>();
 
-            // Relative to the referring object's root ("" = that root); in a scene, failing that,
-            // the first segment may name another root object.
             public GameObject FindLocal(string path, GameObject owner)
             {
                 GameObject root = owner != null ? owner.transform.root.go : roots.Count > 0 ? roots[0] : null;
@@ -309,8 +305,6 @@ namespace UnityEngine
             throw new FormatException("cannot read " + v.GetRawText() + " as " + t.Name);
         }
 
-        // "@Path" = a Resources file, "#Path" = an object of this file; a JSON object creates the
-        // object: a child GameObject for components and inline GameObjects, a plain object for assets.
         static Object ReadObject(JsonElement v, Type t, Ctx ctx, GameObject owner, string fieldName)
         {
             if (v.ValueKind == JsonValueKind.String)
@@ -411,7 +405,6 @@ namespace UnityEngine
             }
         }
 
-        // ---- Instantiate ----
         internal static Object Instantiate(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");

@@ -222,25 +222,10 @@ namespace UnityEngine
             return null;
         }
 
-        // Resource paths are case-insensitive, as in Unity.
         static string FindPath(string root, string rel)
         {
-            string cur = root;
-            foreach (string part in rel.Split('/'))
-            {
-                if (part == "") continue;
-                string next = Path.Combine(cur, part);
-                if (!File.Exists(next) && !Directory.Exists(next))
-                {
-                    if (!Directory.Exists(cur)) return null;
-                    next = null;
-                    foreach (string e in Directory.GetFileSystemEntries(cur))
-                        if (string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase)) { next = e; break; }
-                    if (next == null) return null;
-                }
-                cur = next;
-            }
-            return cur;
+            string p = Path.Combine(root, rel);
+            return File.Exists(p) || Directory.Exists(p) ? p : null;
         }
     }
 }
