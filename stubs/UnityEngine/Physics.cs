@@ -89,9 +89,6 @@ namespace UnityEngine
             var old = contacts;
             contacts = now;
             foreach (var kv in now) Send(kv.Value[0], kv.Value[1], old.ContainsKey(kv.Key) ? "Stay" : "Enter");
-            // Like Unity, no exit message when a collider was destroyed, disabled or deactivated.
-            foreach (var kv in old)
-                if (!now.ContainsKey(kv.Key) && cols.Contains(kv.Value[0]) && cols.Contains(kv.Value[1])) Send(kv.Value[0], kv.Value[1], "Exit");
         }
 
         static void Send(Collider a, Collider b, string phase)

@@ -47,8 +47,8 @@ namespace UnityEngine
         // an angle in RADIANS (the game passes Mathf.Deg2Rad * degrees).
         public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
 
-        public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-        public void SetParent(Transform p, bool worldPositionStays = true)
+        public Transform parent { get { return parentT; } set { SetParent(value); } }
+        void SetParent(Transform p)
         {
             if (p == parentT) return;
             for (Transform t = p; t != null; t = t.parentT)
@@ -57,12 +57,9 @@ namespace UnityEngine
             if (parentT != null) parentT.children.Remove(this);
             parentT = p;
             if (p != null) p.children.Add(this);
-            if (worldPositionStays)
-            {
-                position = wp; rotation = wr;
-                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
-            }
+            position = wp; rotation = wr;
+            Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+            ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
             if (go.inScene) Engine.Refresh(go);
         }
         internal void AttachRaw(Transform p) { parentT = p; p.children.Add(this); }
