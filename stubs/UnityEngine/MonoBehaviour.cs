@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Scheduler.Start(this, routine); }
         public void StopAllCoroutines() { Scheduler.Stop(c => c.owner == this); }
-
     }
 
     public class ScriptableObject : Object
@@ -38,7 +37,6 @@ namespace UnityEngine
         internal bool done;
         internal int waitFrame;
         internal float waitTime;
-        internal Coroutine waitCo;
         internal WWW waitWww;
     }
 
@@ -67,32 +65,14 @@ namespace UnityEngine
 
         static void Advance(Coroutine co)
         {
-            while (true)
-            {
-                bool more;
-                try { more = co.routine.MoveNext(); }
-                catch (Exception e) { Engine.LogException(e); more = false; }
-                if (!more || co.done) { Finish(co); return; }
-                object y = co.routine.Current;
-                co.waitFrame = Time.frameCount + 1; co.waitTime = -1; co.waitCo = null; co.waitWww = null;
-                if (y is WaitForSeconds) co.waitTime = Time.time + ((WaitForSeconds)y).seconds;
-                else if (y is WWW) co.waitWww = (WWW)y;
-                else if (y is Coroutine || y is IEnumerator)
-                {
-                    Coroutine child = y as Coroutine ?? Start(co.owner, (IEnumerator)y);
-                    if (child == null || child.done) continue;
-                    co.waitCo = child;
-                }
-                return;
-            }
-        }
-
-        static void Finish(Coroutine co)
-        {
-            co.done = true;
-            running.Remove(co);
-            foreach (Coroutine w in running.ToArray())
-                if (w.waitCo == co && !w.done && Alive(w.owner)) Advance(w);
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e) { Engine.LogException(e); more = false; }
+            if (!more || co.done) { co.done = true; running.Remove(co); return; }
+            object y = co.routine.Current;
+            co.waitFrame = Time.frameCount + 1; co.waitTime = -1; co.waitWww = null;
+            if (y is WaitForSeconds) co.waitTime = Time.time + ((WaitForSeconds)y).seconds;
+            else if (y is WWW) co.waitWww = (WWW)y;
         }
 
         internal static void Stop(Predicate<Coroutine> match)
@@ -109,7 +89,6 @@ namespace UnityEngine
                 if (!Alive(co.owner)) { co.done = true; running.Remove(co); continue; }
                 if (Time.frameCount < co.waitFrame) continue;
                 if (co.waitTime >= 0 && Time.time < co.waitTime) continue;
-                if (co.waitCo != null && !co.waitCo.done) continue;
                 if (co.waitWww != null && !co.waitWww.isDone) continue;
                 Advance(co);
             }
