@@ -35,7 +35,7 @@ namespace UnityEngine
             }
             string target;
             if (!Hosts().TryGetValue(uri.Host, out target)) { Fail("Could not resolve host: " + uri.Host); return; }
-            var mapped = new Uri((target.Contains("://") ? target : "http://" + target).TrimEnd('/') + uri.PathAndQuery);
+            var mapped = new Uri("http://" + target + uri.PathAndQuery);
             Task.Run(async () =>
             {
                 try
