@@ -160,19 +160,13 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly Dictionary<string, int> layers = new Dictionary<string, int>
-        { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 } };
-        // Built-in names keep Unity's numbers; other names get 8, 9, ... in order of first use.
+        static readonly Dictionary<string, int> layers = new Dictionary<string, int>();
+        // Each name gets a user layer (8, 9, ...) in order of first use.
         public static int NameToLayer(string layerName)
         {
-            lock (layers)
-            {
-                int l;
-                if (layers.TryGetValue(layerName, out l)) return l;
-                l = layers.Count + 3;
-                if (l > 31) return -1;
-                return layers[layerName] = l;
-            }
+            int l;
+            if (!layers.TryGetValue(layerName, out l)) layers[layerName] = l = layers.Count + 8;
+            return l;
         }
     }
 
