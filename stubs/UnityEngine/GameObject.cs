@@ -88,7 +88,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            if (name == null) return null;
             string path = name.TrimStart('/');
             int slash = path.IndexOf('/');
             string first = slash < 0 ? path : path.Substring(0, slash);

@@ -51,7 +51,6 @@ namespace UnityEngine
         // Runs the first step at once, as Unity does.
         internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine)
         {
-            if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
             if (!Alive(mb))
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");

@@ -67,11 +67,7 @@ namespace UnityEngine
         static bool IsSerializableType(Type t)
         {
             if (t.IsPrimitive || t == typeof(string) || t.IsEnum || typeof(Object).IsAssignableFrom(t)) return true;
-            if (t.IsArray || IsList(t))
-            {
-                Type e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                return (!t.IsArray || t.GetArrayRank() == 1) && !e.IsArray && !IsList(e) && IsSerializableType(e);
-            }
+            if (t.IsArray || IsList(t)) return IsSerializableType(t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0]);
             if (t.IsGenericType || t.IsAbstract || t.IsInterface || t.Assembly == typeof(object).Assembly) return false;
             return t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
         }

@@ -24,9 +24,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        static readonly object gate = new object();
         static string Text(object m) { return m == null ? "Null" : m.ToString(); }
-        static void Write(string s) { lock (gate) Console.WriteLine(s); }
+        static void Write(string s) { Console.WriteLine(s); }
         public static void Log(object message) { Write(Text(message)); }
         public static void LogWarning(object message) { Write("Warning: " + Text(message)); }
         public static void LogError(object message) { Write("Error: " + Text(message)); }
