@@ -30,7 +30,7 @@ public static class ChartBoostAndroid
     public static void showInterstitial(string location)
     {
         string where = Location(location);
-        if (!_cached.Remove(where)) { PluginCallbacks.Later(() => ChartBoostAndroidManager.DidFailToLoadInterstitial(where)); return; }
+        _cached.Remove(where);
         Debug.Log("Chartboost: showing interstitial (" + where + ")");
         PluginCallbacks.Later(() => ChartBoostAndroidManager.DidFinishInterstitial(where));
     }

@@ -37,7 +37,6 @@ public static class HZInterstitialAd
 
     public static void show(string tag)
     {
-        if (!isAvailable(tag)) { HeyzapAds.Tell("failed", tag); return; }
         Debug.Log("Heyzap: showing interstitial (" + tag + ")");
         HeyzapAds.Tell("show", tag);
         HeyzapAds.Tell("hide", tag);
