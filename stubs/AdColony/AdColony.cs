@@ -22,7 +22,6 @@ public static class AdColony
 
     public static void ShowV4VC(bool popupResult)
     {
-        if (_zone == null) { Debug.Log("AdColony: no video ready"); return; }
         Debug.Log("AdColony: showing video ad (" + _zone + ")");
         string zone = _zone;
         PluginCallbacks.Later(() =>

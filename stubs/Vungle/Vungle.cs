@@ -17,7 +17,6 @@ public static class Vungle
 
     public static void displayIncentivizedAdvert(bool showCloseButton, string user)
     {
-        if (!_started) { Debug.Log("Vungle: no ad ready"); return; }
         Debug.Log("Vungle: showing incentivized ad");
         PluginCallbacks.Later(() => onAdViewedEvent?.Invoke(TestAdSeconds, TestAdSeconds));
     }
