@@ -38,8 +38,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             Component c = Serializer.NewComponent(type);
             c.go = this;
             comps.Add(c);
@@ -90,7 +88,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            if (name == null) return null;
             string path = name.TrimStart('/');
             int slash = path.IndexOf('/');
             string first = slash < 0 ? path : path.Substring(0, slash);

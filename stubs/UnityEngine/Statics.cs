@@ -24,9 +24,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        static readonly object gate = new object();
         static string Text(object m) { return m == null ? "Null" : m.ToString(); }
-        static void Write(string s) { lock (gate) Console.WriteLine(s); }
+        static void Write(string s) { Console.WriteLine(s); }
         public static void Log(object message) { Write(Text(message)); }
         public static void LogWarning(object message) { Write("Warning: " + Text(message)); }
         public static void LogError(object message) { Write("Error: " + Text(message)); }
@@ -68,19 +67,9 @@ namespace UnityEngine
         }
     }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4, WindowsWebPlayer = 5,
-        WindowsEditor = 7, IPhonePlayer = 8, XBOX360 = 10, PS3 = 9, Android = 11, LinuxPlayer = 13, FlashPlayer = 15, WP8Player = 20
-    }
-    public enum SystemLanguage
-    {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese,
-        Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian,
-        Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish,
-        Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
-    }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
+    public enum SystemLanguage { Chinese, English, French, Japanese, Korean, Portuguese, Russian, Spanish, Unknown }
 
     public static class Application
     {
@@ -114,7 +103,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
 
     public struct Touch
     {
@@ -160,14 +149,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Home = 278, End = 279,
-        Menu = 319, Mouse0 = 323, Mouse1 = 324
-    }
+    public enum KeyCode { Escape = 27, Home = 278 }
 
     public static class Screen
     {
@@ -177,19 +159,13 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly Dictionary<string, int> layers = new Dictionary<string, int>
-        { { "Default", 0 }, { "TransparentFX", 1 }, { "Ignore Raycast", 2 }, { "Water", 4 }, { "UI", 5 } };
-        // Built-in names keep Unity's numbers; other names get 8, 9, ... in order of first use.
+        static readonly Dictionary<string, int> layers = new Dictionary<string, int>();
+        // Each name gets a user layer (8, 9, ...) in order of first use.
         public static int NameToLayer(string layerName)
         {
-            lock (layers)
-            {
-                int l;
-                if (layers.TryGetValue(layerName, out l)) return l;
-                l = layers.Count + 3;
-                if (l > 31) return -1;
-                return layers[layerName] = l;
-            }
+            int l;
+            if (!layers.TryGetValue(layerName, out l)) layers[layerName] = l = layers.Count + 8;
+            return l;
         }
     }
 
@@ -239,25 +215,10 @@ namespace UnityEngine
             return null;
         }
 
-        // Resource paths are case-insensitive, as in Unity.
         static string FindPath(string root, string rel)
         {
-            string cur = root;
-            foreach (string part in rel.Split('/'))
-            {
-                if (part == "") continue;
-                string next = Path.Combine(cur, part);
-                if (!File.Exists(next) && !Directory.Exists(next))
-                {
-                    if (!Directory.Exists(cur)) return null;
-                    next = null;
-                    foreach (string e in Directory.GetFileSystemEntries(cur))
-                        if (string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase)) { next = e; break; }
-                    if (next == null) return null;
-                }
-                cur = next;
-            }
-            return cur;
+            string p = Path.Combine(root, rel);
+            return File.Exists(p) || Directory.Exists(p) ? p : null;
         }
     }
 }
