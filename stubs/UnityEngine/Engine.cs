@@ -83,7 +83,6 @@ namespace UnityEngine
                     Physics.Step();
                 }
                 ForEach("Update");
-                Scheduler.TickInvokes();
                 Scheduler.Tick();
                 ForEach("LateUpdate");
                 ForEach("OnGUI");
@@ -230,7 +229,6 @@ namespace UnityEngine
             if (b != null && b.awoken) CallMessage(b, "OnDestroy", null, false);
             c.destroyed = true;
             if (c.go != null) c.go.comps.Remove(c);
-            Scheduler.invokes.RemoveAll(i => i.mb == c);
         }
 
         static void DestroyObject(GameObject root)
@@ -246,7 +244,7 @@ namespace UnityEngine
                 }
             foreach (GameObject g in all)
             {
-                foreach (Component c in g.comps) { c.destroyed = true; Scheduler.invokes.RemoveAll(i => i.mb == c); }
+                foreach (Component c in g.comps) c.destroyed = true;
                 g.destroyed = true;
                 objects.Remove(g);
             }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's MonoBehaviour and ScriptableObject, with the coroutine and Invoke
+// Stand-in for UnityEngine's MonoBehaviour and ScriptableObject, with the coroutine
 // scheduler (Coroutine, YieldInstruction, WaitForSeconds) the engine ticks each frame.
 using System;
 using System.Collections;
@@ -42,9 +42,7 @@ namespace UnityEngine
 
     internal static class Scheduler
     {
-        internal class Invocation { public MonoBehaviour mb; public string method; public float at; }
         internal static readonly List<Coroutine> running = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
 
         static bool Alive(MonoBehaviour mb) { return Engine.IsLive(mb); }
 
@@ -93,18 +91,6 @@ namespace UnityEngine
             }
         }
 
-        internal static void TickInvokes()
-        {
-            foreach (Invocation inv in invokes.ToArray())
-            {
-                if (inv.mb.destroyed) { invokes.Remove(inv); continue; }
-                if (Time.time < inv.at || !invokes.Contains(inv)) continue;
-                invokes.Remove(inv);
-                if (!Engine.CallMessage(inv.mb, inv.method, null, false))
-                    Debug.LogError("Trying to Invoke method: " + inv.mb.GetType().Name + "." + inv.method + " couldn't be called.");
-            }
-        }
-
-        internal static void Clear() { running.Clear(); invokes.Clear(); }
+        internal static void Clear() { running.Clear(); }
     }
 }
