@@ -185,7 +185,6 @@ public class GameManager : MonoBehaviour
 		_hero.SetupHeroVehicle(_hero.Vehicle, false);
 		_hero.StartPlaying();
 
-		EventManager.Instance.PlayGameEntryEvent();
 		SoundController.Instance.StopBGM("BGMMenu");
 		if (_hero.Character.startSound != string.Empty)
 			SoundController.Instance.PlaySFX(_hero.Character.startSound);
