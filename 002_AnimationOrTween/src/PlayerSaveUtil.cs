@@ -124,6 +124,7 @@ public class PlayerSaveUtil : MonoBehaviour
 	}
 	
 	private float _totalAppUseTime;
+	private float _appUseTimeSaved;
 	public float TotalAppUseTime 
 	{
 		get {
@@ -736,9 +737,11 @@ public class PlayerSaveUtil : MonoBehaviour
 	
 	public void Save()
 	{
-		// Adds the minutes elapsed since launch to the running total. Time.realtimeSinceStartup is
-		// in seconds, so dividing by 60 gives minutes. Example: 90 seconds adds 1.5.
-		_totalAppUseTime += Time.realtimeSinceStartup/60;
+		// Adds the minutes elapsed since the last save (or since launch) to the running total.
+		// Time.realtimeSinceStartup is in seconds, so dividing by 60 gives minutes. Example: 90
+		// seconds adds 1.5.
+		_totalAppUseTime += (Time.realtimeSinceStartup - _appUseTimeSaved)/60;
+		_appUseTimeSaved = Time.realtimeSinceStartup;
 		PlayerPrefs.SetFloat(SAVE_TAG_TOTAL_TIME_USE_OF_APP,_totalAppUseTime);
 		
 		// Wallet, rewards and offers are saved through their own helpers before the plain fields.

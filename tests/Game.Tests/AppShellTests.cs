@@ -103,6 +103,18 @@ public class AppShellTests
     }
 
     [Fact]
+    public void TheSavedUsageTimeCountsEachMinuteOnceOverScenesAndQuit()
+    {
+        StartMain();
+        Engine.Run(3f);
+        GoToSettings();
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(2f);
+        Application.Quit();
+        Assert.Equal(Time.realtimeSinceStartup / 60, PlayerPrefs.GetFloat("TotalTimeOfAppUsage"), 3);
+    }
+
+    [Fact]
     public void SettingsTogglesSaveTheChoiceSwitchTheSoundAndShowIt()
     {
         string dataDir = StartMain();
