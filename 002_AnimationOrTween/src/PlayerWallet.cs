@@ -114,7 +114,7 @@ public class PlayerWallet
 
     public int GetHeroUpgradeLvl(HeroWalletInfo.HeroType heroType, HeroUpgrade.AttributeType attributeType)
     {
-        return GetHeroOfType(heroType).HeroLevel;
+        return GetHeroOfType(heroType).GetUpgradeLevel(attributeType);
     }
 
     /// <summary>

@@ -150,6 +150,7 @@ public class RunTests
         PlayerPrefs.SetInt("HeroUpgradeGirlMagnet", level);
         HeroController hero = StartRun(dir, invulnerable: true);
         Engine.Run(1.5f);
+        Assert.Equal(hero.CurrentVehicle.MagnetRanges[level], hero.CurrentVehicle.CurrentMagnetLevel);
         CollectibleCoinBehavior coin = Live<CollectibleCoinBehavior>().First(c => c.transform.position.z > 10);
         coin.transform.position = hero.CurrentVehicle.transform.position + new Vector3(9, 0, 0);
         Engine.Run(1);
