@@ -60,9 +60,8 @@ public class AnaliticsManager : MonoBehaviour
             eventMetadata.Add("RevivesUsed", RewardTracker.Instance.RevivesUsed.ToString());
             // Distance is grouped into buckets of 500, e.g. 1678 becomes "1500-2000".
             eventMetadata.Add("DistanceRan", GetRangeInDecimals((int)RewardTracker.Instance.DistanceRan, 2, isFive: true));
-            // TimeSpan.Minutes is only the minutes part, from 0 to 59, so a run of 1h05 reports
-            // "5".
-            eventMetadata.Add("GameplayDuration", RewardTracker.Instance.GamePlayTimePassed.Minutes.ToString());
+            // The whole minutes of the run, so a run of 1h05 reports "65".
+            eventMetadata.Add("GameplayDuration", ((int)RewardTracker.Instance.GamePlayTimePassed.TotalMinutes).ToString());
             // The score is points plus distance, grouped into thousands. For example, 12345
             // becomes "12000-13000".
             eventMetadata.Add("Score", GetRangeInDecimals((int)(RewardTracker.Instance.TotalPoints + RewardTracker.Instance.DistanceRan), 3));
@@ -244,9 +243,8 @@ public class AnaliticsManager : MonoBehaviour
         System.DateTime dateCreation = System.DateTime.Parse(PlayerSaveUtil.Instance.FirstAccessTime);
         // DateTime.Now is local time, so it is compared with the saved time as local.
         System.TimeSpan timePassedSinceFirstAccess = (System.DateTime.Now).Subtract(dateCreation);
-        // Like TimeSpan.Minutes elsewhere, this is only the 0 to 59 minutes part, not the total
-        // time passed.
-        int minutesPassedAfterCreation = timePassedSinceFirstAccess.Minutes;
+        // The whole minutes passed, not only the 0 to 59 minutes part.
+        int minutesPassedAfterCreation = (int)timePassedSinceFirstAccess.TotalMinutes;
 
         eventMetadata.Add("ConnectedToFacebook", PlayerSaveUtil.Instance.PlayerEverConnectedToFace.ToString());
         eventMetadata.Add("MinutesSincePurchase", minutesPassedAfterCreation.ToString());

@@ -258,6 +258,18 @@ public class AdsTests
     }
 
     [Fact]
+    public void IapUserProfileReportsAllTheMinutesSinceTheFirstAccess()
+    {
+        GameRuntime.Start();
+        DateTime yesterday = DateTime.Today.AddDays(-1);
+        PlayerPrefs.SetString("FirstAcessTime", yesterday.ToLongDateString());
+        Engine.Load("Main");
+        string log = Log(() => AnaliticsManager.Instance.RegisterIAPUserProfile());
+        int minutes = int.Parse(System.Text.RegularExpressions.Regex.Match(log, "MinutesSincePurchase=(\\d+)").Groups[1].Value);
+        Assert.InRange(minutes, (int)(DateTime.Now - yesterday).TotalMinutes - 1, (int)(DateTime.Now - yesterday).TotalMinutes);
+    }
+
+    [Fact]
     public void SignInFailsSignedOutOnEitherServiceAndRunsOnce()
     {
         GameRuntime.Start();
