@@ -482,11 +482,6 @@ public class MediaBrixAdManager : MonoBehaviour
 	/// </param>
 	public void OnAdReady(string message)
     {
-		// Raised before the availability flag is set. Listeners that check the flags synchronously
-		// will still see false.
-		if(AdResponseRecieved!=null)
-			AdResponseRecieved();
-		
 		Debug.Log("onAdDidLoad: "+_adTypeToCall);
 		
 		switch(_adTypeToCall)
@@ -513,6 +508,10 @@ public class MediaBrixAdManager : MonoBehaviour
 				_rewardGranted=true;
 							break;
 		}
+		
+		// Raised after the availability flag is set, so a listener can show the ad at once.
+		if(AdResponseRecieved!=null)
+			AdResponseRecieved();
     }
 	
 	public void ShowViewAd()
