@@ -112,6 +112,7 @@ public class ScreenFlowRecorder : MonoBehaviour
         // Clearing the name makes TransitionInEnded load by index rather than by a stale name.
         _nextSceneName = string.Empty;
         _currentSceneIndice = Application.loadedLevel;
+        _currentSceneName = Application.loadedLevelName;
 
         CameraTransitionController.Instance().TransitionIn();
     }
