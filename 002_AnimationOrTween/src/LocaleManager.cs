@@ -61,6 +61,7 @@ public static partial class LocaleManager
         {
             _textTable = new Dictionary<string, string>();
         }
+        _textTable.Clear();
 
         foreach (LocaleTextEntry entry in database.LangDB.stringTable) {
             _textTable[entry.key] = entry.text;
