@@ -19,7 +19,7 @@ public class CsvDictionaryParser : IDictionaryLanguageParser
         {
             try
             {
-                TextReader tr = new StreamReader(fileName);
+                using TextReader tr = new StreamReader(fileName);
                 while (tr.Peek() != -1)
                 {
                     string fileLine = tr.ReadLine();
@@ -39,7 +39,7 @@ public class CsvDictionaryParser : IDictionaryLanguageParser
             catch (System.Exception e)
             {
                 // Any failure is only logged; the caller gets the entries read so far, and the
-                // reader is not closed.
+                // reader is closed as the try block is left.
                 Debug.LogError("Error at: " + fileName + " (" + e.Message + ") - Probably wrong line ending, blank lines or missing key/value separator.");
             }
         }

@@ -18,13 +18,13 @@ public class TextDictionaryParser : IDictionaryLanguageParser
         {
             try
             {
-                TextReader tr = new StreamReader(fileName);
+                using TextReader tr = new StreamReader(fileName);
                 while (tr.Peek() != -1)
                 {
                     string fileLine = tr.ReadLine();
-                    // Text after a second equals sign is dropped; a line without one throws at the
+                    // The text is all after the first equals sign; a line without one throws at the
                     // index below.
-                    string[] keyText = fileLine.Split('=');
+                    string[] keyText = fileLine.Split(new char[] { '=' }, 2);
 
                     LocaleTextEntry locTextEntry = new LocaleTextEntry();
                     locTextEntry.key = keyText[0];
