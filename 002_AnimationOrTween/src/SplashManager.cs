@@ -36,17 +36,17 @@ public class SplashManager : MonoBehaviour
 
     void Update()
     {
-        // The bar gains 0.1 each frame during the first second, so its speed depends on frame
-        // rate; after one second of accumulated time the main scene is loaded.
+        // The bar gains 0.1 each frame during the splash delay, so its speed depends on frame
+        // rate; once the delay has accumulated the main scene is loaded.
         _totalTime += Time.deltaTime;
-        if (_totalTime < 1)
+        if (_totalTime < _splashDelay)
         {
             _loadingFill.fillAmount += 0.1f;
         }
         else
         {
             StartGame();
-            // Resetting the timer restarts the one-second cycle if this object is still running
+            // Resetting the timer restarts the delay cycle if this object is still running
             // after the load request.
             _totalTime = 0;
         }
