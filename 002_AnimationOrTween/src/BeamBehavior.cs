@@ -48,6 +48,9 @@ public class BeamBehavior: MonoBehaviour
                 break;
             }
         }
+
+        // The trigger events list again what still overlaps, so one that left is not damaged.
+        _damageList.Clear();
     }
 
     public void Play()

@@ -70,6 +70,23 @@ public class RunTests
         Assert.Contains(Live<ProjectileBulletBehavior>(), b => b.transform.position.z > 2);
     }
 
+    // Santa's beam burns what it overlaps: a zombie that has left it is burnt no more.
+    [Fact]
+    public void TheBeamBurnsOnlyWhatItStillOverlaps()
+    {
+        string dir = GameRuntime.Start();
+        PlayerPrefs.SetInt("PlayerSelectedHero", (int)HeroWalletInfo.HeroType.Santa);
+        HeroController hero = StartRun(dir, invulnerable: true);
+        Engine.Run(2.5f);
+        ZombieController zombie = Live<ZombieController>().First(z => z.transform.position.z > 25);
+        zombie.transform.position = hero.CurrentVehicle.transform.position + new Vector3(0, 0, 5);
+        Engine.Step();
+        zombie.transform.position += new Vector3(9, 0, 0);
+        Engine.Run(1);
+        Assert.True(zombie.gameObject.activeSelf);
+        Assert.True(zombie.GetComponent<DestructableObjectBehavior>().HitPoints > 0);
+    }
+
     [Fact]
     public void ZombiesAreShotAndTheirKillsCounted()
     {
