@@ -48,7 +48,7 @@ public class CollectibleManager : MonoBehaviour
     {
         if ( _collectibleSpawner )
         {
-            Destroy(_collectibleSpawner);
+            Destroy(_collectibleSpawner.gameObject);
         }
     }
 

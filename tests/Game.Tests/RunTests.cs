@@ -262,5 +262,7 @@ public class RunTests
         Assert.Equal(100000, PlayerPrefs.GetInt("PlayerBestRecord"));
         Assert.False(GameManager.Instance.IsGameRunning());
         Assert.False(ScreenFlowRecorder.Instance.LoadingScene);
+        Engine.Step();
+        Assert.DoesNotContain(Engine.Objects, o => o.GetComponent<CollectibleController>() != null);
     }
 }
