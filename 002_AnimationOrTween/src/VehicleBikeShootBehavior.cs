@@ -102,7 +102,7 @@ public class VehicleBikeShootBehavior : VehicleShootBehavior {
 			projectile.transform.localRotation	=	starRotation;
 		}
 		
-		ProjectileBulletBehavior bullet = projectile.gameObject.GetComponent<ProjectileBulletBehavior>();
+		ProjectileBulletBehavior bullet = projectile != null ? projectile.gameObject.GetComponent<ProjectileBulletBehavior>() : null;
 		if(bullet != null)
 		{
 			bullet.Shoot(CurrentFirePower*_currentDamageMultiplier, CurrentFireRange);
