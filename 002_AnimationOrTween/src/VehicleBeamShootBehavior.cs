@@ -94,12 +94,12 @@ public class VehicleBeamShootBehavior : MonoBehaviour {
 		else
 		{
 			_beamFocusTimer += Time.deltaTime;
-			// The stage is the highest index whose DamageRateTime is below the focus time; for
+			// The stage is the highest index whose BeamFocusStageStart is below the focus time; for
 			// thresholds 0, 1 and 2, a time of 1.5 gives stage 1.
 			_beamCurrentStage = 0;
 			for(int i=0;i<_beamConfigurations.Length;i++)
 			{
-				if(_beamFocusTimer>_beamConfigurations[i].DamageRateTime)
+				if(_beamFocusTimer>_beamConfigurations[i].BeamFocusStageStart)
 					_beamCurrentStage = i;
 			}
 		}
