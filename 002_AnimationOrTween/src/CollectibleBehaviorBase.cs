@@ -22,7 +22,7 @@ public class CollectibleBehaviorBase : MonoBehaviour {
         // object is reused.
         _collectibleController = gameObject.GetComponent<CollectibleController>();
         _collectibleController.AddEventNotifyActivate(OnActivate);
-        _collectibleController.AddEventNotifyActivate(OnDestroy);
+        _collectibleController.AddEventNotifyDestroy(delegate(PoolableObject obj) { OnDestroy(); });
         _collectibleController.AddEventNotifyHeroCollision(OnHeroCollision);
     }
 
