@@ -138,6 +138,7 @@ public class ObjectPool<T> where T : PoolableObject
             {
                 GameObject.Destroy(item.gameObject);
             }
+            sel.Clear();
         }
     }
 
