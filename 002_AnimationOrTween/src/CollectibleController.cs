@@ -49,6 +49,10 @@ public class CollectibleController : PoolableObject {
             // final. With 0.7 and 0.35 left, it sits halfway.
             transform.position = Vector3.Lerp(_finalPosition, _originPosition, _animationTimer /_animationMaxTimer);
             _animationTimer -= Time.deltaTime;
+            if (_animationTimer <= 0f)
+            {
+                transform.position = _finalPosition;
+            }
         }
 	
 	}
