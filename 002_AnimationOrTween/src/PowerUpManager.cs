@@ -82,8 +82,11 @@ public class PowerUpManager : MonoBehaviour
 
     public void Unload()
     {
-        // Destroys the component, not the instantiated GameObject that holds it.
-        Destroy(_powerUpCollection);
+        // Destroys the instantiated GameObject that holds the collection.
+        if (_powerUpCollection)
+        {
+            Destroy(_powerUpCollection.gameObject);
+        }
     }
 
     /// <summary>
