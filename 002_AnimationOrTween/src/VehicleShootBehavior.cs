@@ -121,7 +121,7 @@ public class VehicleShootBehavior : MonoBehaviour
 	{	
 		HeroWalletInfo.HeroType id = (HeroWalletInfo.HeroType)PlayerSaveUtil.Instance.SelectedHero;
 		
-		int attLvl = PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeLvl(id, HeroUpgrade.AttributeType.FireRate);
+		int attLvl = PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeLvl(id, HeroUpgrade.AttributeType.Power);
 
 		_currentFirePower = _firePower[attLvl];
 		
