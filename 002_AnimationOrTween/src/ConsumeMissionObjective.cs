@@ -39,8 +39,9 @@ public class ConsumeMissionObjective : MissionObjective
             _baseMission = MissionTracker.Instance.FindMissionById(_ownerMission.MissionID);
         }
 
-        // do not go over the requested quantity
-        if( MissionObjective.ObjectiveType.UseConsumable == _type && _baseMission.ConsumeObjectives[0].ConsumableType == consumableUsed) {
+        // The saved form keeps no boost type, so it is read from this objective's place in the base
+        // mission. Do not go over the requested quantity.
+        if( MissionObjective.ObjectiveType.UseConsumable == _type && _baseMission.ConsumeObjectives[Array.IndexOf(_ownerMission.ConsumeObjectives, this)].ConsumableType == consumableUsed) {
             if (this.Completed < this.Quantity) {
                 this.Completed += 1;
             } else {

@@ -156,9 +156,8 @@ public class MissionTracker : MonoBehaviour
 
     private bool MissionAlreadyExists(MissionInfo missionToTest)
     {
-        // With no current missions, completed missions are not checked either, so a completed one
-        // can be drawn again.
-        if (_currentMissions == null)
+        // With neither current nor completed missions, nothing can be taken yet.
+        if (_currentMissions == null && _completedMissions == null)
             return false;
 
         bool missionAlreadyExists = false;
@@ -479,6 +478,16 @@ public class MissionTracker : MonoBehaviour
 		return type == MissionObjective.ObjectiveType.KillNoZombie || type == MissionObjective.ObjectiveType.DestroyNoObstacle;
 	}
 
+	private bool HasNoneObjective(MissionInfo info)
+	{
+		foreach (MissionObjective current in _allObjectives)
+		{
+			if (current.OwnerMission == info && IsNoneMission(current.Type))
+				return true;
+		}
+		return false;
+	}
+
 	private void CheckCurrentObjectives (float amountRan)
 	{
 		bool showComplete = false;
@@ -491,9 +500,9 @@ public class MissionTracker : MonoBehaviour
 					current.RegisterDistance(amountRan);
 					current.RegisterPoints(amountRan + RewardTracker.Instance.TotalPoints);
 
-					// "None" objectives are excluded here; they can only be judged at the end of a
-					// run in CheckForNoneObjectives.
-					if (!IsNoneMission(current.Type) && current.Completed >= current.Quantity && !current.OwnerMission.IsCompleted && MissionCompleted(current.OwnerMission))
+					// Missions with a "none" objective are excluded here; they can only be judged at
+					// the end of a run in CheckForNoneObjectives.
+					if (!HasNoneObjective(current.OwnerMission) && current.Completed >= current.Quantity && !current.OwnerMission.IsCompleted && MissionCompleted(current.OwnerMission))
 					{
 						RewardTracker.Instance.AddMissionComplete(current.OwnerMission);
 						current.OwnerMission.IsCompleted = true;

@@ -34,9 +34,9 @@ public class ObstacleMissionObjective : MissionObjective
 		{
 			if (_ownerMission.HeroType == HeroWalletInfo.HeroType.Any || hero == _ownerMission.HeroType)
 			{
-				// Matches by GameObject name against the first obstacle objective of the shared
-				// mission.
-				if (_type == ObjectiveType.DestroyAnyObstacle || instanceOfObstacle.name.Equals(_baseMission.ObstacleObjectives[0].ObstacleOfMission.name))
+				// Matches by GameObject name against the obstacle objective at this objective's
+				// place in the shared mission.
+				if (_type == ObjectiveType.DestroyAnyObstacle || instanceOfObstacle.name.Equals(_baseMission.ObstacleObjectives[System.Array.IndexOf(_ownerMission.ObstacleObjectives, this)].ObstacleOfMission.name))
 				{
 					// "No destroy" objectives keep counting beyond Quantity so any hit marks them
 					// failed.

@@ -176,11 +176,13 @@ public class RewardTracker : MonoBehaviour
 
     public bool HasCompletedMission(int indice)
     {
-        // The list is filled with MissionInfo objects, so an int index is compared against them as
-        // boxed values.
-        if(_missisonsCompletedThisRun.Contains(indice))
+        // The list is filled with MissionInfo objects, so their Indice is compared.
+        foreach (MissionInfo info in _missisonsCompletedThisRun)
         {
-            return true;
+            if(info.Indice == indice)
+            {
+                return true;
+            }
         }
 
         return false;

@@ -16,6 +16,21 @@ public class InRunTests
         return GameRuntime.StartRun(dir, invulnerable);
     }
 
+    // An invulnerable run with this mission of the game's data, changed as given, saved as current.
+    static MissionInfo StartRunWith(string id, System.Action<MissionInfo> change)
+    {
+        GameRuntime.Start();
+        PlayerPrefs.SetInt("FirstGameSession", 0);
+        change((MissionInfo)Resources.Load("Missions/" + id));
+        SaveMissions(id);
+        Engine.Load("Main");
+        Engine.Step();
+        GameUIManager.Instance.MainScreen.gameObject.SendMessage("TapToStart");
+        Engine.Step();
+        GameManager.Instance.Hero.SetInvulnerable(1000);
+        return Mission(id);
+    }
+
     static MissionInfo Mission(string id) { return MissionTracker.Instance.CurrentMissions.First(m => m.MissionID == id); }
     static PlayerWallet Wallet { get { return PlayerSaveUtil.Instance.Wallet; } }
     static float Distance { get { return SceneBlockManager.Instance.Distance; } }
@@ -42,6 +57,18 @@ public class InRunTests
         Engine.Run(8);
         Assert.True(Distance - before > 500, "the head start covers its distance");
         Assert.False(hero.Dead);
+    }
+
+    [Fact]
+    public void EachConsumeObjectiveCountsItsOwnBoost()
+    {
+        MissionInfo mission = StartRunWith("UseHeadStart", m => m.ConsumeObjectives = new[] { m.ConsumeObjectives[0], new ConsumeMissionObjective
+            { _type = MissionObjective.ObjectiveType.UseConsumable, _quantity = 1, _consumableType = BoostWalletInfo.BoostType.DoubleDamage } });
+        Engine.Run(2.2f);
+        GameRuntime.Find("HeadStartButton").SendMessage("Activate");
+        Assert.Equal(new[] { 1, 0 }, mission.ConsumeObjectives.Select(o => o.Completed));
+        GameRuntime.Find("DoubleDamageButton").SendMessage("Activate");
+        Assert.Equal(new[] { 1, 1 }, mission.ConsumeObjectives.Select(o => o.Completed));
     }
 
     [Fact]
@@ -161,6 +188,16 @@ public class InRunTests
     }
 
     [Fact]
+    public void EachObstacleObjectiveMatchesItsOwnObstacle()
+    {
+        MissionInfo mission = StartRunWith("DestroyAnything", m => m.ObstacleObjectives = new[] { m.ObstacleObjectives[0], new ObstacleMissionObjective
+            { _type = MissionObjective.ObjectiveType.DestroyObstacle, _quantity = 1, _obstacleOfMission = (GameObject)Resources.Load("Props/Barricade") } });
+        RunUntil(() => GameObject.Find("Barricade") != null, 5);
+        GameObject.Find("Barricade").GetComponent<DestructableObjectBehavior>().NotifyDamage(100);
+        Assert.Equal(new[] { 1, 1 }, mission.ObstacleObjectives.Select(o => o.Completed));
+    }
+
+    [Fact]
     public void ACompletedMissionShowsItsBannerAndThePauseScreenTheProgress()
     {
         StartRun(invulnerable: true);
@@ -169,6 +206,8 @@ public class InRunTests
         MissionHudHandler banner = Hud.MissionHandler;
         Assert.True(banner._missionHUDIn.enabled, "the banner slides in");
         Assert.Equal("MissionIcon(Clone)", banner._missionIcon.GetChild(0).name);
+        Assert.True(RewardTracker.Instance.HasCompletedMission(Mission("RunMeters").Indice));
+        Assert.False(RewardTracker.Instance.HasCompletedMission(Mission("KillZombies").Indice));
 
         Hud.gameObject.SendMessage("PauseGame");
         Engine.Step();
@@ -176,6 +215,21 @@ public class InRunTests
         Assert.Equal(LocaleManager.GetString("completed"), inspectors[1]._description.text);
         Assert.Equal(Mission("KillZombies").GetProgressString(), inspectors[0]._progress.text);
         Assert.Equal("Collect 20 coins", inspectors[2]._description.text);
+    }
+
+    [Fact]
+    public void AMissionWithANoKillObjectiveIsJudgedAtTheEndOfTheRun()
+    {
+        MissionInfo mission = StartRunWith("NoKills", m => m.Objectives = new[] { new GenericMissionObjective
+            { _type = MissionObjective.ObjectiveType.RunMiles, _quantity = 10 } });
+        RunUntil(() => mission.Objectives[0].Completed == 10, 10);
+        Assert.Equal(0, mission.ZombieObjectives[0].Completed);
+        Assert.False(mission.IsCompleted);
+
+        RunUntil(() => mission.ZombieObjectives[0].Completed > 0, 20);
+        GameManager.Instance.FinishSession();
+        Assert.False(mission.IsCompleted);
+        Assert.DoesNotContain(mission, RewardTracker.Instance.MissisonsCompletedThisRun.Cast<MissionInfo>());
     }
 
     [Fact]
