@@ -47,7 +47,7 @@ public class MissionHudHandler
         int iconDepth = 0;
         if (_missionIcon.childCount > 0)
             for (int i = _missionIcon.childCount, j = 0; j < i; ++j)
-                Object.DestroyImmediate(_missionIcon.GetChild(j).gameObject);
+                Object.DestroyImmediate(_missionIcon.GetChild(0).gameObject);
         GameObject missionIcon = MissionTracker.Instance.InstantiateIconOfMission(missionID);
         if (missionIcon != null)
         {
@@ -61,7 +61,7 @@ public class MissionHudHandler
         }
         if (_missionIconBg.childCount > 0)
             for (int i = _missionIconBg.childCount, j = 0; j < i; ++j)
-                Object.DestroyImmediate(_missionIconBg.GetChild(j).gameObject);
+                Object.DestroyImmediate(_missionIconBg.GetChild(0).gameObject);
         GameObject bg = MissionTracker.Instance.InstantiateIconBgOfMission(missionID);
         if (bg != null)
         {

@@ -88,11 +88,11 @@ public class MissionInfoHandler : MonoBehaviour
         int spriteDepth = 0; 
         if (_missionIcon.childCount > 0)
         {
-            // The count is read once and index j keeps rising while DestroyImmediate removes
-            // children, so from the middle on the indices pass the shrinking child list.
+            // The count is read once; DestroyImmediate removes each child at once, so the first
+            // child is always the next one.
             for (int i = _missionIcon.childCount, j = 0; j < i; j++)
             {
-                DestroyImmediate(_missionIcon.GetChild(j).gameObject);
+                DestroyImmediate(_missionIcon.GetChild(0).gameObject);
             }
         }
 
@@ -113,7 +113,7 @@ public class MissionInfoHandler : MonoBehaviour
         {
             for (int i = _missionIconBg.childCount, j = 0; j < i; j++)
             {
-                DestroyImmediate(_missionIconBg.GetChild(j).gameObject);
+                DestroyImmediate(_missionIconBg.GetChild(0).gameObject);
             }
         }
 
@@ -135,15 +135,16 @@ public class MissionInfoHandler : MonoBehaviour
         _missionSkipCostDescription.text = LocaleManager.GetString("SkipMission");
         _missionSkipCostNumber.text = _info.SkipCost.ToString();
  
-        // Only turns a bar on; the other bar is never turned off here, so a handler reused for a
-        // new mission keeps any bar already active.
+        // Turns the other bar off, so a handler reused for a new mission shows one bar only.
         if (_info.IsCompleted)
         {
             _bottomBarComplete.SetActive(true);
+            _bottomBarNotComplete.SetActive(false);
         }
         else
         {
             _bottomBarNotComplete.SetActive(true);
+            _bottomBarComplete.SetActive(false);
 
         }
 

@@ -63,6 +63,8 @@ public class AfterRunTests
         Assert.Equal("Level 2 x3 x4", Level(handler));
         Assert.DoesNotContain(rows, r => r.Info.IsCompleted);
         Assert.Equal("Use a head start", rows[1]._missionDescription.text);
+        Assert.True(rows[1]._bottomBarNotComplete.activeSelf);
+        Assert.False(rows[1]._bottomBarComplete.activeSelf, "the new mission's row shows one bar");
         Assert.Equal(new[] { "CollectCoins", "KillZombies", "UseHeadStart" }, MissionTracker.Instance.CurrentMissions.Select(m => m.MissionID).OrderBy(s => s));
         handler.SendMessage("Skip");
         Engine.Run(2f);
