@@ -35,10 +35,10 @@ public class AmazonGameCircleControl : MonoBehaviour
 					go.name="AmazonGameCircleControl";
 					
 					_instance = (AmazonGameCircleControl) go.AddComponent(typeof(AmazonGameCircleControl));
-					// Only a created instance is marked DontDestroyOnLoad. One found in the scene
-					// keeps its own lifetime.
-					DontDestroyOnLoad(_instance.gameObject);
 				}
+				// Found or created, the instance is marked DontDestroyOnLoad, so a level change does
+				// not destroy it and leave Instance null.
+				DontDestroyOnLoad(_instance.gameObject);
 			}
 				return _instance;
 		}

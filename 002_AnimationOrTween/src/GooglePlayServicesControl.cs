@@ -12,8 +12,8 @@ public class GooglePlayServicesControl : MonoBehaviour
 	{
 		get
 		{
-			// Reuses a control already in the scene before creating a persistent one; after
-			// OnDestroy this returns null.
+			// Reuses a control already in the scene before creating one, and keeps either across
+			// loads; after OnDestroy this returns null.
 			if (_instance == null && !_isDestroying)
 			{
 				_instance = FindObjectOfType(typeof(GooglePlayServicesControl)) as GooglePlayServicesControl;
@@ -21,9 +21,9 @@ public class GooglePlayServicesControl : MonoBehaviour
 				if (!_instance) 
 				{
 					_instance = new GameObject("GooglePlayServicesControl").AddComponent(typeof(GooglePlayServicesControl)) as GooglePlayServicesControl;
-
-					DontDestroyOnLoad(_instance.gameObject);
 				}
+
+				DontDestroyOnLoad(_instance.gameObject);
 			}
 
 			return _instance;
