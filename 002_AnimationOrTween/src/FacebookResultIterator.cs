@@ -46,9 +46,11 @@ public class FacebookResultIterator {
 						break;
 					case "friends":
 						// Entering "friends" switches list walking into friend mode, so each entry
-						// gets its own FriendInfo.
-						TryToIterateList(kvp.Value, ref infoToFill, true);
-						TryToIterateDictionary(kvp.Value, ref infoToFill, true);
+						// gets its own FriendInfo. The walk replaces its own reference, so keys after
+						// "friends" still fill the caller's entry.
+						FriendInfo friend = infoToFill;
+						TryToIterateList(kvp.Value, ref friend, true);
+						TryToIterateDictionary(kvp.Value, ref friend, true);
 						break;									
 					case "url":
 						infoToFill.PhotoURL = kvp.Value.ToString();
