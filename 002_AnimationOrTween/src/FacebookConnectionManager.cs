@@ -337,7 +337,8 @@ public class FacebookConnectionManager : MonoBehaviour
           
                 // Leaving GetFriends is refused until both the player info and the
                 // friends-with-game list exist, so a request to switch state is silently dropped
-                // while friend data is still arriving.
+                // while friend data is still arriving. A failed fetch may still leave for NoInternet
+                // or Unavaliable, which set up the player-only list.
                 switch(_currentState)
                 {
                     case FacebookState.LogIn:
@@ -345,7 +346,7 @@ public class FacebookConnectionManager : MonoBehaviour
                     case FacebookState.GettingPermission:
                         break;
                     case FacebookState.GetFriends:
-						if( _friendsWithGame == null || _playerInfo == null)
+						if( stateToChange != FacebookState.NoInternet && stateToChange != FacebookState.Unavaliable && (_friendsWithGame == null || _playerInfo == null))
 						{
 							//friends didn't arrive yet
 							canChange = false;
@@ -381,6 +382,8 @@ public class FacebookConnectionManager : MonoBehaviour
 								PopupController.Instance().CreateSingleButtonPopUp(LocaleManager.GetString("NoConnection") , 
 				                                              LocaleManager.GetString("NoConnectionMessage"), 
 				                                              LocaleManager.GetString("ok"),null,string.Empty);
+								// No login was started, so the state stays as it was.
+								return;
 							}
                             break;
                         case FacebookState.GettingPermission:
@@ -504,13 +507,16 @@ public class FacebookConnectionManager : MonoBehaviour
 	
 	/// <summary>
 	/// Player info is built from scratch on every successful fetch and marked as the player, so it
-	/// is never matched against the friend entries.
+	/// is never matched against the friend entries. A failed fetch logs out and checks the session
+	/// again, as a failed friends fetch does.
 	/// </summary>
 	private void infoRecievedPlayer(string error , object result)
 	{
 		if(error != null)
         {
 			if(FriendsRetrivedError != null){ FriendsRetrivedError(); }
+			FacebookAndroid.logout();
+			CheckFacebookStage();
         }
         else
         {
