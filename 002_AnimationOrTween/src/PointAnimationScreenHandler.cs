@@ -377,7 +377,7 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 	
 	void SkipToScore(){
 		// Record notifications are skipped for the first two game sessions.
-		if ((int)(RewardTracker.Instance.DistanceRan + RewardTracker.Instance.TotalPoints) > _playerLastRecord && PlayerSaveUtil.Instance.NumberOfGameSession > 2){
+		if ((int)(RewardTracker.Instance.DistanceRan + RewardTracker.Instance.TotalPoints) > RewardTracker.Instance.RecordPointsBeforeThisRun && PlayerSaveUtil.Instance.NumberOfGameSession > 2){
 			Debug.Log ("notifing beat own score");
 			SuggestedItemManager.Instance.NotifyTrigger("beatOwnScore");
 		}
