@@ -367,9 +367,10 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 	}
 	
 	void CheckForIconsOutsideScreen(){
-		foreach(GameObject element in _liberationList){
+		foreach(GameObject element in _liberationList.ToArray()){
 			if (element.transform.localPosition.y - element.transform.localScale.y < -_roadController.RoadLenght()/2){
 				_roadController.RemoveElementToMove(element);
+				_liberationList.Remove(element);
 				element.GetComponent<PoolableObject>().Destroy();
 			}
 		}
