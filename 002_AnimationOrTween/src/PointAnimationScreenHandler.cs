@@ -330,7 +330,7 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 				zombieHeadController.transform.localScale = scale;
 				// Heads are placed across the road by the event's normalized X, at the arrow's
 				// height.
-				zombieHeadController.transform.localPosition = new Vector3(_roadController.RoadPositionX() + _roadController.RoadSize()/2 + info.NormalizedXOfEvent(), _heroArrow.localPosition.y, _heroArrow.localPosition.z);
+				zombieHeadController.transform.localPosition = new Vector3(_roadController.RoadPositionX() + _roadController.RoadSize()/2 + _roadController.RoadSize() * info.NormalizedXOfEvent(), _heroArrow.localPosition.y, _heroArrow.localPosition.z);
 				_currentZombieKilled++;
 				_roadController.AddElementToMove(zombieHeadController.gameObject);
 				SoundController.Instance.PlaySFX("ZombieHeadAppear", zombieHeadPitch);
@@ -356,7 +356,7 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 				Vector3 scale = _coinUIModel.Prefab.transform.localScale;
 				coinController.transform.parent = _rootPanel.transform;
 				coinController.transform.localScale = scale;
-				coinController.transform.localPosition = new Vector3(_heroArrow.localPosition.x + _roadController.RoadSize() * info.NormalizedXOfEvent() * 0.8f, _heroArrow.localPosition.z);
+				coinController.transform.localPosition = new Vector3(_heroArrow.localPosition.x + _roadController.RoadSize() * info.NormalizedXOfEvent() * 0.8f, _heroArrow.localPosition.y);
 				
 				_roadController.AddElementToMove(coinController.gameObject);
 			}
