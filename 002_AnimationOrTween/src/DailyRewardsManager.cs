@@ -173,7 +173,7 @@ public class DailyRewardsManager : MonoBehaviour
     {
         // When a match ends, countdowns are rebased on the server clock since rewards were not
         // ticked while it ran.
-        if(_lastGameStateRunning == true && GameManager.Instance.IsGameRunning() == false)
+        if(_lastGameStateRunning == true && (GameManager.Instance == null || GameManager.Instance.IsGameRunning() == false))
         {
             _lastGameStateRunning = false;
             foreach (DailyReward daily in DailyRewards)
