@@ -93,7 +93,7 @@ public class DailyRewardScreenHandler : MonoBehaviour
                 DailyRewardUIHandler firstDailyUISpot = DailyRewardsManager.Instance.DailyRewards[0].UiHandler;
                 DailyRewardUIHandler furthestDailyUI = reward.UiHandler;
 
-                float panelFurthestDailyMargin = firstDailyUISpot.gameObject.transform.localPosition.y - (furthestDailyUI.BackGround.transform.localScale.y * reward.DayId);
+                float panelFurthestDailyMargin = firstDailyUISpot.gameObject.transform.localPosition.y - (furthestDailyUI.BackGround.transform.localScale.y * reward.DayId * 1.1f);
 
                 if (panelFurthestDailyMargin < 0)
                 {
