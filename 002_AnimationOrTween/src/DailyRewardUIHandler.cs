@@ -67,7 +67,7 @@ public class DailyRewardUIHandler : MonoBehaviour
             {
                 _coin.gameObject.SetActive(true);
                 // The coin sprite appears only for currency rewards.
-                _bodyText.text = LocaleManager.GetString("Win") + storeItemBank.Quantity.ToString();
+                _bodyText.text = LocaleManager.GetString("Win") + " " + storeItemBank.Quantity.ToString();
             }
 
             StoreItemBoost storeItemBoost = reward.RewardItem as StoreItemBoost;
