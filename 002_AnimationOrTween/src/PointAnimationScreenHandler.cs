@@ -330,7 +330,7 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 				zombieHeadController.transform.localScale = scale;
 				// Heads are placed across the road by the event's normalized X, at the arrow's
 				// height.
-				zombieHeadController.transform.localPosition = new Vector3(_roadController.RoadPositionX() + _roadController.RoadSize()/2 + info.NormalizedXOfEvent(), _heroArrow.localPosition.y, _heroArrow.localPosition.z);
+				zombieHeadController.transform.localPosition = new Vector3(_roadController.RoadPositionX() + _roadController.RoadSize()/2 + _roadController.RoadSize() * info.NormalizedXOfEvent(), _heroArrow.localPosition.y, _heroArrow.localPosition.z);
 				_currentZombieKilled++;
 				_roadController.AddElementToMove(zombieHeadController.gameObject);
 				SoundController.Instance.PlaySFX("ZombieHeadAppear", zombieHeadPitch);
@@ -356,7 +356,7 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 				Vector3 scale = _coinUIModel.Prefab.transform.localScale;
 				coinController.transform.parent = _rootPanel.transform;
 				coinController.transform.localScale = scale;
-				coinController.transform.localPosition = new Vector3(_heroArrow.localPosition.x + _roadController.RoadSize() * info.NormalizedXOfEvent() * 0.8f, _heroArrow.localPosition.z);
+				coinController.transform.localPosition = new Vector3(_heroArrow.localPosition.x + _roadController.RoadSize() * info.NormalizedXOfEvent() * 0.8f, _heroArrow.localPosition.y);
 				
 				_roadController.AddElementToMove(coinController.gameObject);
 			}
@@ -367,9 +367,10 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 	}
 	
 	void CheckForIconsOutsideScreen(){
-		foreach(GameObject element in _liberationList){
+		foreach(GameObject element in _liberationList.ToArray()){
 			if (element.transform.localPosition.y - element.transform.localScale.y < -_roadController.RoadLenght()/2){
 				_roadController.RemoveElementToMove(element);
+				_liberationList.Remove(element);
 				element.GetComponent<PoolableObject>().Destroy();
 			}
 		}
@@ -377,7 +378,7 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 	
 	void SkipToScore(){
 		// Record notifications are skipped for the first two game sessions.
-		if ((int)(RewardTracker.Instance.DistanceRan + RewardTracker.Instance.TotalPoints) > _playerLastRecord && PlayerSaveUtil.Instance.NumberOfGameSession > 2){
+		if ((int)(RewardTracker.Instance.DistanceRan + RewardTracker.Instance.TotalPoints) > RewardTracker.Instance.RecordPointsBeforeThisRun && PlayerSaveUtil.Instance.NumberOfGameSession > 2){
 			Debug.Log ("notifing beat own score");
 			SuggestedItemManager.Instance.NotifyTrigger("beatOwnScore");
 		}
