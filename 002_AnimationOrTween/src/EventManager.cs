@@ -37,7 +37,7 @@ public class EventManager : MonoBehaviour {
 
     public void Unload() {
         if(_eventSpawner) {
-            Destroy(_eventSpawner);
+            Destroy(_eventSpawner.gameObject);
         }
     }
 
@@ -109,9 +109,9 @@ public class EventManager : MonoBehaviour {
     {
         if(_currentEvent != null)
         {
-            // Stop runs DestroyCurrentEvent, so the old event is released before _currentEvent is
-            // overwritten.
-            _currentEvent.Stop();
+            // The old event is stopped and released without starting its chained event, so
+            // nothing is left running when _currentEvent is overwritten.
+            CancelAllEvents();
         }
         SoundController.Instance.PlaySFX("NitroBoost");
         _currentEvent = _eventSpawner.PlayEvent("HeadStartLaunchEvent", DestroyCurrentEvent);
@@ -121,7 +121,7 @@ public class EventManager : MonoBehaviour {
     {
         if(_currentEvent != null)
         {
-            _currentEvent.Stop();
+            CancelAllEvents();
         }
         SoundController.Instance.PlaySFX("SuperNitroBoost");
         _currentEvent = _eventSpawner.PlayEvent("SuperHeadStartLaunchEvent", DestroyCurrentEvent);

@@ -44,6 +44,19 @@ public class InRunTests
         Assert.False(hero.Dead);
     }
 
+    // Launched during the start close-up, the head start replaces it and its chained game entry.
+    [Fact]
+    public void AHeadStartDuringTheStartCloseUpReplacesItsChain()
+    {
+        StartRun(invulnerable: true);
+        Engine.Run(0.5f);
+        GameRuntime.Find("HeadStartButton").SendMessage("Activate");
+        Engine.Run(2);
+        Assert.False(GameRuntime.Find("GameEntry").activeSelf);
+        Assert.False(GameRuntime.Find("HeadStartLaunchEvent").activeSelf);
+        Assert.True(EventManager.Instance.AllowPause());
+    }
+
     [Fact]
     public void CutInsHoldInputWorldAndHeroForTheirLength()
     {
