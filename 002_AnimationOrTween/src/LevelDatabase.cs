@@ -169,8 +169,8 @@ public class LevelDatabase : ScriptableObject
 	//v1
 	public int GetLevelDesignWord(int difficulty)
 	{
-		// The candidate count is zero when nothing matches, so the read below throws on an empty
-		// helper.
+		// The candidate count is zero when nothing matches; then the previous pick is repeated if
+		// it is the only word at that difficulty, and -1 is returned if none is.
 		int lastWordId = 0;
 		int selectionId = 0;
 		
@@ -178,8 +178,8 @@ public class LevelDatabase : ScriptableObject
 		
 		for (int w = 0; w < _words.Length; w++)
 		{
-			// Skips only the previous pick, so a difficulty with a single word cannot return it
-			// twice in a row.
+			// Skips only the previous pick, so a difficulty with a single word has no candidate
+			// here.
 			if (_words[w].WordDifficulty == difficulty && w != _lastSelectedWord)
 			{
 				_wordSelectionHelper.Add(w);
@@ -195,6 +195,7 @@ public class LevelDatabase : ScriptableObject
 		else
 		{
 			UnityEngine.Debug.LogWarning("[WARNING]: Not enough words at difficulty " + difficulty);
+			return (_lastSelectedWord >= 0 && _words[_lastSelectedWord].WordDifficulty == difficulty) ? _lastSelectedWord : -1;
 		}
 		
 		_lastSelectedWord = _wordSelectionHelper[lastWordId];
@@ -280,7 +281,12 @@ public class LevelDatabase : ScriptableObject
 		{
 			UnityEngine.Debug.LogWarning("[WARNING]: Not enough words at difficulty "+difficulty+", context "+context+". Retrieving words from previous difficulty and context ("+ _lastDifficulty+", "+_lastContext+")");
 			// Each nested call enqueues its own pick, so this pick is queued twice and takes two
-			// queue slots.
+			// queue slots. When the fallback itself finds nothing, its words are all recent picks:
+			// the oldest is let back in, so the retry ends.
+			if (context == _lastContext && difficulty == _lastDifficulty && _lastWordsQueue.Count > 0)
+			{
+				_lastWordsQueue.Dequeue();
+			}
 			result = GetLevelDesignWord(_lastContext, _lastDifficulty);
 		}
 		
