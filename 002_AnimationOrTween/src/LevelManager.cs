@@ -108,6 +108,7 @@ public class LevelManager : MonoBehaviour {
 
         _currentWordIndex = -1;
         _currentBlockIndex = 0;
+        _currentWord = null;
 
         _currentVehicle = ContentEnums.HeroTransformationType.HeroTransformationBasic;
 
