@@ -100,7 +100,7 @@ public class ZombieSpawner : MonoBehaviour
 				for (int i = 0; i < zombies.Count; ++i)
 				{
 					int index = (random + i) % zombies.Count;
-					if (_objectPool.HasAny(zombies[index]))
+					if (_objectPool.HasAny(zombies[index]) && (spawnBurning || !Array.Find(_zombieModels, (obj) => obj.Prefab.name == zombies[index]).Prefab.GetComponent<ZombieBurningBehavior>()))
 					{
 						zombie = _objectPool.AcquireObject(zombies[index]);
 						break;
