@@ -71,6 +71,7 @@ public class LifeBar : PoolableObject
             if (value <= 0)
             {
                 Hide();
+                return;
             }
         }
 
