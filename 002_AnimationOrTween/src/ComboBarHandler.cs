@@ -126,7 +126,7 @@ public class ComboBarHandler {
         }
     }
     /// <summary>
-    /// Despite the name, this drains fillAmount. From 0.1 with steps of 0.05, the second call
+    /// Despite the name, this drains fillAmount. From 1 with steps of 0.5, the second call
     /// reaches 0 and fires ComboLevelIncreased.
     /// </summary>
     public void IncreaseComboBar(float valueToIncrease){
@@ -153,8 +153,9 @@ public class ComboBarHandler {
     
     public void ChangeComboLabelLevel(int level){
         _labelCombo.text = "x" + level.ToString();
-        // A new level restarts the fill at _startPercentageOfBar, which is 0.1 by default.
-        _comboBar.fillAmount = _startPercentageOfBar;
+        // A new level starts _startPercentageOfBar of the way (0.1 by default); the fill counts
+        // down, so it restarts at 0.9.
+        _comboBar.fillAmount = 1f - _startPercentageOfBar;
         _numberScaleTween.Reset();
         _numberScaleTween.Play(true);
     }

@@ -109,6 +109,20 @@ public class RunTests
         Assert.True(destructable.Hittable);
     }
 
+    // A player of level 3 reaches x4; a new level starts a tenth of the way, so it takes two kills too.
+    [Fact]
+    public void EachComboLevelTakesTwoKills()
+    {
+        string dir = GameRuntime.Start();
+        PlayerPrefs.SetInt("PlayerXp", 300);
+        StartRun(dir, invulnerable: true);
+        Engine.Run(0.5f);
+        var zombies = Live<ZombieController>();
+        Assert.Equal(4, zombies.Count);
+        foreach (ZombieController zombie in zombies) zombie.GetComponent<DestructableObjectBehavior>().NotifyDamage(100);
+        Assert.Equal(3, RewardTracker.Instance.CurrentComboMultiplier);
+    }
+
     [Fact]
     public void CoinsFlyToTheVehicleAndCount()
     {
