@@ -67,7 +67,7 @@ public class InputManager : MonoBehaviour {
                 if(EventInputDown != null)
                     EventInputDown(finger.position);
             }
-            else if (finger.phase == TouchPhase.Ended)
+            else if (finger.phase == TouchPhase.Ended || finger.phase == TouchPhase.Canceled)
             {
                 _inputDown = false;
                 if(EventInputUp != null)
