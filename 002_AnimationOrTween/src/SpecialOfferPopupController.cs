@@ -62,8 +62,10 @@ public class SpecialOfferPopupController : MonoBehaviour
         
         // Update refreshes the countdown only while this flag is set.
         _isShowing = true;
-        // Each call adds one more subscription of both handlers; HidePopup removes both and
-        // ItemBought its own when they run.
+        // Removed first so each handler is subscribed once however often the popup opens; HidePopup
+        // removes both, ItemBought its own, and OnDestroy both when the popup goes with its scene.
+        IAPManager.Instance.PurchaseCompleteAndroid -= HidePopup;
+        IAPManager.Instance.PurchaseCompleteAndroid -= ItemBought;
         IAPManager.Instance.PurchaseCompleteAndroid += HidePopup;
         IAPManager.Instance.PurchaseCompleteAndroid += ItemBought;
         // Only the children are toggled, so this object stays active and keeps receiving Update.
@@ -96,6 +98,11 @@ public class SpecialOfferPopupController : MonoBehaviour
         {
             child.gameObject.SetActive(false);
         }
+    }
+    void OnDestroy()
+    {
+        IAPManager.Instance.PurchaseCompleteAndroid -= HidePopup;
+        IAPManager.Instance.PurchaseCompleteAndroid -= ItemBought;
     }
     public void InitializeComponents()
     {

@@ -108,6 +108,37 @@ public class OfferTests
     }
 
     [Fact]
+    public void OfferOpenedTwiceOrLeftOpenByTheBackKeyIsPaidAndReleasedOnce()
+    {
+        Menu();
+        Offers.AquireSpecialOffer(Pack);
+        Engine.Step();
+        // The offer's card in the shop opens the popup, and the back key leaves the shop with it open.
+        GameRuntime.Find<MainScreenHandler>().SendMessage("OpenShopScreen");
+        Engine.Run(3f);
+        GameRuntime.Find("StoreSceneManager").SendMessage("GetCoinsButtonPressed");
+        Engine.Step();
+        GameRuntime.Find("StoreManager").GetComponent<StoreManager>()._storeListNode.GetComponentInChildren<CardController>().SendMessage("ButtonBuyPressed");
+        Engine.Run(0.5f);
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(3f);
+        Assert.Equal("Main", Application.loadedLevelName);
+
+        // Opened twice on the menu and bought: the purchase pays once and releases the pack.
+        BannerLabel.transform.parent.SendMessage("SpecialOfferPopupClicked");
+        BannerLabel.transform.parent.SendMessage("SpecialOfferPopupClicked");
+        GoogleIAB.StandInPaid = true;
+        SpecialOfferPopupController.Instance.SendMessage("BuyPressed");
+        Engine.Run(2f);
+        Popup._buttonSingle.SendMessage("OnClick");
+
+        Assert.Equal(1100, Wallet.PlayerCurrency);
+        Assert.False(Offers.HasActiveOffer);
+        Assert.False(Popup.gameObject.activeSelf);
+        Assert.Null(IAPManager.Instance.PurchaseCompleteAndroid);
+    }
+
+    [Fact]
     public void OfferIsKeptOverARestartAndReleasedWhenItExpires()
     {
         string dir = Menu();
