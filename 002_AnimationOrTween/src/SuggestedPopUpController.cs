@@ -155,9 +155,7 @@ public class SuggestedPopupController : MonoBehaviour
     
     private void OpenSetupPopup()
     {
-        // This reports acceptance when the popup opens, and the Show Me handlers report it again
-        // on click.
-        AnaliticsManager.Instance.SuggestedItemAccepted(_suggestion);
+        // Acceptance is reported on click, by the Show Me handlers.
         Instance.gameObject.SetActive(true);
         CameraTransitionController.Instance().UnregisterTransitionEndedDelegate(OpenSetupPopup);
     }

@@ -173,15 +173,17 @@ public class OfferTests
         Notify("playerPurchase");
         Assert.False(SuggestionShowing);
         Assert.Contains("HeroesSuggestion;1;", PlayerPrefs.GetString("PlayerSuggestions"));
-        Notify("playerPurchase");
+        string shown = Log(() => Notify("playerPurchase"));
 
         var popup = SuggestedPopupController._instance;
+        Assert.DoesNotContain("Suggestion_Accepted", shown);
         Assert.True(SuggestionShowing);
         Assert.Equal("Coins upgrade your heroes too. Have a look?", popup._mainTextLabel.text);
         Assert.Equal(LocaleManager.GetString("showMe"), popup._buttonTextShowMeLabel.text);
         Assert.Contains("HeroesSuggestion;0;", PlayerPrefs.GetString("PlayerSuggestions"));
 
-        popup._buttonShowMe.SendMessage("OnClick");
+        string accepted = Log(() => popup._buttonShowMe.SendMessage("OnClick"));
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(accepted, "Suggestion_Accepted"));
         Assert.False(SuggestionShowing);
         Engine.Run(2f);
         Assert.Equal("HeroesScene", Application.loadedLevelName);
