@@ -47,7 +47,6 @@ public class UpsellPopupController : MonoBehaviour
                     GameObject go = (GameObject) Resources.Load( "Popup/UpsellPopup", typeof( GameObject ));
                     GameObject go2 = (GameObject)GameObject.Instantiate( go );
                     _instance = go2.transform.Find( "PopupCamera/Anchor/UpsellPopupController" ).GetComponent<UpsellPopupController>();
-                    _instance.InitializeComponents();
                 }
             }
             return _instance;
