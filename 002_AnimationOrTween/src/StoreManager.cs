@@ -522,7 +522,9 @@ public class StoreManager : MonoBehaviour {
 	
 	void OnDestroy () 
 	{
-		// Undoes the registration made in Start.
+		// Undoes the registration made in Start, and the label handler of every purchase or upsell
+		// that never completed.
 		AdsManager.Instance.UnregisterStoreMethods();	
+		IAPManager.Instance.PurchaseCompleteAndroid = (System.Action)System.Delegate.RemoveAll(IAPManager.Instance.PurchaseCompleteAndroid, new System.Action(UpdateLabelAndroid));
 	}
 }

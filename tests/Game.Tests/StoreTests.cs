@@ -118,6 +118,15 @@ public class StoreTests
         Assert.False(Popup.gameObject.activeSelf);
         Assert.Equal(100, Wallet.PlayerCurrency);
         Assert.Equal("100", store._currencyLabel.text);
+
+        // Tried again, cancelled again, and the store closed: nothing of it waits for a later purchase.
+        Buy(Cards(store)[0]);
+        Engine.Run(0.5f);
+        Popup._buttonSingle.SendMessage("OnClick");
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(3f);
+        Assert.Equal("Main", Application.loadedLevelName);
+        Assert.Null(IAPManager.Instance.PurchaseCompleteAndroid);
     }
 
     [Fact]
