@@ -73,9 +73,8 @@ public class StoreItemManager : MonoBehaviour {
 				affordableItemPrice = boostItem.ItemPriceCurrency;
 			}
 			
-            // Strictly greater: a price equal to the wallet does not count, although a purchase at
-            // exactly that price succeeds.
-            if ( affordableItemPrice > 0 && PlayerSaveUtil.Instance.Wallet.PlayerCurrency > affordableItemPrice)
+            // A price equal to the wallet counts, as a purchase at exactly that price succeeds.
+            if ( affordableItemPrice > 0 && PlayerSaveUtil.Instance.Wallet.PlayerCurrency >= affordableItemPrice)
             {
                 affordableItemsCount++;
             }
@@ -100,7 +99,7 @@ public class StoreItemManager : MonoBehaviour {
 				}
 			}
 			
-            if ( affordableItemPrice > 0 && PlayerSaveUtil.Instance.Wallet.PlayerCurrency > affordableItemPrice)
+            if ( affordableItemPrice > 0 && PlayerSaveUtil.Instance.Wallet.PlayerCurrency >= affordableItemPrice)
             {
                 affordableItemsCount++;
             }

@@ -245,7 +245,7 @@ public class StoreTests
     }
 
     [Theory]
-    [InlineData(100, "2")] // the first level of both vehicles (50 each)
+    [InlineData(100, "3")] // the first level of both vehicles (50 each) and a Head Start (100)
     [InlineData(40, null)]
     public void ShopBadgeCountsWhatTheCoinsCanBuy(int coins, string badge)
     {
