@@ -135,7 +135,7 @@ public class CardController : MonoBehaviour
             _timeRemaining = SpecialOfferManager.Instance.ActiveSpecialOffer.ValidTime - DailyRewardsManager.Instance.ServerTime;
             _itemOwnedQuantity.enabled = true;
 			_itemOwnedQuantity.color = Color.yellow;                               
-			_itemOwnedQuantity.text = LocaleManager.GetString ("endsIn") + _timeRemaining.Hours.ToString()
+			_itemOwnedQuantity.text = LocaleManager.GetString ("endsIn") + ((int)_timeRemaining.TotalHours).ToString()
 				+ "h:" + _timeRemaining.Minutes.ToString()
 				+ "m:" + _timeRemaining.Seconds.ToString() + "s";
 			_coinImage.gameObject.SetActive (false);
@@ -408,7 +408,7 @@ public class CardController : MonoBehaviour
 		// Only special-offer cards tick; the countdown text is rebuilt every frame.
 		if(_itemType == StoreItem.ItemType.SpecialOfferPack) {
             _timeRemaining = SpecialOfferManager.Instance.ActiveSpecialOffer.ValidTime - DailyRewardsManager.Instance.ServerTime;
-            _itemOwnedQuantity.text = LocaleManager.GetString("endsIn") + _timeRemaining.Hours.ToString()
+            _itemOwnedQuantity.text = LocaleManager.GetString("endsIn") + ((int)_timeRemaining.TotalHours).ToString()
                 + "h:" + _timeRemaining.Minutes.ToString()
                 + "m:" + _timeRemaining.Seconds.ToString() + "s";
             // Expiry is detected from the seconds part of the remaining time going negative.

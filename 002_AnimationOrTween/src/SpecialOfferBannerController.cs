@@ -63,7 +63,7 @@ public class SpecialOfferBannerController : MonoBehaviour {
 					HideSpecialOfferBanner();
 				}
 				
-				_timeLabel.text = LocaleManager.GetString("endsIn") + " " + _timeRemaining.Hours.ToString() + "h:" + _timeRemaining.Minutes.ToString() + "m:" + _timeRemaining.Seconds.ToString() + "s";
+				_timeLabel.text = LocaleManager.GetString("endsIn") + " " + ((int)_timeRemaining.TotalHours).ToString() + "h:" + _timeRemaining.Minutes.ToString() + "m:" + _timeRemaining.Seconds.ToString() + "s";
 			}																
 		}
 		else{

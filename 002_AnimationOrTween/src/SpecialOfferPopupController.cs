@@ -161,9 +161,8 @@ public class SpecialOfferPopupController : MonoBehaviour
         if (_isShowing)
         {
             _timeRemaining = SpecialOfferManager.Instance.ActiveSpecialOffer.ValidTime - DailyRewardsManager.Instance.ServerTime;
-            // TimeSpan.Hours is 0 to 23, so whole days are not shown; after expiry the parts turn
-            // negative.
-            _timeLimitLabel.text = LocaleManager.GetString("SpecialOfferEnds") + " " + _timeRemaining.Hours.ToString()
+            // Whole days are counted in the hours; after expiry the parts turn negative.
+            _timeLimitLabel.text = LocaleManager.GetString("SpecialOfferEnds") + " " + ((int)_timeRemaining.TotalHours).ToString()
                 + "h:" + _timeRemaining.Minutes.ToString()
                 + "m:" + _timeRemaining.Seconds.ToString() + "s";
         }
