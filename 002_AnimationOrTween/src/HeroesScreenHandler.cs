@@ -352,8 +352,9 @@ public class HeroesScreenHandler : MonoBehaviour
 		{
 			IAPManager.Instance.PerformPurchase(IAPType.IAPHero, this._selectedHero);
 			IAPManager instance = IAPManager.Instance;
-			// The success handler removes itself from the callback when it runs.
+			// The success handler and the failure handler each remove both when one of them runs.
 			instance.PurchaseCompleteAndroid = (Action)Delegate.Combine(instance.PurchaseCompleteAndroid, new Action(this.HeroIAPSucessAndroid));
+			instance.PurchaseFailed = (Action<string>)Delegate.Combine(instance.PurchaseFailed, new Action<string>(this.HeroIAPFailed));
 		}
 	}
 	private void HeroIAPSucessAndroid()
@@ -364,6 +365,13 @@ public class HeroesScreenHandler : MonoBehaviour
 		IAPManager instance = IAPManager.Instance;
 		// The handler saves the selection and redraws the screen, then unhooks itself.
 		instance.PurchaseCompleteAndroid = (Action)Delegate.Remove(instance.PurchaseCompleteAndroid, new Action(this.HeroIAPSucessAndroid));
+		instance.PurchaseFailed = (Action<string>)Delegate.Remove(instance.PurchaseFailed, new Action<string>(this.HeroIAPFailed));
+	}
+	private void HeroIAPFailed(string error)
+	{
+		IAPManager instance = IAPManager.Instance;
+		instance.PurchaseCompleteAndroid = (Action)Delegate.Remove(instance.PurchaseCompleteAndroid, new Action(this.HeroIAPSucessAndroid));
+		instance.PurchaseFailed = (Action<string>)Delegate.Remove(instance.PurchaseFailed, new Action<string>(this.HeroIAPFailed));
 	}
 	private void SetHeroButtonToPlay()
 	{
@@ -1113,6 +1121,15 @@ public class HeroesScreenHandler : MonoBehaviour
 		{
 			this.Close();
 		}
+	}
+	private void OnDestroy()
+	{
+		IAPManager instance = IAPManager.Instance;
+		// Handlers of purchases that never completed here must not reach this screen once it is gone.
+		instance.PurchaseCompleteAndroid = (Action)Delegate.RemoveAll(instance.PurchaseCompleteAndroid, new Action(this.HeroIAPSucessAndroid));
+		instance.PurchaseCompleteAndroid = (Action)Delegate.RemoveAll(instance.PurchaseCompleteAndroid, new Action(this.ShieldIAPSuccessAndroid));
+		instance.PurchaseCompleteAndroid = (Action)Delegate.RemoveAll(instance.PurchaseCompleteAndroid, new Action(this.DoubleCoinIAPSuccessAndroid));
+		instance.PurchaseFailed = (Action<string>)Delegate.RemoveAll(instance.PurchaseFailed, new Action<string>(this.HeroIAPFailed));
 	}
 	private void BlinkBars()
 	{
