@@ -118,8 +118,8 @@ public class CameraTransitionController : MonoBehaviour
 
     public void ForceOpenDoor()
     {
-        _gatePosition1.transform.position = _gatePosition1.from;
-        _gatePosition2.transform.position = _gatePosition2.from;
+        _gatePosition1.transform.localPosition = _gatePosition1.from;
+        _gatePosition2.transform.localPosition = _gatePosition2.from;
     }
 
     public void TransitionIn()
