@@ -407,6 +407,8 @@ public class CardController : MonoBehaviour
     {
 		// Only special-offer cards tick; the countdown text is rebuilt every frame.
 		if(_itemType == StoreItem.ItemType.SpecialOfferPack) {
+		    // A bought offer is already released, and only the switch below applies.
+		    if (SpecialOfferManager.Instance.ActiveSpecialOffer != null) {
             _timeRemaining = SpecialOfferManager.Instance.ActiveSpecialOffer.ValidTime - DailyRewardsManager.Instance.ServerTime;
             _itemOwnedQuantity.text = LocaleManager.GetString("endsIn") + ((int)_timeRemaining.TotalHours).ToString()
                 + "h:" + _timeRemaining.Minutes.ToString()
@@ -415,6 +417,7 @@ public class CardController : MonoBehaviour
             if (_timeRemaining.Seconds < 0) {
 		
 			SpecialOfferManager.Instance.ReleaseActiveSpecialOffer(true);
+		    }
 		    }
 		
 		    // When the offer is gone or replaced, the store switches to the boost list and this

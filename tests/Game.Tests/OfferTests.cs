@@ -107,19 +107,43 @@ public class OfferTests
         Assert.True(Offers.HasActiveOffer);
     }
 
-    [Fact]
-    public void OfferOpenedTwiceOrLeftOpenByTheBackKeyIsPaidAndReleasedOnce()
+    // An acquired offer opened from its card in the shop's Get Coins list, the shop reached from the menu.
+    static StoreManager OpenOfferFromShop()
     {
-        Menu();
         Offers.AquireSpecialOffer(Pack);
         Engine.Step();
-        // The offer's card in the shop opens the popup, and the back key leaves the shop with it open.
         GameRuntime.Find<MainScreenHandler>().SendMessage("OpenShopScreen");
         Engine.Run(3f);
         GameRuntime.Find("StoreSceneManager").SendMessage("GetCoinsButtonPressed");
         Engine.Step();
-        GameRuntime.Find("StoreManager").GetComponent<StoreManager>()._storeListNode.GetComponentInChildren<CardController>().SendMessage("ButtonBuyPressed");
+        var store = GameRuntime.Find("StoreManager").GetComponent<StoreManager>();
+        store._storeListNode.GetComponentInChildren<CardController>().SendMessage("ButtonBuyPressed");
         Engine.Run(0.5f);
+        return store;
+    }
+
+    [Fact]
+    public void OfferBoughtFromItsShopCardGivesWayToTheBoostList()
+    {
+        Menu();
+        var store = OpenOfferFromShop();
+
+        GoogleIAB.StandInPaid = true;
+        SpecialOfferPopupController.Instance.SendMessage("BuyPressed");
+        Engine.Run(2f);
+        Popup._buttonSingle.SendMessage("OnClick");
+        Engine.Run(0.2f);
+
+        Assert.False(Offers.HasActiveOffer);
+        Assert.Equal("Head Start", store._storeListNode.GetComponentInChildren<CardController>()._itemName.text);
+    }
+
+    [Fact]
+    public void OfferOpenedTwiceOrLeftOpenByTheBackKeyIsPaidAndReleasedOnce()
+    {
+        Menu();
+        // The offer's card in the shop opens the popup, and the back key leaves the shop with it open.
+        OpenOfferFromShop();
         Engine.PressKey(KeyCode.Escape);
         Engine.Run(3f);
         Assert.Equal("Main", Application.loadedLevelName);
