@@ -21,6 +21,8 @@ public class SpecialOfferPopupController : MonoBehaviour
 
     void Start()
     {
+        // Closes with the banner when the offer runs out while the popup is open.
+        SpecialOfferManager.Instance.ReleasedSpecialOffer += HidePopup;
     }
     public void NotNowPressed()
     {
@@ -101,6 +103,7 @@ public class SpecialOfferPopupController : MonoBehaviour
     }
     void OnDestroy()
     {
+        SpecialOfferManager.Instance.ReleasedSpecialOffer -= HidePopup;
         IAPManager.Instance.PurchaseCompleteAndroid -= HidePopup;
         IAPManager.Instance.PurchaseCompleteAndroid -= ItemBought;
     }

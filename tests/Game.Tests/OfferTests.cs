@@ -174,10 +174,15 @@ public class OfferTests
         Assert.Equal(end.ToString(), Offers.ActiveSpecialOffer.ValidTime.ToString());
         Assert.True(BannerLabel.gameObject.activeSelf);
 
+        // It runs out while its popup is open: the popup closes with the banner.
+        BannerLabel.transform.parent.SendMessage("SpecialOfferPopupClicked");
+        Engine.Step();
         DailyRewardsManager.Instance.SetNewServerTime(end.AddSeconds(-0.5));
-        Engine.Run(1.6f);
+        string log = Log(() => Engine.Run(1.6f));
         Assert.False(Offers.HasActiveOffer);
         Assert.False(BannerLabel.gameObject.activeSelf);
+        Assert.False(SpecialOfferPopupController.Instance._listPanel.gameObject.activeSelf);
+        Assert.DoesNotContain("Exception", log);
 
         GameRuntime.Start("Main", dir);
         Engine.Step();
