@@ -135,7 +135,7 @@ public class CardController : MonoBehaviour
             _timeRemaining = SpecialOfferManager.Instance.ActiveSpecialOffer.ValidTime - DailyRewardsManager.Instance.ServerTime;
             _itemOwnedQuantity.enabled = true;
 			_itemOwnedQuantity.color = Color.yellow;                               
-			_itemOwnedQuantity.text = LocaleManager.GetString ("endsIn") + _timeRemaining.Hours.ToString()
+			_itemOwnedQuantity.text = LocaleManager.GetString ("endsIn") + ((int)_timeRemaining.TotalHours).ToString()
 				+ "h:" + _timeRemaining.Minutes.ToString()
 				+ "m:" + _timeRemaining.Seconds.ToString() + "s";
 			_coinImage.gameObject.SetActive (false);
@@ -407,14 +407,17 @@ public class CardController : MonoBehaviour
     {
 		// Only special-offer cards tick; the countdown text is rebuilt every frame.
 		if(_itemType == StoreItem.ItemType.SpecialOfferPack) {
+		    // A bought offer is already released, and only the switch below applies.
+		    if (SpecialOfferManager.Instance.ActiveSpecialOffer != null) {
             _timeRemaining = SpecialOfferManager.Instance.ActiveSpecialOffer.ValidTime - DailyRewardsManager.Instance.ServerTime;
-            _itemOwnedQuantity.text = LocaleManager.GetString("endsIn") + _timeRemaining.Hours.ToString()
+            _itemOwnedQuantity.text = LocaleManager.GetString("endsIn") + ((int)_timeRemaining.TotalHours).ToString()
                 + "h:" + _timeRemaining.Minutes.ToString()
                 + "m:" + _timeRemaining.Seconds.ToString() + "s";
             // Expiry is detected from the seconds part of the remaining time going negative.
             if (_timeRemaining.Seconds < 0) {
 		
 			SpecialOfferManager.Instance.ReleaseActiveSpecialOffer(true);
+		    }
 		    }
 		
 		    // When the offer is gone or replaced, the store switches to the boost list and this

@@ -21,6 +21,8 @@ public class SpecialOfferPopupController : MonoBehaviour
 
     void Start()
     {
+        // Closes with the banner when the offer runs out while the popup is open.
+        SpecialOfferManager.Instance.ReleasedSpecialOffer += HidePopup;
     }
     public void NotNowPressed()
     {
@@ -62,8 +64,10 @@ public class SpecialOfferPopupController : MonoBehaviour
         
         // Update refreshes the countdown only while this flag is set.
         _isShowing = true;
-        // Each call adds one more subscription of both handlers; HidePopup removes both and
-        // ItemBought its own when they run.
+        // Removed first so each handler is subscribed once however often the popup opens; HidePopup
+        // removes both, ItemBought its own, and OnDestroy both when the popup goes with its scene.
+        IAPManager.Instance.PurchaseCompleteAndroid -= HidePopup;
+        IAPManager.Instance.PurchaseCompleteAndroid -= ItemBought;
         IAPManager.Instance.PurchaseCompleteAndroid += HidePopup;
         IAPManager.Instance.PurchaseCompleteAndroid += ItemBought;
         // Only the children are toggled, so this object stays active and keeps receiving Update.
@@ -96,6 +100,12 @@ public class SpecialOfferPopupController : MonoBehaviour
         {
             child.gameObject.SetActive(false);
         }
+    }
+    void OnDestroy()
+    {
+        SpecialOfferManager.Instance.ReleasedSpecialOffer -= HidePopup;
+        IAPManager.Instance.PurchaseCompleteAndroid -= HidePopup;
+        IAPManager.Instance.PurchaseCompleteAndroid -= ItemBought;
     }
     public void InitializeComponents()
     {
@@ -154,9 +164,8 @@ public class SpecialOfferPopupController : MonoBehaviour
         if (_isShowing)
         {
             _timeRemaining = SpecialOfferManager.Instance.ActiveSpecialOffer.ValidTime - DailyRewardsManager.Instance.ServerTime;
-            // TimeSpan.Hours is 0 to 23, so whole days are not shown; after expiry the parts turn
-            // negative.
-            _timeLimitLabel.text = LocaleManager.GetString("SpecialOfferEnds") + " " + _timeRemaining.Hours.ToString()
+            // Whole days are counted in the hours; after expiry the parts turn negative.
+            _timeLimitLabel.text = LocaleManager.GetString("SpecialOfferEnds") + " " + ((int)_timeRemaining.TotalHours).ToString()
                 + "h:" + _timeRemaining.Minutes.ToString()
                 + "m:" + _timeRemaining.Seconds.ToString() + "s";
         }

@@ -107,6 +107,61 @@ public class OfferTests
         Assert.True(Offers.HasActiveOffer);
     }
 
+    // An acquired offer opened from its card in the shop's Get Coins list, the shop reached from the menu.
+    static StoreManager OpenOfferFromShop()
+    {
+        Offers.AquireSpecialOffer(Pack);
+        Engine.Step();
+        GameRuntime.Find<MainScreenHandler>().SendMessage("OpenShopScreen");
+        Engine.Run(3f);
+        GameRuntime.Find("StoreSceneManager").SendMessage("GetCoinsButtonPressed");
+        Engine.Step();
+        var store = GameRuntime.Find("StoreManager").GetComponent<StoreManager>();
+        store._storeListNode.GetComponentInChildren<CardController>().SendMessage("ButtonBuyPressed");
+        Engine.Run(0.5f);
+        return store;
+    }
+
+    [Fact]
+    public void OfferBoughtFromItsShopCardGivesWayToTheBoostList()
+    {
+        Menu();
+        var store = OpenOfferFromShop();
+
+        GoogleIAB.StandInPaid = true;
+        SpecialOfferPopupController.Instance.SendMessage("BuyPressed");
+        Engine.Run(2f);
+        Popup._buttonSingle.SendMessage("OnClick");
+        Engine.Run(0.2f);
+
+        Assert.False(Offers.HasActiveOffer);
+        Assert.Equal("Head Start", store._storeListNode.GetComponentInChildren<CardController>()._itemName.text);
+    }
+
+    [Fact]
+    public void OfferOpenedTwiceOrLeftOpenByTheBackKeyIsPaidAndReleasedOnce()
+    {
+        Menu();
+        // The offer's card in the shop opens the popup, and the back key leaves the shop with it open.
+        OpenOfferFromShop();
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Run(3f);
+        Assert.Equal("Main", Application.loadedLevelName);
+
+        // Opened twice on the menu and bought: the purchase pays once and releases the pack.
+        BannerLabel.transform.parent.SendMessage("SpecialOfferPopupClicked");
+        BannerLabel.transform.parent.SendMessage("SpecialOfferPopupClicked");
+        GoogleIAB.StandInPaid = true;
+        SpecialOfferPopupController.Instance.SendMessage("BuyPressed");
+        Engine.Run(2f);
+        Popup._buttonSingle.SendMessage("OnClick");
+
+        Assert.Equal(1100, Wallet.PlayerCurrency);
+        Assert.False(Offers.HasActiveOffer);
+        Assert.False(Popup.gameObject.activeSelf);
+        Assert.Null(IAPManager.Instance.PurchaseCompleteAndroid);
+    }
+
     [Fact]
     public void OfferIsKeptOverARestartAndReleasedWhenItExpires()
     {
@@ -119,10 +174,15 @@ public class OfferTests
         Assert.Equal(end.ToString(), Offers.ActiveSpecialOffer.ValidTime.ToString());
         Assert.True(BannerLabel.gameObject.activeSelf);
 
+        // It runs out while its popup is open: the popup closes with the banner.
+        BannerLabel.transform.parent.SendMessage("SpecialOfferPopupClicked");
+        Engine.Step();
         DailyRewardsManager.Instance.SetNewServerTime(end.AddSeconds(-0.5));
-        Engine.Run(1.6f);
+        string log = Log(() => Engine.Run(1.6f));
         Assert.False(Offers.HasActiveOffer);
         Assert.False(BannerLabel.gameObject.activeSelf);
+        Assert.False(SpecialOfferPopupController.Instance._listPanel.gameObject.activeSelf);
+        Assert.DoesNotContain("Exception", log);
 
         GameRuntime.Start("Main", dir);
         Engine.Step();
@@ -142,15 +202,17 @@ public class OfferTests
         Notify("playerPurchase");
         Assert.False(SuggestionShowing);
         Assert.Contains("HeroesSuggestion;1;", PlayerPrefs.GetString("PlayerSuggestions"));
-        Notify("playerPurchase");
+        string shown = Log(() => Notify("playerPurchase"));
 
         var popup = SuggestedPopupController._instance;
+        Assert.DoesNotContain("Suggestion_Accepted", shown);
         Assert.True(SuggestionShowing);
         Assert.Equal("Coins upgrade your heroes too. Have a look?", popup._mainTextLabel.text);
         Assert.Equal(LocaleManager.GetString("showMe"), popup._buttonTextShowMeLabel.text);
         Assert.Contains("HeroesSuggestion;0;", PlayerPrefs.GetString("PlayerSuggestions"));
 
-        popup._buttonShowMe.SendMessage("OnClick");
+        string accepted = Log(() => popup._buttonShowMe.SendMessage("OnClick"));
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(accepted, "Suggestion_Accepted"));
         Assert.False(SuggestionShowing);
         Engine.Run(2f);
         Assert.Equal("HeroesScene", Application.loadedLevelName);
