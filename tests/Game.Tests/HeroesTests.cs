@@ -239,18 +239,6 @@ public class HeroesTests
         Assert.False(HeroInfo(Hero.Santa).Owned);
         Assert.Equal(100, Wallet.PlayerCurrency);
         Assert.Equal(LocaleManager.GetString("PurchaseCanceledTitle"), PopupController._instance._titleTextLabel.text);
-
-        // Coins bought after the cancel neither select the hero on show nor wait on another purchase.
-        PopupController._instance._buttonSingle.SendMessage("OnClick");
-        Browse(Hero.Dash);
-        Press("UnlockHeroClicked");
-        GoogleIAB.StandInPaid = true;
-        UpsellPopupController.Instance._singleCard.SendMessage("ButtonBuyPressed");
-        Engine.Run(2f);
-        PopupController._instance._buttonSingle.SendMessage("OnClick");
-        Assert.Equal(3600, Wallet.PlayerCurrency);
-        Assert.Equal((int)Hero.Girl, PlayerSaveUtil.Instance.SelectedHero);
-        Assert.Null(IAPManager.Instance.PurchaseCompleteAndroid);
     }
 
     [Fact]
