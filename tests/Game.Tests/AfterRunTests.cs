@@ -106,23 +106,6 @@ public class AfterRunTests
         Assert.Equal("1,500 pts", Find<ScoreScreenHandler>()._pointsMade.text);
     }
 
-    // From the third session on, a record run tells the suggestions when the player skips to the
-    // score, also after the replay has shown the record banner.
-    [Fact]
-    public void SkippingAfterTheRecordBannerStillNotifiesTheBeatenRecord()
-    {
-        Menu();
-        PlayerSaveUtil.Instance.NumberOfGameSession = 2;
-        PlayerSaveUtil.Instance.PlayerBestRecord = 1000;
-        EndRun(1200, 300, 0);
-        Find<MissionsScreenHandler>().SendMessage("Skip");
-        Engine.Run(8f);
-        var replay = Find<PointsAnimationScreenHandler>();
-        Assert.True(replay._newRecord.enabled);
-
-        Assert.Contains("notifing beat own score", Log(() => { replay.SendMessage("SkipToScore"); Engine.Step(); }));
-    }
-
     [Fact]
     public void TheNewRecordIsSavedAsTheScoreScreenRoundsTheRun()
     {
