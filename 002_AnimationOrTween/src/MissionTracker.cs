@@ -502,7 +502,7 @@ public class MissionTracker : MonoBehaviour
 
 					// Missions with a "none" objective are excluded here; they can only be judged at
 					// the end of a run in CheckForNoneObjectives.
-					if (!HasNoneObjective(current.OwnerMission) && current.Completed >= current.Quantity && !current.OwnerMission.IsCompleted && MissionCompleted(current.OwnerMission))
+					if (current.Completed >= current.Quantity && !current.OwnerMission.IsCompleted && !HasNoneObjective(current.OwnerMission) && MissionCompleted(current.OwnerMission))
 					{
 						RewardTracker.Instance.AddMissionComplete(current.OwnerMission);
 						current.OwnerMission.IsCompleted = true;
