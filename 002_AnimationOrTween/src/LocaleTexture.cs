@@ -24,7 +24,7 @@ public class LocaleTexture : MonoBehaviour {
     public void Awake()
     {
         // This sets the shared material, so every renderer using the material gets the texture.
-        renderer.sharedMaterial.mainTexture = (Texture)GetTexture(_localizedTextures);
+        renderer.sharedMaterial.mainTexture = GetTexture(_localizedTextures);
     }
 
     [Serializable]
