@@ -11,10 +11,10 @@ public class LocaleTexture : MonoBehaviour {
     {
         Textures engTexture = null;
         // An exact language match returns at once; EN is kept as the fallback.
-        foreach (Textures text in localizedTextures)
+        foreach (Textures texture in localizedTextures)
         {
-            if (text.Lang == "EN") engTexture = text;
-            if (text.Lang == LocaleManager.CurrentLang) return text.LocTexture;
+            if (texture.Lang == "EN") engTexture = texture;
+            if (texture.Lang == LocaleManager.CurrentLang) return texture.LocTexture;
         }
         if (engTexture != null) return engTexture.LocTexture;
         Debug.LogWarning("Missing Texture Locale Cfg!");
