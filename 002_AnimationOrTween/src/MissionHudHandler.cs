@@ -65,10 +65,10 @@ public class MissionHudHandler
         GameObject bg = MissionTracker.Instance.InstantiateIconBgOfMission(missionID);
         if (bg != null)
         {
-            Vector3 scale2 = bg.transform.localScale;
+            Vector3 scale = bg.transform.localScale;
             bg.transform.parent = _missionIconBg;
             bg.transform.localPosition = Vector3.zero;
-            bg.transform.localScale = scale2;
+            bg.transform.localScale = scale;
             UISprite sprite = bg.GetComponent<UISprite>();
             sprite.depth = iconDepth - 1;
         }

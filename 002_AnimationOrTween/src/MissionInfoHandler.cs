@@ -118,15 +118,15 @@ public class MissionInfoHandler : MonoBehaviour
         }
 
 		
-        GameObject missionIconObj2 = MissionTracker.Instance.InstantiateIconBgOfMission(_info.MissionID);
-        if (missionIconObj2 != null)
+        GameObject missionIconBgObj = MissionTracker.Instance.InstantiateIconBgOfMission(_info.MissionID);
+        if (missionIconBgObj != null)
         {
-			Vector3 scaleOrig = missionIconObj2.transform.localScale;
-            missionIconObj2.transform.parent = _missionIconBg;
-            missionIconObj2.transform.localPosition = Vector3.zero;
-            missionIconObj2.transform.localScale = scaleOrig;
+			Vector3 scaleOrig = missionIconBgObj.transform.localScale;
+            missionIconBgObj.transform.parent = _missionIconBg;
+            missionIconBgObj.transform.localPosition = Vector3.zero;
+            missionIconBgObj.transform.localScale = scaleOrig;
 			
-			UISprite sprite = missionIconObj2.GetComponent<UISprite>();
+			UISprite sprite = missionIconBgObj.GetComponent<UISprite>();
 			sprite.depth = spriteDepth -1;
         }
 
