@@ -714,11 +714,11 @@ public class MediaBrixAdManager : MonoBehaviour
 	{	
 	}
 	
-    void OnApplicationPause(bool focusStatus) 
+    void OnApplicationPause(bool pauseStatus) 
 	{
 		// Unity passes true when the app pauses. The first pause records when the player left for
 		// the store review.
-		if(focusStatus && _startingRateUs)
+		if(pauseStatus && _startingRateUs)
 		{
 			//out of the scene
 			Debug.Log("went to review");
@@ -741,7 +741,7 @@ public class MediaBrixAdManager : MonoBehaviour
 				_startingRateUs=false;
 			}
 		
-		if(focusStatus)
+		if(pauseStatus)
 		{
 			// The SDK only gets pause and resume once it has reported ready.
 			if(_mediabrixAvaliable)

@@ -811,9 +811,9 @@ public class PlayerSaveUtil : MonoBehaviour
 	/// Unity passes false when the app resumes. The server time is fetched again then, so daily
 	/// rewards use fresh time after a long pause.
 	/// </summary>
-	void OnApplicationPause(bool focusStatus)
+	void OnApplicationPause(bool pauseStatus)
     {  
-		if(!focusStatus)
+		if(!pauseStatus)
 		{
 			StartCoroutine(GetServerTimeNow());	
 		}
