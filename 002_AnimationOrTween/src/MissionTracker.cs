@@ -312,23 +312,20 @@ public class MissionTracker : MonoBehaviour
 		{
 			foreach (ZombieMissionObjective info in current.ZombieObjectives)
 			{
-				var obj = info as MissionObjective;
-				obj.OwnerMission = current;
-				_allObjectives.Add(obj);
+				info.OwnerMission = current;
+				_allObjectives.Add(info);
 			}
 
 			foreach (ObstacleMissionObjective info in current.ObstacleObjectives)
 			{
-				var obj = info as MissionObjective;
-				obj.OwnerMission = current;
-				_allObjectives.Add(obj);
+				info.OwnerMission = current;
+				_allObjectives.Add(info);
 			}
 
 			foreach (ConsumeMissionObjective info in current.ConsumeObjectives)
 			{
-				var obj = info as MissionObjective;
-				obj.OwnerMission = current;
-				_allObjectives.Add(obj);
+				info.OwnerMission = current;
+				_allObjectives.Add(info);
 			}
 
 			foreach (MissionObjective info in current.Objectives)
@@ -447,8 +444,7 @@ public class MissionTracker : MonoBehaviour
 
 		foreach (ZombieMissionObjective current in info.ZombieObjectives)
 		{
-			var obj = current as MissionObjective;
-			if (current.Completed < current.Quantity || IsNoneObjectiveNotCompleted(obj))
+			if (current.Completed < current.Quantity || IsNoneObjectiveNotCompleted(current))
 			{
 				missionCompleted = false;
 			}
@@ -456,8 +452,7 @@ public class MissionTracker : MonoBehaviour
 
 		foreach (ObstacleMissionObjective current in info.ObstacleObjectives)
 		{
-			var obj = current as MissionObjective;
-			if (current.Completed < current.Quantity || IsNoneObjectiveNotCompleted(obj))
+			if (current.Completed < current.Quantity || IsNoneObjectiveNotCompleted(current))
 			{
 				missionCompleted = false;
 			}
