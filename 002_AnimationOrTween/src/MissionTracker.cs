@@ -537,10 +537,10 @@ public class MissionTracker : MonoBehaviour
 		foreach (MissionInfo current in _currentMissions)
 		{
 			// Copies are stored, so changes made during the run do not reach the snapshot.
-			MissionInfo MissionInfo = Instantiate(current) as MissionInfo;
+			MissionInfo missionCopy = Instantiate(current) as MissionInfo;
 			
-			current.CopyObjectives(ref MissionInfo);
-			_missionsBeforeRun.Add(MissionInfo);
+			current.CopyObjectives(ref missionCopy);
+			_missionsBeforeRun.Add(missionCopy);
 		}
 	}
 
