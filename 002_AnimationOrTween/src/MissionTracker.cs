@@ -222,8 +222,7 @@ public class MissionTracker : MonoBehaviour
 
 		// When the pool is used up, a fresh copy of the placeholder is returned so the shared
 		// asset is not altered.
-		var coming = Instantiate(_moreMissionCommingSoon) as MissionInfo;
-		return coming;
+		return Instantiate(_moreMissionCommingSoon) as MissionInfo;
 
     }
 
