@@ -251,7 +251,7 @@ public class MissionTracker : MonoBehaviour
         // the placeholder.
         while(newMission.IsMoreMissionsSoon)
         {
-        	if(nextDificulty >= 3)
+        	if(nextDificulty >= (int)MissionInfo.Dificulty.Count)
         		break;
 
         	newMission = GetUniqueMission(nextDificulty);
