@@ -466,7 +466,7 @@ public class MissionInfo : ScriptableObject
         // match the default Any stays.
         if (mInfo.Length - 10 > 0)
         {
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < (int)HeroWalletInfo.HeroType.Count; i++)
             {
                 if (((HeroWalletInfo.HeroType)i).ToString().Equals(mInfo[mInfo.Length - 10]))
                 {

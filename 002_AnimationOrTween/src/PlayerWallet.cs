@@ -381,7 +381,7 @@ public class PlayerWallet
     public void LoadHeroes()
     {
         // Creates heroes for types 0 to 4 and appends them to the list.
-        for(int i=0; i<5; i++)
+        for(int i=0; i<(int)HeroWalletInfo.HeroType.Count; i++)
         {
             HeroWalletInfo hero = new HeroWalletInfo((HeroWalletInfo.HeroType)i);
             _ownedHeroes.Add(hero);
