@@ -279,19 +279,19 @@ public class PlayerWallet
             switch((BoostWalletInfo.BoostType)i)
             {
                 case BoostWalletInfo.BoostType.DoubleDamage:
-                    PlayerSaveUtil.Instance.Wallet.AddBoost((BoostWalletInfo.BoostType) i, PlayerPrefs.GetInt("PlayerWalletDoubleDamage", 1 ) );
+                    PlayerSaveUtil.Instance.Wallet.AddBoost((BoostWalletInfo.BoostType) i, PlayerPrefs.GetInt("PlayerWalletDoubleDamage", PlayerSaveUtil.DEFAULT_WALLET_DOUBLE_DAMAGE ) );
                 break;
                 case BoostWalletInfo.BoostType.DoublePoints:
-                    PlayerSaveUtil.Instance.Wallet.AddBoost((BoostWalletInfo.BoostType) i, PlayerPrefs.GetInt("PlayerWalletDoublePoints", 0 ) );
+                    PlayerSaveUtil.Instance.Wallet.AddBoost((BoostWalletInfo.BoostType) i, PlayerPrefs.GetInt("PlayerWalletDoublePoints", PlayerSaveUtil.DEFAULT_WALLET_DOUBLE_POINTS ) );
                 break;
                 case BoostWalletInfo.BoostType.HeadStart:
-                    PlayerSaveUtil.Instance.Wallet.AddBoost((BoostWalletInfo.BoostType) i, PlayerPrefs.GetInt("PlayerWalletHeadStart", 1 ) );
+                    PlayerSaveUtil.Instance.Wallet.AddBoost((BoostWalletInfo.BoostType) i, PlayerPrefs.GetInt("PlayerWalletHeadStart", PlayerSaveUtil.DEFAULT_WALLET_HEAD_START ) );
                 break;
                 case BoostWalletInfo.BoostType.SuperHeadStart:
-                    PlayerSaveUtil.Instance.Wallet.AddBoost((BoostWalletInfo.BoostType) i, PlayerPrefs.GetInt("PlayerWalletSuperHeadStart", 0 ) );
+                    PlayerSaveUtil.Instance.Wallet.AddBoost((BoostWalletInfo.BoostType) i, PlayerPrefs.GetInt("PlayerWalletSuperHeadStart", PlayerSaveUtil.DEFAULT_WALLET_SUPER_HEAD_START ) );
                 break;
                 case BoostWalletInfo.BoostType.Revive:
-                    PlayerSaveUtil.Instance.Wallet.AddBoost((BoostWalletInfo.BoostType) i, PlayerPrefs.GetInt("PlayerWalletRevive", 1 ) );
+                    PlayerSaveUtil.Instance.Wallet.AddBoost((BoostWalletInfo.BoostType) i, PlayerPrefs.GetInt("PlayerWalletRevive", PlayerSaveUtil.DEFAULT_WALLET_REVIVE ) );
                 break;
             }
         }
@@ -366,7 +366,7 @@ public class PlayerWallet
 
     private void LoadCurrency()
     {
-        _playerCurrency = PlayerPrefs.GetInt("PlayerWalletCurrency", 100);
+        _playerCurrency = PlayerPrefs.GetInt("PlayerWalletCurrency", PlayerSaveUtil.DEFAULT_WALLET_CURRENCY);
     }
 
     public void SaveHeroes()
