@@ -68,9 +68,9 @@ public class MissionsScreenHandler : MonoBehaviour
         UIWidget totalWidget = _centerSpriteForAnchor;
 
         ArrayList missionListToInstantiate = new ArrayList();
-        foreach (MissionInfo completedMissionInstance in MissionTracker.Instance.CurrentMissions)
+        foreach (MissionInfo currentMissionInstance in MissionTracker.Instance.CurrentMissions)
         {
-            missionListToInstantiate.Add(completedMissionInstance);
+            missionListToInstantiate.Add(currentMissionInstance);
         }
         foreach (MissionInfo completedMissionInstance in RewardTracker.Instance.MissisonsCompletedThisRun)
         {
@@ -337,7 +337,7 @@ public class MissionsScreenHandler : MonoBehaviour
     {
         // Each third of the bar counts as one mission, e.g. a fill of 0.5 gives 1, so "2 to level
         // up".
-        int percentage = (int)(_progressBar.fillAmount * 3f);
+        int filledThirds = (int)(_progressBar.fillAmount * 3f);
         string missionsToLevelUp = string.Empty;
         if (_noMoreMission)
         {
@@ -345,7 +345,7 @@ public class MissionsScreenHandler : MonoBehaviour
         }
         else
         {
-            missionsToLevelUp = (3 - percentage).ToString() + " " + LocaleManager.GetString("ToLevelUp");
+            missionsToLevelUp = (3 - filledThirds).ToString() + " " + LocaleManager.GetString("ToLevelUp");
         }
 
         // The label is only rewritten, and its pulse played, when the text changes, not every
