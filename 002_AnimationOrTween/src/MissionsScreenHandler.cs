@@ -182,14 +182,14 @@ public class MissionsScreenHandler : MonoBehaviour
 
     private void ProcessTweenPos(UILabel labelToProcess)
     {
-        TweenPosition currentLevelLabelTweenTitle = labelToProcess.GetComponent<TweenPosition>();
-        currentLevelLabelTweenTitle.Reset();
-        currentLevelLabelTweenTitle.Play(true);
+        TweenPosition positionTween = labelToProcess.GetComponent<TweenPosition>();
+        positionTween.Reset();
+        positionTween.Play(true);
     }
 
     private void ProcessTweenColor(UILabel labelToProcess, bool intro)
     {
-        TweenColor currentLevelTweenTitleColor = labelToProcess.GetComponent<TweenColor>();
+        TweenColor colorTween = labelToProcess.GetComponent<TweenColor>();
         
         // All three labels take their colour from the current level label, so they share the same
         // tint.
@@ -197,16 +197,16 @@ public class MissionsScreenHandler : MonoBehaviour
         Color alpha0 = new Color(_currentLevel.color.r, _currentLevel.color.g, _currentLevel.color.b, 0f);
         if (intro)
         {
-            currentLevelTweenTitleColor.from = alpha1;
-            currentLevelTweenTitleColor.to = alpha0;
+            colorTween.from = alpha1;
+            colorTween.to = alpha0;
         }
         else
         {
-            currentLevelTweenTitleColor.from = alpha0;
-            currentLevelTweenTitleColor.to = alpha1;
+            colorTween.from = alpha0;
+            colorTween.to = alpha1;
         }
-        currentLevelTweenTitleColor.Reset();
-        currentLevelTweenTitleColor.Play(true);
+        colorTween.Reset();
+        colorTween.Play(true);
     }
 
     private void ProcessTweenScale(UILabel labelToProcess)
@@ -214,11 +214,11 @@ public class MissionsScreenHandler : MonoBehaviour
         // The label is moved back to the origin and its position tween reset, undoing the move-out
         // before scaling back in.
         labelToProcess.gameObject.transform.position = Vector3.zero;
-        TweenPosition currentLevelLabelTweenTitle = labelToProcess.GetComponent<TweenPosition>();
-        currentLevelLabelTweenTitle.Reset();
-        TweenScale currentLevelTweenTitleTween = labelToProcess.GetComponent<TweenScale>();
-        currentLevelTweenTitleTween.Reset();
-        currentLevelTweenTitleTween.Play(true);
+        TweenPosition positionTween = labelToProcess.GetComponent<TweenPosition>();
+        positionTween.Reset();
+        TweenScale scaleTween = labelToProcess.GetComponent<TweenScale>();
+        scaleTween.Reset();
+        scaleTween.Play(true);
     }
 
 
