@@ -78,7 +78,7 @@ public class ObjectPool<T> where T : PoolableObject
     {
         if(model != null)
         {
-            T tObj = (T)model.Prefab.GetComponent<T>();
+            T tObj = model.Prefab.GetComponent<T>();
             if(tObj != null)
             {
                 Allocate(tObj, model.NumToAllocate);
