@@ -177,8 +177,7 @@ public class ObjectPool<T> where T : PoolableObject
 
     public T AcquireObject(PoolableObject obj)
     {
-        string objName = obj.name;
-        return AcquireObject(objName);
+        return AcquireObject(obj.name);
     }
 
     public bool HasAny(string objName)
@@ -239,8 +238,7 @@ public class ObjectPool<T> where T : PoolableObject
         {
             _objectsCounter[obj.name][0] --; 
         }
-        T upObj = obj as T;
-        PoolObject(upObj);
+        PoolObject(obj as T);
     }
     private void PoolObject(T obj)
     {
