@@ -104,12 +104,12 @@ public class ObjectPool<T> where T : PoolableObject
 
         for(int i=0; i<number; i++)
         {
-            T low = GameObject.Instantiate(obj) as T;
-            low.SaveOriginalTransform(obj.transform.position, obj.transform.rotation, obj.transform.localScale);
-            low.name = obj.name;
-            low.AddEventNotifyDestroy(new System.Action<PoolableObject>(ReleaseObject));
-            if(_keepAllocated) low.gameObject.SetActive(true);
-            PoolObject(low);
+            T copy = GameObject.Instantiate(obj) as T;
+            copy.SaveOriginalTransform(obj.transform.position, obj.transform.rotation, obj.transform.localScale);
+            copy.name = obj.name;
+            copy.AddEventNotifyDestroy(new System.Action<PoolableObject>(ReleaseObject));
+            if(_keepAllocated) copy.gameObject.SetActive(true);
+            PoolObject(copy);
 
             _objectsCounter[obj.name][2] ++;
         }
@@ -133,12 +133,12 @@ public class ObjectPool<T> where T : PoolableObject
         // Only idle objects still in the queue are destroyed. Acquired objects are untouched.
         if(_objects.ContainsKey(name))
         {
-            Queue<T> sel = _objects[name];
-            foreach(T item in sel)
+            Queue<T> queue = _objects[name];
+            foreach(T item in queue)
             {
                 GameObject.Destroy(item.gameObject);
             }
-            sel.Clear();
+            queue.Clear();
         }
     }
 
