@@ -29,7 +29,7 @@ public class OrientalFontResizer : MonoBehaviour
 			// Only the x scale is compared, and the scale is written only when it differs, so it
 			// is not reassigned every frame.
 			if (this._componentLabel.gameObject.transform.localScale.x != this._newFontSize) {
-				this._componentLabel.gameObject.transform.localScale = new Vector3 ((float)_newFontSize, (float)_newFontSize, 1.0f);
+				this._componentLabel.gameObject.transform.localScale = new Vector3 (_newFontSize, _newFontSize, 1.0f);
 			}
 		}
 	}
