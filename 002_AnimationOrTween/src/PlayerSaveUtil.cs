@@ -760,8 +760,8 @@ public class PlayerSaveUtil : MonoBehaviour
 		PlayerPrefs.SetInt(SAVE_TAG_FURTHEST_DAILY, _instance.FurthestDaily);
 		PlayerPrefs.SetInt(SAVE_TAG_PLAYER_BEST_RECORD, _instance.PlayerBestRecord);
 		PlayerPrefs.SetInt(SAVE_TAG_PLAYER_XP, _instance.PlayerXp);
-		PlayerPrefs.SetInt(SAVE_TAG_UNLOCKED_SPONSOR_REVIVE, _instance.UnlockedSponsorRevive ? (int)1 : (int)0);
-		PlayerPrefs.SetInt(SAVE_TAG_PLAYER_EVER_CONNECTED_TO_FACE, _instance.PlayerEverConnectedToFace ? (int)1 : (int)0);
+		PlayerPrefs.SetInt(SAVE_TAG_UNLOCKED_SPONSOR_REVIVE, _instance.UnlockedSponsorRevive ? 1 : 0);
+		PlayerPrefs.SetInt(SAVE_TAG_PLAYER_EVER_CONNECTED_TO_FACE, _instance.PlayerEverConnectedToFace ? 1 : 0);
 		PlayerPrefs.SetInt(SAVE_TAG_FIRST_GAME_SESSION, _instance.FirstGameSession ? 1 : 0);
 		PlayerPrefs.SetInt(SAVE_TAG_SECOND_GAME_SESSION, _instance.SecondGameSession ? 1 : 0);
 		PlayerPrefs.SetInt(SAVE_TAG_NUMBEROF_GAME_SESSION, _instance.NumberOfGameSession);	
