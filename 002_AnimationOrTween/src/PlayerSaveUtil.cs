@@ -486,7 +486,7 @@ public class PlayerSaveUtil : MonoBehaviour
 	public void SaveSponsorConsumed(SponsorItem itemToSave)
 	{
 		// Each sponsor type has its own key. Consumed is stored as 1 and not consumed as 0.
-		PlayerPrefs.SetInt(SAVE_TAG_SPONSOR + itemToSave.SponsorType.ToString(), itemToSave.Consumed ? (int)1 : (int)0);
+		PlayerPrefs.SetInt(SAVE_TAG_SPONSOR + itemToSave.SponsorType.ToString(), itemToSave.Consumed ? 1 : 0);
 	}
 	
 
