@@ -472,15 +472,15 @@ public class PlayerSaveUtil : MonoBehaviour
 	/// </summary>
 	public void SaveCurrentMissions(MissionInfo[] missions)
 	{
-		string completedMissions = string.Empty;
+		string currentMissions = string.Empty;
 		foreach (MissionInfo m in missions) {
-			if(completedMissions == string.Empty) {
-				completedMissions += m.ConvertToString();
+			if(currentMissions == string.Empty) {
+				currentMissions += m.ConvertToString();
 			} else {
-				completedMissions += "&" + m.ConvertToString();
+				currentMissions += "&" + m.ConvertToString();
 			}
 		}
-		PlayerPrefs.SetString(PlayerSaveUtil.SAVE_TAG_PLAYER_CURRENT_MISSIONS, completedMissions);
+		PlayerPrefs.SetString(PlayerSaveUtil.SAVE_TAG_PLAYER_CURRENT_MISSIONS, currentMissions);
 	}
 	
 	public void SaveSponsorConsumed(SponsorItem itemToSave)
