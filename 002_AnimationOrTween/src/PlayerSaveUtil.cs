@@ -355,16 +355,16 @@ public class PlayerSaveUtil : MonoBehaviour
 	/// </summary>
 	public int GetDefaultUpgradeLvl(HeroWalletInfo.HeroType heroType,HeroUpgrade.AttributeType atribute)
 	{
-		HeroUpgradeGroup tmp = null;
+		HeroUpgradeGroup heroGroup = null;
 		foreach (HeroUpgradeGroup heroUpgrade in _heroUpgrades) {
 			if(heroUpgrade.HeroType == heroType)
 			{
-				tmp = heroUpgrade;
+				heroGroup = heroUpgrade;
 			}
 		}
 		
-		if(tmp == null) return 0;
-		return tmp.GetUpgradeAtribute(0,atribute);
+		if(heroGroup == null) return 0;
+		return heroGroup.GetUpgradeAtribute(0,atribute);
 	}
 	
 	/// <summary>
@@ -557,8 +557,8 @@ public class PlayerSaveUtil : MonoBehaviour
 		bool sucess = true;
 		if(suggestionsStr != string.Empty) {
 			string[] suggestionsParser = suggestionsStr.Split('&');
-			foreach (string missionStr in suggestionsParser) {
-				sucess &= SuggestedItemManager.Instance.LoadSuggestion(missionStr);
+			foreach (string suggestionStr in suggestionsParser) {
+				sucess &= SuggestedItemManager.Instance.LoadSuggestion(suggestionStr);
 				if(!sucess)break;
 			}			
 		}
@@ -590,8 +590,8 @@ public class PlayerSaveUtil : MonoBehaviour
 
 		if(achievementStr != string.Empty) {
 			string[] achievementParser = achievementStr.Split('&');
-			foreach (string autoStr in achievementParser) {
-				sucess &= AchievementManager.Instance.LoadAchievement(autoStr);
+			foreach (string entryStr in achievementParser) {
+				sucess &= AchievementManager.Instance.LoadAchievement(entryStr);
 				if(!sucess)break;
 			}			
 		}
