@@ -88,7 +88,7 @@ public class PauseScreenHandler : MonoBehaviour {
 	/// </summary>
 	IEnumerator SetOffTimmer(){
 		_labelScale.gameObject.SetActive(true);
-		float timeSinceEnteredFunction = Time.realtimeSinceStartup;
+		float previousFrameTime = Time.realtimeSinceStartup;
 		float timmer = _countDownTime + 1; //plus one due the extra second we gonna display showing just the word GO
 		_timerCountDownLabel.text = ((int)timmer).ToString();
 		SoundController.Instance.ResetPitch("PauseCountdown");
@@ -96,7 +96,7 @@ public class PauseScreenHandler : MonoBehaviour {
 			// This is the time since the previous frame, because the start stamp is reset at the
 			// end of every loop pass. Subtracting it each frame gives the elapsed time without
 			// adding up rounding drift.
-			var deltaTime = Time.realtimeSinceStartup - timeSinceEnteredFunction;
+			var deltaTime = Time.realtimeSinceStartup - previousFrameTime;
 			timmer -= deltaTime;
 			int second = (int)timmer;
 			// The label must still hold a number here, because int.Parse runs on it. That stays
@@ -118,7 +118,7 @@ public class PauseScreenHandler : MonoBehaviour {
 				_timerCountDownLabel.text = LocaleManager.GetString("CountDownGo");
 				break;
 			}
-			timeSinceEnteredFunction = Time.realtimeSinceStartup;
+			previousFrameTime = Time.realtimeSinceStartup;
 			yield return null;
 		}
 		// The game resumes first, and the screen is dismissed one second later, so GO stays
