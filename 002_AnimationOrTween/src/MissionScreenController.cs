@@ -101,7 +101,7 @@ public class MissionScreenController : MonoBehaviour
         // Splits the bar into thirds, one per mission; e.g. a fill of 0.4 gives (0.74*3)=2, so the
         // bar may grow to 2/3 this time.
         int currentLevel1to3 = (int) ((barFill + 0.34f) * 3f); //the .34 is to see if the bar is more than 33.3%
-        float maxGrowForLevel = (float) currentLevel1to3 / 3f;
+        float maxGrowForLevel = currentLevel1to3 / 3f;
         while (keepInteracting)
         {
             float step = (originalRemainingXp) * Time.deltaTime / _timeToGrowBar;
