@@ -222,8 +222,7 @@ public class MissionTracker : MonoBehaviour
 
 		// When the pool is used up, a fresh copy of the placeholder is returned so the shared
 		// asset is not altered.
-		var coming = Instantiate(_moreMissionCommingSoon) as MissionInfo;
-		return coming;
+		return Instantiate(_moreMissionCommingSoon) as MissionInfo;
 
     }
 
@@ -252,7 +251,7 @@ public class MissionTracker : MonoBehaviour
         // the placeholder.
         while(newMission.IsMoreMissionsSoon)
         {
-        	if(nextDificulty >= 3)
+        	if(nextDificulty >= (int)MissionInfo.Dificulty.Count)
         		break;
 
         	newMission = GetUniqueMission(nextDificulty);
@@ -312,23 +311,20 @@ public class MissionTracker : MonoBehaviour
 		{
 			foreach (ZombieMissionObjective info in current.ZombieObjectives)
 			{
-				var obj = info as MissionObjective;
-				obj.OwnerMission = current;
-				_allObjectives.Add(obj);
+				info.OwnerMission = current;
+				_allObjectives.Add(info);
 			}
 
 			foreach (ObstacleMissionObjective info in current.ObstacleObjectives)
 			{
-				var obj = info as MissionObjective;
-				obj.OwnerMission = current;
-				_allObjectives.Add(obj);
+				info.OwnerMission = current;
+				_allObjectives.Add(info);
 			}
 
 			foreach (ConsumeMissionObjective info in current.ConsumeObjectives)
 			{
-				var obj = info as MissionObjective;
-				obj.OwnerMission = current;
-				_allObjectives.Add(obj);
+				info.OwnerMission = current;
+				_allObjectives.Add(info);
 			}
 
 			foreach (MissionObjective info in current.Objectives)
@@ -447,8 +443,7 @@ public class MissionTracker : MonoBehaviour
 
 		foreach (ZombieMissionObjective current in info.ZombieObjectives)
 		{
-			var obj = current as MissionObjective;
-			if (current.Completed < current.Quantity || IsNoneObjectiveNotCompleted(obj))
+			if (current.Completed < current.Quantity || IsNoneObjectiveNotCompleted(current))
 			{
 				missionCompleted = false;
 			}
@@ -456,8 +451,7 @@ public class MissionTracker : MonoBehaviour
 
 		foreach (ObstacleMissionObjective current in info.ObstacleObjectives)
 		{
-			var obj = current as MissionObjective;
-			if (current.Completed < current.Quantity || IsNoneObjectiveNotCompleted(obj))
+			if (current.Completed < current.Quantity || IsNoneObjectiveNotCompleted(current))
 			{
 				missionCompleted = false;
 			}
@@ -542,10 +536,10 @@ public class MissionTracker : MonoBehaviour
 		foreach (MissionInfo current in _currentMissions)
 		{
 			// Copies are stored, so changes made during the run do not reach the snapshot.
-			MissionInfo MissionInfo = Instantiate(current) as MissionInfo;
+			MissionInfo missionCopy = Instantiate(current) as MissionInfo;
 			
-			current.CopyObjectives(ref MissionInfo);
-			_missionsBeforeRun.Add(MissionInfo);
+			current.CopyObjectives(ref missionCopy);
+			_missionsBeforeRun.Add(missionCopy);
 		}
 	}
 

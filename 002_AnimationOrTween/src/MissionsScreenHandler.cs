@@ -68,9 +68,9 @@ public class MissionsScreenHandler : MonoBehaviour
         UIWidget totalWidget = _centerSpriteForAnchor;
 
         ArrayList missionListToInstantiate = new ArrayList();
-        foreach (MissionInfo completedMissionInstance in MissionTracker.Instance.CurrentMissions)
+        foreach (MissionInfo currentMissionInstance in MissionTracker.Instance.CurrentMissions)
         {
-            missionListToInstantiate.Add(completedMissionInstance);
+            missionListToInstantiate.Add(currentMissionInstance);
         }
         foreach (MissionInfo completedMissionInstance in RewardTracker.Instance.MissisonsCompletedThisRun)
         {
@@ -182,14 +182,14 @@ public class MissionsScreenHandler : MonoBehaviour
 
     private void ProcessTweenPos(UILabel labelToProcess)
     {
-        TweenPosition currentLevelLabelTweenTitle = labelToProcess.GetComponent<TweenPosition>();
-        currentLevelLabelTweenTitle.Reset();
-        currentLevelLabelTweenTitle.Play(true);
+        TweenPosition positionTween = labelToProcess.GetComponent<TweenPosition>();
+        positionTween.Reset();
+        positionTween.Play(true);
     }
 
     private void ProcessTweenColor(UILabel labelToProcess, bool intro)
     {
-        TweenColor currentLevelTweenTitleColor = labelToProcess.GetComponent<TweenColor>();
+        TweenColor colorTween = labelToProcess.GetComponent<TweenColor>();
         
         // All three labels take their colour from the current level label, so they share the same
         // tint.
@@ -197,16 +197,16 @@ public class MissionsScreenHandler : MonoBehaviour
         Color alpha0 = new Color(_currentLevel.color.r, _currentLevel.color.g, _currentLevel.color.b, 0f);
         if (intro)
         {
-            currentLevelTweenTitleColor.from = alpha1;
-            currentLevelTweenTitleColor.to = alpha0;
+            colorTween.from = alpha1;
+            colorTween.to = alpha0;
         }
         else
         {
-            currentLevelTweenTitleColor.from = alpha0;
-            currentLevelTweenTitleColor.to = alpha1;
+            colorTween.from = alpha0;
+            colorTween.to = alpha1;
         }
-        currentLevelTweenTitleColor.Reset();
-        currentLevelTweenTitleColor.Play(true);
+        colorTween.Reset();
+        colorTween.Play(true);
     }
 
     private void ProcessTweenScale(UILabel labelToProcess)
@@ -214,11 +214,11 @@ public class MissionsScreenHandler : MonoBehaviour
         // The label is moved back to the origin and its position tween reset, undoing the move-out
         // before scaling back in.
         labelToProcess.gameObject.transform.position = Vector3.zero;
-        TweenPosition currentLevelLabelTweenTitle = labelToProcess.GetComponent<TweenPosition>();
-        currentLevelLabelTweenTitle.Reset();
-        TweenScale currentLevelTweenTitleTween = labelToProcess.GetComponent<TweenScale>();
-        currentLevelTweenTitleTween.Reset();
-        currentLevelTweenTitleTween.Play(true);
+        TweenPosition positionTween = labelToProcess.GetComponent<TweenPosition>();
+        positionTween.Reset();
+        TweenScale scaleTween = labelToProcess.GetComponent<TweenScale>();
+        scaleTween.Reset();
+        scaleTween.Play(true);
     }
 
 
@@ -337,7 +337,7 @@ public class MissionsScreenHandler : MonoBehaviour
     {
         // Each third of the bar counts as one mission, e.g. a fill of 0.5 gives 1, so "2 to level
         // up".
-        int percentage = (int)(_progressBar.fillAmount * 3f);
+        int filledThirds = (int)(_progressBar.fillAmount * 3f);
         string missionsToLevelUp = string.Empty;
         if (_noMoreMission)
         {
@@ -345,7 +345,7 @@ public class MissionsScreenHandler : MonoBehaviour
         }
         else
         {
-            missionsToLevelUp = (3 - percentage).ToString() + " " + LocaleManager.GetString("ToLevelUp");
+            missionsToLevelUp = (3 - filledThirds).ToString() + " " + LocaleManager.GetString("ToLevelUp");
         }
 
         // The label is only rewritten, and its pulse played, when the text changes, not every

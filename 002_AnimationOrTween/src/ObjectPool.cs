@@ -78,7 +78,7 @@ public class ObjectPool<T> where T : PoolableObject
     {
         if(model != null)
         {
-            T tObj = (T)model.Prefab.GetComponent<T>();
+            T tObj = model.Prefab.GetComponent<T>();
             if(tObj != null)
             {
                 Allocate(tObj, model.NumToAllocate);
@@ -104,12 +104,12 @@ public class ObjectPool<T> where T : PoolableObject
 
         for(int i=0; i<number; i++)
         {
-            T low = GameObject.Instantiate(obj) as T;
-            low.SaveOriginalTransform(obj.transform.position, obj.transform.rotation, obj.transform.localScale);
-            low.name = obj.name;
-            low.AddEventNotifyDestroy(new System.Action<PoolableObject>(ReleaseObject));
-            if(_keepAllocated) low.gameObject.SetActive(true);
-            PoolObject(low);
+            T copy = GameObject.Instantiate(obj) as T;
+            copy.SaveOriginalTransform(obj.transform.position, obj.transform.rotation, obj.transform.localScale);
+            copy.name = obj.name;
+            copy.AddEventNotifyDestroy(new System.Action<PoolableObject>(ReleaseObject));
+            if(_keepAllocated) copy.gameObject.SetActive(true);
+            PoolObject(copy);
 
             _objectsCounter[obj.name][2] ++;
         }
@@ -133,12 +133,12 @@ public class ObjectPool<T> where T : PoolableObject
         // Only idle objects still in the queue are destroyed. Acquired objects are untouched.
         if(_objects.ContainsKey(name))
         {
-            Queue<T> sel = _objects[name];
-            foreach(T item in sel)
+            Queue<T> queue = _objects[name];
+            foreach(T item in queue)
             {
                 GameObject.Destroy(item.gameObject);
             }
-            sel.Clear();
+            queue.Clear();
         }
     }
 
@@ -177,8 +177,7 @@ public class ObjectPool<T> where T : PoolableObject
 
     public T AcquireObject(PoolableObject obj)
     {
-        string objName = obj.name;
-        return AcquireObject(objName);
+        return AcquireObject(obj.name);
     }
 
     public bool HasAny(string objName)
@@ -239,8 +238,7 @@ public class ObjectPool<T> where T : PoolableObject
         {
             _objectsCounter[obj.name][0] --; 
         }
-        T upObj = obj as T;
-        PoolObject(upObj);
+        PoolObject(obj as T);
     }
     private void PoolObject(T obj)
     {

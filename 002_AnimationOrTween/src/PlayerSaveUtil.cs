@@ -355,16 +355,16 @@ public class PlayerSaveUtil : MonoBehaviour
 	/// </summary>
 	public int GetDefaultUpgradeLvl(HeroWalletInfo.HeroType heroType,HeroUpgrade.AttributeType atribute)
 	{
-		HeroUpgradeGroup tmp = null;
+		HeroUpgradeGroup heroGroup = null;
 		foreach (HeroUpgradeGroup heroUpgrade in _heroUpgrades) {
 			if(heroUpgrade.HeroType == heroType)
 			{
-				tmp = heroUpgrade;
+				heroGroup = heroUpgrade;
 			}
 		}
 		
-		if(tmp == null) return 0;
-		return tmp.GetUpgradeAtribute(0,atribute);
+		if(heroGroup == null) return 0;
+		return heroGroup.GetUpgradeAtribute(0,atribute);
 	}
 	
 	/// <summary>
@@ -472,21 +472,21 @@ public class PlayerSaveUtil : MonoBehaviour
 	/// </summary>
 	public void SaveCurrentMissions(MissionInfo[] missions)
 	{
-		string completedMissions = string.Empty;
+		string currentMissions = string.Empty;
 		foreach (MissionInfo m in missions) {
-			if(completedMissions == string.Empty) {
-				completedMissions += m.ConvertToString();
+			if(currentMissions == string.Empty) {
+				currentMissions += m.ConvertToString();
 			} else {
-				completedMissions += "&" + m.ConvertToString();
+				currentMissions += "&" + m.ConvertToString();
 			}
 		}
-		PlayerPrefs.SetString(PlayerSaveUtil.SAVE_TAG_PLAYER_CURRENT_MISSIONS, completedMissions);
+		PlayerPrefs.SetString(PlayerSaveUtil.SAVE_TAG_PLAYER_CURRENT_MISSIONS, currentMissions);
 	}
 	
 	public void SaveSponsorConsumed(SponsorItem itemToSave)
 	{
 		// Each sponsor type has its own key. Consumed is stored as 1 and not consumed as 0.
-		PlayerPrefs.SetInt(SAVE_TAG_SPONSOR + itemToSave.SponsorType.ToString(), itemToSave.Consumed ? (int)1 : (int)0);
+		PlayerPrefs.SetInt(SAVE_TAG_SPONSOR + itemToSave.SponsorType.ToString(), itemToSave.Consumed ? 1 : 0);
 	}
 	
 
@@ -557,8 +557,8 @@ public class PlayerSaveUtil : MonoBehaviour
 		bool sucess = true;
 		if(suggestionsStr != string.Empty) {
 			string[] suggestionsParser = suggestionsStr.Split('&');
-			foreach (string missionStr in suggestionsParser) {
-				sucess &= SuggestedItemManager.Instance.LoadSuggestion(missionStr);
+			foreach (string suggestionStr in suggestionsParser) {
+				sucess &= SuggestedItemManager.Instance.LoadSuggestion(suggestionStr);
 				if(!sucess)break;
 			}			
 		}
@@ -590,8 +590,8 @@ public class PlayerSaveUtil : MonoBehaviour
 
 		if(achievementStr != string.Empty) {
 			string[] achievementParser = achievementStr.Split('&');
-			foreach (string autoStr in achievementParser) {
-				sucess &= AchievementManager.Instance.LoadAchievement(autoStr);
+			foreach (string entryStr in achievementParser) {
+				sucess &= AchievementManager.Instance.LoadAchievement(entryStr);
 				if(!sucess)break;
 			}			
 		}
@@ -760,8 +760,8 @@ public class PlayerSaveUtil : MonoBehaviour
 		PlayerPrefs.SetInt(SAVE_TAG_FURTHEST_DAILY, _instance.FurthestDaily);
 		PlayerPrefs.SetInt(SAVE_TAG_PLAYER_BEST_RECORD, _instance.PlayerBestRecord);
 		PlayerPrefs.SetInt(SAVE_TAG_PLAYER_XP, _instance.PlayerXp);
-		PlayerPrefs.SetInt(SAVE_TAG_UNLOCKED_SPONSOR_REVIVE, _instance.UnlockedSponsorRevive ? (int)1 : (int)0);
-		PlayerPrefs.SetInt(SAVE_TAG_PLAYER_EVER_CONNECTED_TO_FACE, _instance.PlayerEverConnectedToFace ? (int)1 : (int)0);
+		PlayerPrefs.SetInt(SAVE_TAG_UNLOCKED_SPONSOR_REVIVE, _instance.UnlockedSponsorRevive ? 1 : 0);
+		PlayerPrefs.SetInt(SAVE_TAG_PLAYER_EVER_CONNECTED_TO_FACE, _instance.PlayerEverConnectedToFace ? 1 : 0);
 		PlayerPrefs.SetInt(SAVE_TAG_FIRST_GAME_SESSION, _instance.FirstGameSession ? 1 : 0);
 		PlayerPrefs.SetInt(SAVE_TAG_SECOND_GAME_SESSION, _instance.SecondGameSession ? 1 : 0);
 		PlayerPrefs.SetInt(SAVE_TAG_NUMBEROF_GAME_SESSION, _instance.NumberOfGameSession);	
@@ -811,9 +811,9 @@ public class PlayerSaveUtil : MonoBehaviour
 	/// Unity passes false when the app resumes. The server time is fetched again then, so daily
 	/// rewards use fresh time after a long pause.
 	/// </summary>
-	void OnApplicationPause(bool focusStatus)
+	void OnApplicationPause(bool pauseStatus)
     {  
-		if(!focusStatus)
+		if(!pauseStatus)
 		{
 			StartCoroutine(GetServerTimeNow());	
 		}
