@@ -87,11 +87,11 @@ public class StoreItemManager : MonoBehaviour {
 			
 			if (vehicleItem != null)
 			{
-				int currentAirLevel = PlayerSaveUtil.Instance.Wallet.GetVehicleUpgradeLvl(vehicleItem.VehicleType, vehicleItem.VehicleUpgradeType);
+				int currentUpgradeLevel = PlayerSaveUtil.Instance.Wallet.GetVehicleUpgradeLvl(vehicleItem.VehicleType, vehicleItem.VehicleUpgradeType);
 			
 				// Regular upgrades count until the max level; an improvement item counts only
 				// while its level is still 0.
-				if ((!vehicleItem.Improvement && currentAirLevel < _itemDatabase.VehicleUpgradeMaxLevel) || (vehicleItem.Improvement && currentAirLevel == 0))
+				if ((!vehicleItem.Improvement && currentUpgradeLevel < _itemDatabase.VehicleUpgradeMaxLevel) || (vehicleItem.Improvement && currentUpgradeLevel == 0))
 				{	
 					// The current level indexes the price table, e.g. level 2 reads the third
 					// price.
