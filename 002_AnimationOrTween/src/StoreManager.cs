@@ -66,24 +66,24 @@ public class StoreManager : MonoBehaviour {
 	
 	GameObject InstantiateStorePrefab(GameObject prefab)
 	{
-		GameObject instace = (GameObject)Instantiate(prefab);
+		GameObject instance = (GameObject)Instantiate(prefab);
 		// Reparenting can change the scale, so it is restored afterwards.
-		Vector3 origScale = instace.transform.localScale;
-		instace.transform.parent = _storeListNode.transform;
-		instace.transform.localScale = origScale;
+		Vector3 origScale = instance.transform.localScale;
+		instance.transform.parent = _storeListNode.transform;
+		instance.transform.localScale = origScale;
 		
-		CardController cardController = instace.GetComponent<CardController>() ;
+		CardController cardController = instance.GetComponent<CardController>() ;
 		
 		if (cardController != null)
 		{
 			UITiledSprite backgroundSprite = (UITiledSprite)cardController.BackgroundImage;
 			float spriteheigh = backgroundSprite.transform.localScale.y;
 			// Stacks cards downward under the category by the height used so far.
-			instace.transform.localPosition = new Vector3(_cathegoryInstancePosition.x, (_cathegoryInstancePosition.y - _spawnHeighOnList), _cathegoryInstancePosition.z);
+			instance.transform.localPosition = new Vector3(_cathegoryInstancePosition.x, (_cathegoryInstancePosition.y - _spawnHeighOnList), _cathegoryInstancePosition.z);
 			_spawnHeighOnList += spriteheigh;
 		}
 		
-		return instace;
+		return instance;
 	}
 	
 	
