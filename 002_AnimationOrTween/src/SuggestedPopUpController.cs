@@ -33,9 +33,9 @@ public class SuggestedPopupController : MonoBehaviour
                 _instance = FindObjectOfType(typeof(SuggestedPopupController)) as SuggestedPopupController;
                 if(!_instance)
                 {
-                    GameObject go = (GameObject) Resources.Load( "Popup/SuggestedPopup", typeof( GameObject ));
-                    GameObject go2 = (GameObject)GameObject.Instantiate( go );
-                    _instance = go2.transform.Find( "PopupCamera/Anchor/SuggestedPopupController" ).GetComponent<SuggestedPopupController>();
+                    GameObject popupPrefab = (GameObject) Resources.Load( "Popup/SuggestedPopup", typeof( GameObject ));
+                    GameObject popupObject = (GameObject)GameObject.Instantiate( popupPrefab );
+                    _instance = popupObject.transform.Find( "PopupCamera/Anchor/SuggestedPopupController" ).GetComponent<SuggestedPopupController>();
                     _instance.InitializeComponents();
                 }
             }

@@ -44,9 +44,9 @@ public class UpsellPopupController : MonoBehaviour
                 _instance = FindObjectOfType(typeof(UpsellPopupController)) as UpsellPopupController;
                 if(!_instance)
                 {
-                    GameObject go = (GameObject) Resources.Load( "Popup/UpsellPopup", typeof( GameObject ));
-                    GameObject go2 = (GameObject)GameObject.Instantiate( go );
-                    _instance = go2.transform.Find( "PopupCamera/Anchor/UpsellPopupController" ).GetComponent<UpsellPopupController>();
+                    GameObject popupPrefab = (GameObject) Resources.Load( "Popup/UpsellPopup", typeof( GameObject ));
+                    GameObject popupObject = (GameObject)GameObject.Instantiate( popupPrefab );
+                    _instance = popupObject.transform.Find( "PopupCamera/Anchor/UpsellPopupController" ).GetComponent<UpsellPopupController>();
                 }
             }
             return _instance;
