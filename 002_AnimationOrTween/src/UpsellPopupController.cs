@@ -115,14 +115,14 @@ public class UpsellPopupController : MonoBehaviour
     {
         // Added alongside any message the prefab already sets, so a cancel click also sends
         // DismissPopUp.
-        UIButtonMessage button = _buttonCancelAllCard.gameObject.AddComponent<UIButtonMessage>();
+        UIButtonMessage cancelAllCardButton = _buttonCancelAllCard.gameObject.AddComponent<UIButtonMessage>();
         
-        UIButtonMessage button2 = _buttonCancelSingleCard.gameObject.AddComponent<UIButtonMessage>();
-        button.target = this.gameObject;
-        button.functionName = "DismissPopUp";
+        UIButtonMessage cancelSingleCardButton = _buttonCancelSingleCard.gameObject.AddComponent<UIButtonMessage>();
+        cancelAllCardButton.target = this.gameObject;
+        cancelAllCardButton.functionName = "DismissPopUp";
 
-        button2.target = this.gameObject;
-        button2.functionName = "DismissPopUp";
+        cancelSingleCardButton.target = this.gameObject;
+        cancelSingleCardButton.functionName = "DismissPopUp";
 
 
 
