@@ -69,7 +69,7 @@ public class ToggleButtonImageHandler : MonoBehaviour {
 		{
 			// Same as ToggleButton, but uses the given value instead of the checkbox state; it
 			// also does nothing when there is no checkbox.
-			if((check))
+			if(check)
 			{
 				_pressedIconState.SetActive(true);
 				_releasedIconState.SetActive(false);
