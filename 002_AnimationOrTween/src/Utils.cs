@@ -32,9 +32,7 @@ public class Utils {
 		float timeCursor = 0;
 		
 		// An ease-in-out curve from 0 at time 0 to 1 at the given time.
-		AnimationCurve curve = AnimationCurve.EaseInOut(timeCursor, 0, timeCursor + time, 1f);
-		
-		return curve;
+		return AnimationCurve.EaseInOut(timeCursor, 0, timeCursor + time, 1f);
 	}
 	
 	/// <summary>

@@ -331,8 +331,7 @@ public class VehicleController : MonoBehaviour
 	{
 		this._updateVelocity = true;
 		
-		Vector3 velocity = (targetPosition - transform.position) * _speedConstant;
-		_velocitySpeed = velocity;
+		_velocitySpeed = (targetPosition - transform.position) * _speedConstant;
 	}
 
 	/// <summary>

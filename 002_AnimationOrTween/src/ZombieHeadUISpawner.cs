@@ -39,9 +39,7 @@ public class ZombieHeadUISpawner : MonoBehaviour
 
 	public ZombieHeadUIController AcquireZombieHeadUI(PoolableObject head)
 	{
-		var ui = _objectPool.AcquireObject(head);
-
-		return ui;
+		return _objectPool.AcquireObject(head);
 	}
 
 
