@@ -259,9 +259,9 @@ public class VehicleController : MonoBehaviour
 		}
 
 		// Every entry must be non-null, or SetActive throws partway through the loop.
-		foreach (GameObject gameObject in _shootEffects)
+		foreach (GameObject shootEffect in _shootEffects)
 		{
-			gameObject.SetActive(enable);
+			shootEffect.SetActive(enable);
 		}
 
 		if (EventNotifyEnable != null)
