@@ -90,11 +90,11 @@ public class VehicleMechaShootBehavior : MonoBehaviour
 				_aimHorizontalPosition += _aimSpeed * _direction;
 			}
 
-			float target2Position = Mathf.Lerp(_minPosition, _maxPosition, _aimHorizontalPosition);
+			float sweepPosition = Mathf.Lerp(_minPosition, _maxPosition, _aimHorizontalPosition);
 			float randomPosition = UnityEngine.Random.Range(_minPosition, _maxPosition);
 			// _chaoticity blends the sweep with a random point: 0 is pure sweep, 1 is fully random
 			// each frame.
-			Vector3 finalPosition = new Vector3(Mathf.Lerp(target2Position, randomPosition, _chaoticity), _aim.transform.position.y, _aim.transform.position.z);
+			Vector3 finalPosition = new Vector3(Mathf.Lerp(sweepPosition, randomPosition, _chaoticity), _aim.transform.position.y, _aim.transform.position.z);
 			_aim.transform.position = finalPosition;
 		}
 	}
