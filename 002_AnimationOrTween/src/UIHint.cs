@@ -156,14 +156,14 @@ public class UIHint : PoolableObject
 
         Camera camera = CameraManager.Instance.GameCamera;
 
-        Vector3 p = camera.WorldToScreenPoint(owner.transform.position);
+        Vector3 screenPosition = camera.WorldToScreenPoint(owner.transform.position);
         // Set before the offsets. This is null unless a container was given to this hint.
         _uiAnchor.widgetContainer = _container;
 
-        _uiAnchor.relativeOffset.x = p.x / Screen.width;
+        _uiAnchor.relativeOffset.x = screenPosition.x / Screen.width;
 
         if (!staticY)
-        	_uiAnchor.relativeOffset.y = p.y / Screen.height;
+        	_uiAnchor.relativeOffset.y = screenPosition.y / Screen.height;
     }
 
 
