@@ -87,7 +87,7 @@ public class ZombieSpawner : MonoBehaviour
 			}
 		}
 
-		while (loading == true)
+		while (loading)
 		{
 			ZombieController zombie = null;
 			if (element.CategoryTag != string.Empty)
@@ -233,7 +233,7 @@ public class ZombieSpawner : MonoBehaviour
 	
 	void FixedUpdate ()
 	{
-		if (_pause == false)
+		if (!_pause)
 		{	
 		}
 	}
