@@ -13,9 +13,9 @@ public class SuggestedItemManager : MonoBehaviour {
             if (!_instance) {
                 _instance = FindObjectOfType( typeof( SuggestedItemManager ) ) as SuggestedItemManager;
                 if (!_instance) {
-					GameObject storeObject = new GameObject();
-                    storeObject.name = "SuggestedItemManager";
-                    _instance = storeObject.AddComponent( typeof( SuggestedItemManager ) ) as SuggestedItemManager;
+					GameObject managerObject = new GameObject();
+                    managerObject.name = "SuggestedItemManager";
+                    _instance = managerObject.AddComponent( typeof( SuggestedItemManager ) ) as SuggestedItemManager;
                 }
                 
 				// Load runs on every lookup, but it does nothing after the first time.
