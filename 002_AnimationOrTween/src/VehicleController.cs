@@ -259,9 +259,9 @@ public class VehicleController : MonoBehaviour
 		}
 
 		// Every entry must be non-null, or SetActive throws partway through the loop.
-		foreach (GameObject gameObject in _shootEffects)
+		foreach (GameObject shootEffect in _shootEffects)
 		{
-			gameObject.SetActive(enable);
+			shootEffect.SetActive(enable);
 		}
 
 		if (EventNotifyEnable != null)
@@ -331,8 +331,7 @@ public class VehicleController : MonoBehaviour
 	{
 		this._updateVelocity = true;
 		
-		Vector3 velocity = (targetPosition - transform.position) * _speedConstant;
-		_velocitySpeed = velocity;
+		_velocitySpeed = (targetPosition - transform.position) * _speedConstant;
 	}
 
 	/// <summary>
