@@ -7,7 +7,7 @@ public class LetangPointAnimationButtonPositioner : MonoBehaviour {
 	void Start () {
 		// Checked only once, at Start. When Letang is unavailable, the flags choose whether to
 		// flatten the y scale, hide the UISprite, or both.
-		if(AdsManager.Instance.LetangAvailable == false)
+		if(!AdsManager.Instance.LetangAvailable)
 		{
 			if(_shrink)
 			{
