@@ -95,9 +95,9 @@ public class HeroesScreenHandler : MonoBehaviour
 		for (int magnetIndex = 0; magnetIndex < magnetLevels.Length; magnetIndex++)
 		{
 			UISprite magnet = magnetLevels[magnetIndex];
-			MagnetLvlUpEffectController starFx = magnet.GetComponent<MagnetLvlUpEffectController>();
-			starFx.FxFinished += new Action(this.ReloadHeroStats);
-			starFx.FlashScreen += new Action(this.FlashScreen);
+			MagnetLvlUpEffectController magnetFx = magnet.GetComponent<MagnetLvlUpEffectController>();
+			magnetFx.FxFinished += new Action(this.ReloadHeroStats);
+			magnetFx.FlashScreen += new Action(this.FlashScreen);
 		}
 		this.SetHeroButtonToPlay();
 		this.ReloadHeroStats();
@@ -257,8 +257,8 @@ public class HeroesScreenHandler : MonoBehaviour
 				int magnetCurrentLevel = PlayerSaveUtil.Instance.Wallet.GetHeroOfType(this._selectedHero).GetUpgradeLevel(HeroUpgrade.AttributeType.Magnet);
 				// The effect plays on the sprite at the current level index, which becomes the
 				// newly filled slot once the level is raised by one below.
-				MagnetLvlUpEffectController starFx = this._magnetLevels[magnetCurrentLevel].GetComponent<MagnetLvlUpEffectController>();
-				base.StartCoroutine(starFx.ShowLevelUpEffect());
+				MagnetLvlUpEffectController magnetFx = this._magnetLevels[magnetCurrentLevel].GetComponent<MagnetLvlUpEffectController>();
+				base.StartCoroutine(magnetFx.ShowLevelUpEffect());
 				// Currency is deducted before the new level is stored. Both happen only after the
 				// affordability check.
 				PlayerSaveUtil.Instance.Wallet.SetCurrency(PlayerSaveUtil.Instance.Wallet.PlayerCurrency - levelCost);
