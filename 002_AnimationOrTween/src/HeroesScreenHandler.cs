@@ -212,21 +212,21 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] magnetButtonMaxed = this._magnetButtonMaxed;
 		for (int magnetButtonMaxedIndex = 0; magnetButtonMaxedIndex < magnetButtonMaxed.Length; magnetButtonMaxedIndex++)
 		{
-			GameObject g = magnetButtonMaxed[magnetButtonMaxedIndex];
-			g.SetActive(false);
+			GameObject magnetMaxedObject = magnetButtonMaxed[magnetButtonMaxedIndex];
+			magnetMaxedObject.SetActive(false);
 		}
 		GameObject[] magnetButtonBuy = this._magnetButtonBuy;
 		for (int magnetButtonBuyIndex = 0; magnetButtonBuyIndex < magnetButtonBuy.Length; magnetButtonBuyIndex++)
 		{
-			GameObject g2 = magnetButtonBuy[magnetButtonBuyIndex];
-			g2.SetActive(true);
-			if (g2.name.Equals("LabelUpgradeMagnetCost"))
+			GameObject magnetBuyObject = magnetButtonBuy[magnetButtonBuyIndex];
+			magnetBuyObject.SetActive(true);
+			if (magnetBuyObject.name.Equals("LabelUpgradeMagnetCost"))
 			{
 				int magnetLevel = PlayerSaveUtil.Instance.Wallet.GetHeroOfType(this._selectedHero).GetUpgradeLevel(HeroUpgrade.AttributeType.Magnet);
 				// The cost is indexed by the current level, so the price shown is for the next
 				// level.
 				int cost = PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeInfo(this._selectedHero).MagnetCosts[magnetLevel];
-				UILabel label = g2.GetComponent<UILabel>();
+				UILabel label = magnetBuyObject.GetComponent<UILabel>();
 				label.text = cost.ToString();
 			}
 		}
@@ -236,14 +236,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] magnetButtonMaxed = this._magnetButtonMaxed;
 		for (int magnetButtonMaxedIndex = 0; magnetButtonMaxedIndex < magnetButtonMaxed.Length; magnetButtonMaxedIndex++)
 		{
-			GameObject g = magnetButtonMaxed[magnetButtonMaxedIndex];
-			g.SetActive(true);
+			GameObject magnetMaxedObject = magnetButtonMaxed[magnetButtonMaxedIndex];
+			magnetMaxedObject.SetActive(true);
 		}
 		GameObject[] magnetButtonBuy = this._magnetButtonBuy;
 		for (int magnetButtonBuyIndex = 0; magnetButtonBuyIndex < magnetButtonBuy.Length; magnetButtonBuyIndex++)
 		{
-			GameObject g2 = magnetButtonBuy[magnetButtonBuyIndex];
-			g2.SetActive(false);
+			GameObject magnetBuyObject = magnetButtonBuy[magnetButtonBuyIndex];
+			magnetBuyObject.SetActive(false);
 		}
 	}
 	public void UpgradeMagnetClicked()
@@ -378,26 +378,26 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] disableForPreviewGroup = this._disableForPreviewGroup;
 		for (int disableForPreviewGroupIndex = 0; disableForPreviewGroupIndex < disableForPreviewGroup.Length; disableForPreviewGroupIndex++)
 		{
-			GameObject g = disableForPreviewGroup[disableForPreviewGroupIndex];
-			g.SetActive(true);
+			GameObject disableForPreviewObject = disableForPreviewGroup[disableForPreviewGroupIndex];
+			disableForPreviewObject.SetActive(true);
 		}
 		GameObject[] previewGroup = this._previewGroup;
 		for (int previewGroupIndex = 0; previewGroupIndex < previewGroup.Length; previewGroupIndex++)
 		{
-			GameObject g2 = previewGroup[previewGroupIndex];
-			g2.SetActive(false);
+			GameObject previewObject = previewGroup[previewGroupIndex];
+			previewObject.SetActive(false);
 		}
 		GameObject[] playWithHeroButton = this._playWithHeroButton;
 		for (int playWithHeroButtonIndex = 0; playWithHeroButtonIndex < playWithHeroButton.Length; playWithHeroButtonIndex++)
 		{
-			GameObject g3 = playWithHeroButton[playWithHeroButtonIndex];
-			g3.SetActive(true);
+			GameObject playObject = playWithHeroButton[playWithHeroButtonIndex];
+			playObject.SetActive(true);
 		}
 		GameObject[] unlockHeroButtons = this._unlockHeroButtons;
 		for (int unlockHeroButtonsIndex = 0; unlockHeroButtonsIndex < unlockHeroButtons.Length; unlockHeroButtonsIndex++)
 		{
-			GameObject g4 = unlockHeroButtons[unlockHeroButtonsIndex];
-			g4.SetActive(false);
+			GameObject unlockObject = unlockHeroButtons[unlockHeroButtonsIndex];
+			unlockObject.SetActive(false);
 		}
 		this.SetActiveAllButtons(true);
 	}
@@ -406,14 +406,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] disableForPreviewGroup = this._disableForPreviewGroup;
 		for (int disableForPreviewGroupIndex = 0; disableForPreviewGroupIndex < disableForPreviewGroup.Length; disableForPreviewGroupIndex++)
 		{
-			GameObject g = disableForPreviewGroup[disableForPreviewGroupIndex];
-			g.SetActive(false);
+			GameObject disableForPreviewObject = disableForPreviewGroup[disableForPreviewGroupIndex];
+			disableForPreviewObject.SetActive(false);
 		}
 		GameObject[] previewGroup = this._previewGroup;
 		for (int previewGroupIndex = 0; previewGroupIndex < previewGroup.Length; previewGroupIndex++)
 		{
-			GameObject g2 = previewGroup[previewGroupIndex];
-			g2.SetActive(true);
+			GameObject previewObject = previewGroup[previewGroupIndex];
+			previewObject.SetActive(true);
 		}
 		HeroPanelInfo[] selectableHeroes = this._selectableHeroes;
 		for (int selectableHeroIndex = 0; selectableHeroIndex < selectableHeroes.Length; selectableHeroIndex++)
@@ -432,26 +432,26 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] playWithHeroButton = this._playWithHeroButton;
 		for (int playWithHeroButtonIndex = 0; playWithHeroButtonIndex < playWithHeroButton.Length; playWithHeroButtonIndex++)
 		{
-			GameObject g3 = playWithHeroButton[playWithHeroButtonIndex];
-			g3.SetActive(false);
+			GameObject playObject = playWithHeroButton[playWithHeroButtonIndex];
+			playObject.SetActive(false);
 		}
 		GameObject[] unlockHeroButtons = this._unlockHeroButtons;
 		for (int unlockHeroButtonsIndex = 0; unlockHeroButtonsIndex < unlockHeroButtons.Length; unlockHeroButtonsIndex++)
 		{
-			GameObject g4 = unlockHeroButtons[unlockHeroButtonsIndex];
+			GameObject unlockObject = unlockHeroButtons[unlockHeroButtonsIndex];
 			// Scene objects are matched by name. IAP heroes hide every object whose name contains
 			// "Coin", so renaming objects in the scene changes which ones show.
-			if (PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeInfo(this._selectedHero).IapHero && g4.name.Contains("Coin"))
+			if (PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeInfo(this._selectedHero).IapHero && unlockObject.name.Contains("Coin"))
 			{
-				g4.SetActive(false);
+				unlockObject.SetActive(false);
 			}
 			else
 			{
-				g4.SetActive(true);
+				unlockObject.SetActive(true);
 			}
-			if (g4.name.Equals("UnlockHeroCost"))
+			if (unlockObject.name.Equals("UnlockHeroCost"))
 			{
-				UILabel label = g4.GetComponent<UILabel>();
+				UILabel label = unlockObject.GetComponent<UILabel>();
 				if (PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeInfo(this._selectedHero).IapHero)
 				{
 					IAPProduct result = IAPManager.Instance.FindIAPByHeroType(this._selectedHero);
@@ -474,19 +474,19 @@ public class HeroesScreenHandler : MonoBehaviour
 			}
 			if (PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeInfo(this._selectedHero).IapHero)
 			{
-				if (g4.name.Equals("UnlockLabel"))
+				if (unlockObject.name.Equals("UnlockLabel"))
 				{
-					g4.SetActive(false);
+					unlockObject.SetActive(false);
 				}
-				if (g4.name.Equals("UnlockButton"))
+				if (unlockObject.name.Equals("UnlockButton"))
 				{
-					UILabel childLabel = g4.GetComponentInChildren<UILabel>();
+					UILabel childLabel = unlockObject.GetComponentInChildren<UILabel>();
 					childLabel.text = LocaleManager.GetString("Buy");
 				}
 			}
-			else if (g4.name.Equals("UnlockButton"))
+			else if (unlockObject.name.Equals("UnlockButton"))
 			{
-				UILabel childLabel2 = g4.GetComponentInChildren<UILabel>();
+				UILabel childLabel2 = unlockObject.GetComponentInChildren<UILabel>();
 				childLabel2.text = LocaleManager.GetString("UnlockHeroButton");
 			}
 		}
@@ -499,26 +499,26 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] buyUpgradeObjects = this._buyUpgradeObjects;
 		for (int buyUpgradeObjectsIndex = 0; buyUpgradeObjectsIndex < buyUpgradeObjects.Length; buyUpgradeObjectsIndex++)
 		{
-			GameObject g = buyUpgradeObjects[buyUpgradeObjectsIndex];
-			this.SetWidgetActive(g, active);
+			GameObject buyUpgradeObject = buyUpgradeObjects[buyUpgradeObjectsIndex];
+			this.SetWidgetActive(buyUpgradeObject, active);
 		}
 		GameObject[] magnetButtonBuy = this._magnetButtonBuy;
 		for (int magnetButtonBuyIndex = 0; magnetButtonBuyIndex < magnetButtonBuy.Length; magnetButtonBuyIndex++)
 		{
-			GameObject g2 = magnetButtonBuy[magnetButtonBuyIndex];
-			this.SetWidgetActive(g2, active);
+			GameObject magnetBuyObject = magnetButtonBuy[magnetButtonBuyIndex];
+			this.SetWidgetActive(magnetBuyObject, active);
 		}
 		GameObject[] shieldBuyButton = this._shieldBuyButton;
 		for (int shieldBuyButtonIndex = 0; shieldBuyButtonIndex < shieldBuyButton.Length; shieldBuyButtonIndex++)
 		{
-			GameObject g3 = shieldBuyButton[shieldBuyButtonIndex];
-			this.SetWidgetActive(g3, active);
+			GameObject shieldBuyObject = shieldBuyButton[shieldBuyButtonIndex];
+			this.SetWidgetActive(shieldBuyObject, active);
 		}
 		GameObject[] doubleCoinBuyButton = this._doubleCoinBuyButton;
 		for (int doubleCoinBuyButtonIndex = 0; doubleCoinBuyButtonIndex < doubleCoinBuyButton.Length; doubleCoinBuyButtonIndex++)
 		{
-			GameObject g4 = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
-			this.SetWidgetActive(g4, active);
+			GameObject doubleCoinBuyObject = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
+			this.SetWidgetActive(doubleCoinBuyObject, active);
 		}
 	}
 	private void SetWidgetActive(GameObject obj, bool active)
@@ -601,14 +601,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] shieldBuyButton = this._shieldBuyButton;
 		for (int shieldBuyButtonIndex = 0; shieldBuyButtonIndex < shieldBuyButton.Length; shieldBuyButtonIndex++)
 		{
-			GameObject g = shieldBuyButton[shieldBuyButtonIndex];
-			g.SetActive(true);
+			GameObject shieldBuyObject = shieldBuyButton[shieldBuyButtonIndex];
+			shieldBuyObject.SetActive(true);
 		}
 		GameObject[] shieldOwnedButton = this._shieldOwnedButton;
 		for (int shieldOwnedButtonIndex = 0; shieldOwnedButtonIndex < shieldOwnedButton.Length; shieldOwnedButtonIndex++)
 		{
-			GameObject g2 = shieldOwnedButton[shieldOwnedButtonIndex];
-			g2.SetActive(false);
+			GameObject shieldOwnedObject = shieldOwnedButton[shieldOwnedButtonIndex];
+			shieldOwnedObject.SetActive(false);
 		}
 	}
 	private void SetShieldButtonToOwned()
@@ -616,14 +616,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] shieldBuyButton = this._shieldBuyButton;
 		for (int shieldBuyButtonIndex = 0; shieldBuyButtonIndex < shieldBuyButton.Length; shieldBuyButtonIndex++)
 		{
-			GameObject g = shieldBuyButton[shieldBuyButtonIndex];
-			g.SetActive(false);
+			GameObject shieldBuyObject = shieldBuyButton[shieldBuyButtonIndex];
+			shieldBuyObject.SetActive(false);
 		}
 		GameObject[] shieldOwnedButton = this._shieldOwnedButton;
 		for (int shieldOwnedButtonIndex = 0; shieldOwnedButtonIndex < shieldOwnedButton.Length; shieldOwnedButtonIndex++)
 		{
-			GameObject g2 = shieldOwnedButton[shieldOwnedButtonIndex];
-			g2.SetActive(true);
+			GameObject shieldOwnedObject = shieldOwnedButton[shieldOwnedButtonIndex];
+			shieldOwnedObject.SetActive(true);
 		}
 	}
 	public void ShieldButtonClicked()
@@ -673,14 +673,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] doubleCoinBuyButton = this._doubleCoinBuyButton;
 		for (int doubleCoinBuyButtonIndex = 0; doubleCoinBuyButtonIndex < doubleCoinBuyButton.Length; doubleCoinBuyButtonIndex++)
 		{
-			GameObject g = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
-			g.SetActive(true);
+			GameObject doubleCoinBuyObject = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
+			doubleCoinBuyObject.SetActive(true);
 		}
 		GameObject[] doubleCoinOwnedButton = this._doubleCoinOwnedButton;
 		for (int doubleCoinOwnedButtonIndex = 0; doubleCoinOwnedButtonIndex < doubleCoinOwnedButton.Length; doubleCoinOwnedButtonIndex++)
 		{
-			GameObject g2 = doubleCoinOwnedButton[doubleCoinOwnedButtonIndex];
-			g2.SetActive(false);
+			GameObject doubleCoinOwnedObject = doubleCoinOwnedButton[doubleCoinOwnedButtonIndex];
+			doubleCoinOwnedObject.SetActive(false);
 		}
 	}
 	private void SetDoubleCoinButtonToOwned()
@@ -688,14 +688,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] doubleCoinBuyButton = this._doubleCoinBuyButton;
 		for (int doubleCoinBuyButtonIndex = 0; doubleCoinBuyButtonIndex < doubleCoinBuyButton.Length; doubleCoinBuyButtonIndex++)
 		{
-			GameObject g = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
-			g.SetActive(false);
+			GameObject doubleCoinBuyObject = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
+			doubleCoinBuyObject.SetActive(false);
 		}
 		GameObject[] doubleCoinOwnedButton = this._doubleCoinOwnedButton;
 		for (int doubleCoinOwnedButtonIndex = 0; doubleCoinOwnedButtonIndex < doubleCoinOwnedButton.Length; doubleCoinOwnedButtonIndex++)
 		{
-			GameObject g2 = doubleCoinOwnedButton[doubleCoinOwnedButtonIndex];
-			g2.SetActive(true);
+			GameObject doubleCoinOwnedObject = doubleCoinOwnedButton[doubleCoinOwnedButtonIndex];
+			doubleCoinOwnedObject.SetActive(true);
 		}
 	}
 	public void DoubleCoinIAPSuccessAndroid()
@@ -736,20 +736,20 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] buyUpgradeObjects = this._buyUpgradeObjects;
 		for (int buyUpgradeObjectsIndex = 0; buyUpgradeObjectsIndex < buyUpgradeObjects.Length; buyUpgradeObjectsIndex++)
 		{
-			GameObject g = buyUpgradeObjects[buyUpgradeObjectsIndex];
-			g.SetActive(false);
+			GameObject buyUpgradeObject = buyUpgradeObjects[buyUpgradeObjectsIndex];
+			buyUpgradeObject.SetActive(false);
 		}
 		GameObject[] buyButtonMaxObjects = this._buyButtonMaxObjects;
 		for (int buyButtonMaxObjectsIndex = 0; buyButtonMaxObjectsIndex < buyButtonMaxObjects.Length; buyButtonMaxObjectsIndex++)
 		{
-			GameObject g2 = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
-			g2.SetActive(false);
+			GameObject maxObject = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
+			maxObject.SetActive(false);
 		}
 		GameObject[] confirmBuyUpgradeObjects = this._confirmBuyUpgradeObjects;
 		for (int confirmBuyUpgradeObjectsIndex = 0; confirmBuyUpgradeObjectsIndex < confirmBuyUpgradeObjects.Length; confirmBuyUpgradeObjectsIndex++)
 		{
-			GameObject g3 = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
-			g3.SetActive(false);
+			GameObject confirmObject = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
+			confirmObject.SetActive(false);
 		}
 	}
 	private void SetBuyButtonToBuy()
@@ -757,20 +757,20 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] buyUpgradeObjects = this._buyUpgradeObjects;
 		for (int buyUpgradeObjectsIndex = 0; buyUpgradeObjectsIndex < buyUpgradeObjects.Length; buyUpgradeObjectsIndex++)
 		{
-			GameObject g = buyUpgradeObjects[buyUpgradeObjectsIndex];
-			g.SetActive(true);
+			GameObject buyUpgradeObject = buyUpgradeObjects[buyUpgradeObjectsIndex];
+			buyUpgradeObject.SetActive(true);
 		}
 		GameObject[] buyButtonMaxObjects = this._buyButtonMaxObjects;
 		for (int buyButtonMaxObjectsIndex = 0; buyButtonMaxObjectsIndex < buyButtonMaxObjects.Length; buyButtonMaxObjectsIndex++)
 		{
-			GameObject g2 = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
-			g2.SetActive(false);
+			GameObject maxObject = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
+			maxObject.SetActive(false);
 		}
 		GameObject[] confirmBuyUpgradeObjects = this._confirmBuyUpgradeObjects;
 		for (int confirmBuyUpgradeObjectsIndex = 0; confirmBuyUpgradeObjectsIndex < confirmBuyUpgradeObjects.Length; confirmBuyUpgradeObjectsIndex++)
 		{
-			GameObject g3 = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
-			g3.SetActive(false);
+			GameObject confirmObject = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
+			confirmObject.SetActive(false);
 		}
 	}
 	private void SetBuyButtonToConfirm()
@@ -778,20 +778,20 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] buyUpgradeObjects = this._buyUpgradeObjects;
 		for (int buyUpgradeObjectsIndex = 0; buyUpgradeObjectsIndex < buyUpgradeObjects.Length; buyUpgradeObjectsIndex++)
 		{
-			GameObject g = buyUpgradeObjects[buyUpgradeObjectsIndex];
-			g.SetActive(false);
+			GameObject buyUpgradeObject = buyUpgradeObjects[buyUpgradeObjectsIndex];
+			buyUpgradeObject.SetActive(false);
 		}
 		GameObject[] buyButtonMaxObjects = this._buyButtonMaxObjects;
 		for (int buyButtonMaxObjectsIndex = 0; buyButtonMaxObjectsIndex < buyButtonMaxObjects.Length; buyButtonMaxObjectsIndex++)
 		{
-			GameObject g2 = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
-			g2.SetActive(false);
+			GameObject maxObject = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
+			maxObject.SetActive(false);
 		}
 		GameObject[] confirmBuyUpgradeObjects = this._confirmBuyUpgradeObjects;
 		for (int confirmBuyUpgradeObjectsIndex = 0; confirmBuyUpgradeObjectsIndex < confirmBuyUpgradeObjects.Length; confirmBuyUpgradeObjectsIndex++)
 		{
-			GameObject g3 = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
-			g3.SetActive(true);
+			GameObject confirmObject = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
+			confirmObject.SetActive(true);
 		}
 	}
 	private void SetBuyButtonMaxed()
@@ -799,20 +799,20 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] buyUpgradeObjects = this._buyUpgradeObjects;
 		for (int buyUpgradeObjectsIndex = 0; buyUpgradeObjectsIndex < buyUpgradeObjects.Length; buyUpgradeObjectsIndex++)
 		{
-			GameObject g = buyUpgradeObjects[buyUpgradeObjectsIndex];
-			g.SetActive(false);
+			GameObject buyUpgradeObject = buyUpgradeObjects[buyUpgradeObjectsIndex];
+			buyUpgradeObject.SetActive(false);
 		}
 		GameObject[] confirmBuyUpgradeObjects = this._confirmBuyUpgradeObjects;
 		for (int confirmBuyUpgradeObjectsIndex = 0; confirmBuyUpgradeObjectsIndex < confirmBuyUpgradeObjects.Length; confirmBuyUpgradeObjectsIndex++)
 		{
-			GameObject g2 = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
-			g2.SetActive(false);
+			GameObject confirmObject = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
+			confirmObject.SetActive(false);
 		}
 		GameObject[] buyButtonMaxObjects = this._buyButtonMaxObjects;
 		for (int buyButtonMaxObjectsIndex = 0; buyButtonMaxObjectsIndex < buyButtonMaxObjects.Length; buyButtonMaxObjectsIndex++)
 		{
-			GameObject g3 = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
-			g3.SetActive(true);
+			GameObject maxObject = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
+			maxObject.SetActive(true);
 		}
 	}
 	private void StartBlinkingBars(bool setThemUp)
