@@ -486,8 +486,8 @@ public class HeroesScreenHandler : MonoBehaviour
 			}
 			else if (unlockObject.name.Equals("UnlockButton"))
 			{
-				UILabel childLabel2 = unlockObject.GetComponentInChildren<UILabel>();
-				childLabel2.text = LocaleManager.GetString("UnlockHeroButton");
+				UILabel childLabel = unlockObject.GetComponentInChildren<UILabel>();
+				childLabel.text = LocaleManager.GetString("UnlockHeroButton");
 			}
 		}
 		// Upgrade and purchase buttons stay visible but dimmed and inert while a locked hero is
@@ -915,14 +915,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		UISprite[] rangeUpgrades = this._rangeUpgrades;
 		for (int rangeIndex = 0; rangeIndex < rangeUpgrades.Length; rangeIndex++)
 		{
-			UISprite bar2 = rangeUpgrades[rangeIndex];
-			bar2.color = this._upgradeEmptyColor;
+			UISprite bar = rangeUpgrades[rangeIndex];
+			bar.color = this._upgradeEmptyColor;
 		}
 		UISprite[] powerUpgrades = this._powerUpgrades;
 		for (int powerIndex = 0; powerIndex < powerUpgrades.Length; powerIndex++)
 		{
-			UISprite bar3 = powerUpgrades[powerIndex];
-			bar3.color = this._upgradeEmptyColor;
+			UISprite bar = powerUpgrades[powerIndex];
+			bar.color = this._upgradeEmptyColor;
 		}
 	}
 	private void LoadHeroStats(HeroWalletInfo info)
