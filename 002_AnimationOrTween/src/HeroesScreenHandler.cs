@@ -933,31 +933,31 @@ public class HeroesScreenHandler : MonoBehaviour
 			// check, unlike the bar loops below.
 			this._playerLevelStars[i].enabled = true;
 		}
-		for (int j = 0; j < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Magnet); j++)
+		for (int i = 0; i < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Magnet); i++)
 		{
 			// The magnet level must likewise stay within _magnetLevels, because this loop has no
 			// bounds check either.
-			this._magnetLevels[j].enabled = true;
+			this._magnetLevels[i].enabled = true;
 		}
-		for (int k = 0; k < info.GetUpgradeLevel(HeroUpgrade.AttributeType.FireRate); k++)
+		for (int i = 0; i < info.GetUpgradeLevel(HeroUpgrade.AttributeType.FireRate); i++)
 		{
-			if (k < this._fireRateUpgrades.Length)
+			if (i < this._fireRateUpgrades.Length)
 			{
-				this._fireRateUpgrades[k].color = this._upgradeFilledColor;
+				this._fireRateUpgrades[i].color = this._upgradeFilledColor;
 			}
 		}
-		for (int l = 0; l < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Power); l++)
+		for (int i = 0; i < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Power); i++)
 		{
-			if (l < this._powerUpgrades.Length)
+			if (i < this._powerUpgrades.Length)
 			{
-				this._powerUpgrades[l].color = this._upgradeFilledColor;
+				this._powerUpgrades[i].color = this._upgradeFilledColor;
 			}
 		}
-		for (int m = 0; m < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Range); m++)
+		for (int i = 0; i < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Range); i++)
 		{
-			if (m < this._rangeUpgrades.Length)
+			if (i < this._rangeUpgrades.Length)
 			{
-				this._rangeUpgrades[m].color = this._upgradeFilledColor;
+				this._rangeUpgrades[i].color = this._upgradeFilledColor;
 			}
 		}
 	}
