@@ -966,20 +966,20 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject heroContainerClone = UnityEngine.Object.Instantiate(this._heroContainer) as GameObject;
 		this._allHeroContainers.Add(heroContainerClone);
 		GameObject heroClone = UnityEngine.Object.Instantiate(hero.HeroIcon) as GameObject;
-		HeroContainerController cc = heroContainerClone.GetComponent<HeroContainerController>();
+		HeroContainerController containerController = heroContainerClone.GetComponent<HeroContainerController>();
 		if (PlayerSaveUtil.Instance.SelectedHero == (int)hero.HeroType)
 		{
-			this._lastSelectedContainer = cc;
-			cc.TurnOnSelected();
+			this._lastSelectedContainer = containerController;
+			containerController.TurnOnSelected();
 		}
-		cc.HeroPanelInfo = hero;
+		containerController.HeroPanelInfo = hero;
 		heroContainerClone.transform.parent = this._heroPanel.transform;
 		heroContainerClone.transform.localScale = Vector3.one;
-		UIButtonMessage tommyMessage = heroContainerClone.GetComponent<UIButtonMessage>();
-		tommyMessage.target = cc.gameObject;
-		cc.HeroSelected += new Action<HeroContainerController>(this.HeroSelected);
-		cc.HeroClicked += new Action<Vector3>(this.DragHeroPanelTo);
-		tommyMessage.functionName = "Clicked";
+		UIButtonMessage buttonMessage = heroContainerClone.GetComponent<UIButtonMessage>();
+		buttonMessage.target = containerController.gameObject;
+		containerController.HeroSelected += new Action<HeroContainerController>(this.HeroSelected);
+		containerController.HeroClicked += new Action<Vector3>(this.DragHeroPanelTo);
+		buttonMessage.functionName = "Clicked";
 		heroClone.transform.parent = heroContainerClone.transform;
 		// The icon is lowered by 0.6 of its own height inside the container.
 		heroClone.transform.localPosition = new Vector3(0f, -(hero.HeroIcon.transform.localScale.y * 0.6f), 0f);
