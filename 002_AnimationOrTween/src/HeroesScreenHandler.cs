@@ -152,7 +152,7 @@ public class HeroesScreenHandler : MonoBehaviour
 			BoxCollider collider = containerController.GetComponent<BoxCollider>();
 			// Every collider gets the average icon width minus 5, so neighbouring hit areas do not
 			// touch. Three icons totalling 300 give colliders 95 wide.
-			collider.size = new Vector3(listLength / (float)this._allHeroContainers.Count - 5f, containerController.GetComponent<BoxCollider>().size.y, containerController.GetComponent<BoxCollider>().size.z);
+			collider.size = new Vector3(listLength / this._allHeroContainers.Count - 5f, containerController.GetComponent<BoxCollider>().size.y, containerController.GetComponent<BoxCollider>().size.z);
 			// The list is shifted so that the saved hero lines up with the helper node. If no
 			// listed hero matches, nothing moves.
 			if ((int)containerController.HeroPanelInfo.HeroType == PlayerSaveUtil.Instance.SelectedHero)
