@@ -820,8 +820,7 @@ public class HeroesScreenHandler : MonoBehaviour
 		this._blinkingBars = true;
 		this._blinkingYellow = true;
 		this._percentageYellow = 0f;
-		Color colorToFill = this._upgradeEmptyColor;
-		this.SetUpgradeBarColors(colorToFill);
+		this.SetUpgradeBarColors(this._upgradeEmptyColor);
 	}
 	private void SetUpgradeBarColors(Color colorToFill)
 	{
