@@ -1084,25 +1084,25 @@ public class HeroesScreenHandler : MonoBehaviour
 		this.ToggleHero(HeroWalletInfo.HeroType.Dash);
 		// These integers are the stored form of SelectedHero, which is cast to and from HeroType
 		// elsewhere, so they must match the enum values.
-		PlayerSaveUtil.Instance.SelectedHero = 3;
+		PlayerSaveUtil.Instance.SelectedHero = (int)HeroWalletInfo.HeroType.Dash;
 		PlayerSaveUtil.Instance.Save();
 	}
 	private void SelectGirl()
 	{
 		this.ToggleHero(HeroWalletInfo.HeroType.Girl);
-		PlayerSaveUtil.Instance.SelectedHero = 0;
+		PlayerSaveUtil.Instance.SelectedHero = (int)HeroWalletInfo.HeroType.Girl;
 		PlayerSaveUtil.Instance.Save();
 	}
 	private void SelectNinja()
 	{
 		this.ToggleHero(HeroWalletInfo.HeroType.Ninja);
-		PlayerSaveUtil.Instance.SelectedHero = 1;
+		PlayerSaveUtil.Instance.SelectedHero = (int)HeroWalletInfo.HeroType.Ninja;
 		PlayerSaveUtil.Instance.Save();
 	}
 	private void SelectSanta()
 	{
 		this.ToggleHero(HeroWalletInfo.HeroType.Santa);
-		PlayerSaveUtil.Instance.SelectedHero = 4;
+		PlayerSaveUtil.Instance.SelectedHero = (int)HeroWalletInfo.HeroType.Santa;
 		PlayerSaveUtil.Instance.Save();
 	}
 	private void Update()
