@@ -171,8 +171,8 @@ public class LevelDatabase : ScriptableObject
 	{
 		// The candidate count is zero when nothing matches; then the previous pick is repeated if
 		// it is the only word at that difficulty, and -1 is returned if none is.
-		int lastWordId = 0;
-		int selectionId = 0;
+		int candidateIndex = 0;
+		int candidateCount = 0;
 		
 		_wordSelectionHelper.Clear();
 		
@@ -184,13 +184,13 @@ public class LevelDatabase : ScriptableObject
 			{
 				_wordSelectionHelper.Add(w);
 				
-				selectionId++;
+				candidateCount++;
 			}
 		}
 		
-		if (selectionId > 0)
+		if (candidateCount > 0)
 		{
-			lastWordId = UnityEngine.Random.Range(0, selectionId);
+			candidateIndex = UnityEngine.Random.Range(0, candidateCount);
 		}
 		else
 		{
@@ -198,7 +198,7 @@ public class LevelDatabase : ScriptableObject
 			return (_lastSelectedWord >= 0 && _words[_lastSelectedWord].WordDifficulty == difficulty) ? _lastSelectedWord : -1;
 		}
 		
-		_lastSelectedWord = _wordSelectionHelper[lastWordId];
+		_lastSelectedWord = _wordSelectionHelper[candidateIndex];
 		
 		return _lastSelectedWord;
 	}
@@ -244,8 +244,8 @@ public class LevelDatabase : ScriptableObject
 		
 		LevelDesignWord result = null;
 		
-		int lastWordId = 0;
-		int selectionId = 0;
+		int candidateIndex = 0;
+		int candidateCount = 0;
 		
 		_wordSelectionHelper.Clear();
 		
@@ -258,19 +258,19 @@ public class LevelDatabase : ScriptableObject
 			{
 				_wordSelectionHelper.Add(w);
 				
-				selectionId++;
+				candidateCount++;
 			}
 		}
 		
-		if (selectionId > 0)
+		if (candidateCount > 0)
 		{
 			// Remembered only on success, so a fallback can later retry with them.
 			_lastContext = context;
 			_lastDifficulty = difficulty;
 			
-			lastWordId = UnityEngine.Random.Range(0, selectionId);
+			candidateIndex = UnityEngine.Random.Range(0, candidateCount);
 			
-			result = _words[_wordSelectionHelper[lastWordId]];
+			result = _words[_wordSelectionHelper[candidateIndex]];
 		}
 		else if (_lastContext == string.Empty)
 		{
