@@ -144,10 +144,10 @@ public class LevelManager : MonoBehaviour {
         LevelDatabase database = _levelDatabases[_currentVehicle];
         _wordCounter = database.GetInitialWordCount ( _mainVehicleDifficulty );
 
-        LevelDatabaseDifficultyConfig diffw = GetCurrentDifficulty2 ( database );
-        _mainVehicleDifficultyLength = diffw.Duration;
+        LevelDatabaseDifficultyConfig difficultyConfig = GetCurrentDifficulty2 ( database );
+        _mainVehicleDifficultyLength = difficultyConfig.Duration;
         // An empty string asks the difficulty config for a context with no previous one.
-        _currentContext = diffw.GetNextContext ( string.Empty );
+        _currentContext = difficultyConfig.GetNextContext ( string.Empty );
 
         LevelDatabaseContextConfig context = database.GetContext ( _currentContext );
         _currentContextCount = 0;
@@ -253,7 +253,7 @@ public class LevelManager : MonoBehaviour {
                 wordCount = _transformationWordCounter + 1;
             }
 
-            LevelDatabaseDifficultyConfig diffw = ld.GetDifficulty ( wordCount );
+            LevelDatabaseDifficultyConfig difficultyConfig = ld.GetDifficulty ( wordCount );
 
             _currentContextCount = 0;
 
@@ -261,7 +261,7 @@ public class LevelManager : MonoBehaviour {
             // context always returns to it.
             if(_currentContext == ld.Contexts[0].ContextName) {
                 // Streets select next context
-                _currentContext = diffw.GetNextContext ( _currentContext );
+                _currentContext = difficultyConfig.GetNextContext ( _currentContext );
 
                 // Select Continue Word
                 LevelDatabaseContextConfig newContext = ld.GetContext ( _currentContext );
@@ -302,8 +302,8 @@ public class LevelManager : MonoBehaviour {
                 _currentContextLength = context.GetDuration ();
             }
 
-            LevelDatabaseDifficultyConfig diffw = GetCurrentDifficulty2 ( ld );
-            word = ld.GetLevelDesignWord ( _currentContext, diffw.Difficulty );
+            LevelDatabaseDifficultyConfig difficultyConfig = GetCurrentDifficulty2 ( ld );
+            word = ld.GetLevelDesignWord ( _currentContext, difficultyConfig.Difficulty );
 
             if ( ld.DatabaseForVehicle != ContentEnums.HeroTransformationType.HeroTransformationBasic ) {
                 _transformationWordCounter++;
