@@ -320,9 +320,7 @@ public class LevelManager : MonoBehaviour {
     }
 
     List<LDElement> ScanWord ( LevelDesignWord word, float start, float length ) {
-        List<LDElement> elements = word.GetLDElements ( start, length );
-
-        return elements;
+        return word.GetLDElements ( start, length );
     }
 
     void SpawnElements ( List<LDElement> elements ) {
