@@ -95,9 +95,9 @@ public class HeroesScreenHandler : MonoBehaviour
 		for (int magnetIndex = 0; magnetIndex < magnetLevels.Length; magnetIndex++)
 		{
 			UISprite magnet = magnetLevels[magnetIndex];
-			MagnetLvlUpEffectController starFx = magnet.GetComponent<MagnetLvlUpEffectController>();
-			starFx.FxFinished += new Action(this.ReloadHeroStats);
-			starFx.FlashScreen += new Action(this.FlashScreen);
+			MagnetLvlUpEffectController magnetFx = magnet.GetComponent<MagnetLvlUpEffectController>();
+			magnetFx.FxFinished += new Action(this.ReloadHeroStats);
+			magnetFx.FlashScreen += new Action(this.FlashScreen);
 		}
 		this.SetHeroButtonToPlay();
 		this.ReloadHeroStats();
@@ -152,7 +152,7 @@ public class HeroesScreenHandler : MonoBehaviour
 			BoxCollider collider = containerController.GetComponent<BoxCollider>();
 			// Every collider gets the average icon width minus 5, so neighbouring hit areas do not
 			// touch. Three icons totalling 300 give colliders 95 wide.
-			collider.size = new Vector3(listLength / (float)this._allHeroContainers.Count - 5f, containerController.GetComponent<BoxCollider>().size.y, containerController.GetComponent<BoxCollider>().size.z);
+			collider.size = new Vector3(listLength / this._allHeroContainers.Count - 5f, containerController.GetComponent<BoxCollider>().size.y, containerController.GetComponent<BoxCollider>().size.z);
 			// The list is shifted so that the saved hero lines up with the helper node. If no
 			// listed hero matches, nothing moves.
 			if ((int)containerController.HeroPanelInfo.HeroType == PlayerSaveUtil.Instance.SelectedHero)
@@ -212,21 +212,21 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] magnetButtonMaxed = this._magnetButtonMaxed;
 		for (int magnetButtonMaxedIndex = 0; magnetButtonMaxedIndex < magnetButtonMaxed.Length; magnetButtonMaxedIndex++)
 		{
-			GameObject g = magnetButtonMaxed[magnetButtonMaxedIndex];
-			g.SetActive(false);
+			GameObject magnetMaxedObject = magnetButtonMaxed[magnetButtonMaxedIndex];
+			magnetMaxedObject.SetActive(false);
 		}
 		GameObject[] magnetButtonBuy = this._magnetButtonBuy;
 		for (int magnetButtonBuyIndex = 0; magnetButtonBuyIndex < magnetButtonBuy.Length; magnetButtonBuyIndex++)
 		{
-			GameObject g2 = magnetButtonBuy[magnetButtonBuyIndex];
-			g2.SetActive(true);
-			if (g2.name.Equals("LabelUpgradeMagnetCost"))
+			GameObject magnetBuyObject = magnetButtonBuy[magnetButtonBuyIndex];
+			magnetBuyObject.SetActive(true);
+			if (magnetBuyObject.name.Equals("LabelUpgradeMagnetCost"))
 			{
 				int magnetLevel = PlayerSaveUtil.Instance.Wallet.GetHeroOfType(this._selectedHero).GetUpgradeLevel(HeroUpgrade.AttributeType.Magnet);
 				// The cost is indexed by the current level, so the price shown is for the next
 				// level.
 				int cost = PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeInfo(this._selectedHero).MagnetCosts[magnetLevel];
-				UILabel label = g2.GetComponent<UILabel>();
+				UILabel label = magnetBuyObject.GetComponent<UILabel>();
 				label.text = cost.ToString();
 			}
 		}
@@ -236,14 +236,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] magnetButtonMaxed = this._magnetButtonMaxed;
 		for (int magnetButtonMaxedIndex = 0; magnetButtonMaxedIndex < magnetButtonMaxed.Length; magnetButtonMaxedIndex++)
 		{
-			GameObject g = magnetButtonMaxed[magnetButtonMaxedIndex];
-			g.SetActive(true);
+			GameObject magnetMaxedObject = magnetButtonMaxed[magnetButtonMaxedIndex];
+			magnetMaxedObject.SetActive(true);
 		}
 		GameObject[] magnetButtonBuy = this._magnetButtonBuy;
 		for (int magnetButtonBuyIndex = 0; magnetButtonBuyIndex < magnetButtonBuy.Length; magnetButtonBuyIndex++)
 		{
-			GameObject g2 = magnetButtonBuy[magnetButtonBuyIndex];
-			g2.SetActive(false);
+			GameObject magnetBuyObject = magnetButtonBuy[magnetButtonBuyIndex];
+			magnetBuyObject.SetActive(false);
 		}
 	}
 	public void UpgradeMagnetClicked()
@@ -257,8 +257,8 @@ public class HeroesScreenHandler : MonoBehaviour
 				int magnetCurrentLevel = PlayerSaveUtil.Instance.Wallet.GetHeroOfType(this._selectedHero).GetUpgradeLevel(HeroUpgrade.AttributeType.Magnet);
 				// The effect plays on the sprite at the current level index, which becomes the
 				// newly filled slot once the level is raised by one below.
-				MagnetLvlUpEffectController starFx = this._magnetLevels[magnetCurrentLevel].GetComponent<MagnetLvlUpEffectController>();
-				base.StartCoroutine(starFx.ShowLevelUpEffect());
+				MagnetLvlUpEffectController magnetFx = this._magnetLevels[magnetCurrentLevel].GetComponent<MagnetLvlUpEffectController>();
+				base.StartCoroutine(magnetFx.ShowLevelUpEffect());
 				// Currency is deducted before the new level is stored. Both happen only after the
 				// affordability check.
 				PlayerSaveUtil.Instance.Wallet.SetCurrency(PlayerSaveUtil.Instance.Wallet.PlayerCurrency - levelCost);
@@ -378,26 +378,26 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] disableForPreviewGroup = this._disableForPreviewGroup;
 		for (int disableForPreviewGroupIndex = 0; disableForPreviewGroupIndex < disableForPreviewGroup.Length; disableForPreviewGroupIndex++)
 		{
-			GameObject g = disableForPreviewGroup[disableForPreviewGroupIndex];
-			g.SetActive(true);
+			GameObject disableForPreviewObject = disableForPreviewGroup[disableForPreviewGroupIndex];
+			disableForPreviewObject.SetActive(true);
 		}
 		GameObject[] previewGroup = this._previewGroup;
 		for (int previewGroupIndex = 0; previewGroupIndex < previewGroup.Length; previewGroupIndex++)
 		{
-			GameObject g2 = previewGroup[previewGroupIndex];
-			g2.SetActive(false);
+			GameObject previewObject = previewGroup[previewGroupIndex];
+			previewObject.SetActive(false);
 		}
 		GameObject[] playWithHeroButton = this._playWithHeroButton;
 		for (int playWithHeroButtonIndex = 0; playWithHeroButtonIndex < playWithHeroButton.Length; playWithHeroButtonIndex++)
 		{
-			GameObject g3 = playWithHeroButton[playWithHeroButtonIndex];
-			g3.SetActive(true);
+			GameObject playObject = playWithHeroButton[playWithHeroButtonIndex];
+			playObject.SetActive(true);
 		}
 		GameObject[] unlockHeroButtons = this._unlockHeroButtons;
 		for (int unlockHeroButtonsIndex = 0; unlockHeroButtonsIndex < unlockHeroButtons.Length; unlockHeroButtonsIndex++)
 		{
-			GameObject g4 = unlockHeroButtons[unlockHeroButtonsIndex];
-			g4.SetActive(false);
+			GameObject unlockObject = unlockHeroButtons[unlockHeroButtonsIndex];
+			unlockObject.SetActive(false);
 		}
 		this.SetActiveAllButtons(true);
 	}
@@ -406,14 +406,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] disableForPreviewGroup = this._disableForPreviewGroup;
 		for (int disableForPreviewGroupIndex = 0; disableForPreviewGroupIndex < disableForPreviewGroup.Length; disableForPreviewGroupIndex++)
 		{
-			GameObject g = disableForPreviewGroup[disableForPreviewGroupIndex];
-			g.SetActive(false);
+			GameObject disableForPreviewObject = disableForPreviewGroup[disableForPreviewGroupIndex];
+			disableForPreviewObject.SetActive(false);
 		}
 		GameObject[] previewGroup = this._previewGroup;
 		for (int previewGroupIndex = 0; previewGroupIndex < previewGroup.Length; previewGroupIndex++)
 		{
-			GameObject g2 = previewGroup[previewGroupIndex];
-			g2.SetActive(true);
+			GameObject previewObject = previewGroup[previewGroupIndex];
+			previewObject.SetActive(true);
 		}
 		HeroPanelInfo[] selectableHeroes = this._selectableHeroes;
 		for (int selectableHeroIndex = 0; selectableHeroIndex < selectableHeroes.Length; selectableHeroIndex++)
@@ -432,26 +432,26 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] playWithHeroButton = this._playWithHeroButton;
 		for (int playWithHeroButtonIndex = 0; playWithHeroButtonIndex < playWithHeroButton.Length; playWithHeroButtonIndex++)
 		{
-			GameObject g3 = playWithHeroButton[playWithHeroButtonIndex];
-			g3.SetActive(false);
+			GameObject playObject = playWithHeroButton[playWithHeroButtonIndex];
+			playObject.SetActive(false);
 		}
 		GameObject[] unlockHeroButtons = this._unlockHeroButtons;
 		for (int unlockHeroButtonsIndex = 0; unlockHeroButtonsIndex < unlockHeroButtons.Length; unlockHeroButtonsIndex++)
 		{
-			GameObject g4 = unlockHeroButtons[unlockHeroButtonsIndex];
+			GameObject unlockObject = unlockHeroButtons[unlockHeroButtonsIndex];
 			// Scene objects are matched by name. IAP heroes hide every object whose name contains
 			// "Coin", so renaming objects in the scene changes which ones show.
-			if (PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeInfo(this._selectedHero).IapHero && g4.name.Contains("Coin"))
+			if (PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeInfo(this._selectedHero).IapHero && unlockObject.name.Contains("Coin"))
 			{
-				g4.SetActive(false);
+				unlockObject.SetActive(false);
 			}
 			else
 			{
-				g4.SetActive(true);
+				unlockObject.SetActive(true);
 			}
-			if (g4.name.Equals("UnlockHeroCost"))
+			if (unlockObject.name.Equals("UnlockHeroCost"))
 			{
-				UILabel label = g4.GetComponent<UILabel>();
+				UILabel label = unlockObject.GetComponent<UILabel>();
 				if (PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeInfo(this._selectedHero).IapHero)
 				{
 					IAPProduct result = IAPManager.Instance.FindIAPByHeroType(this._selectedHero);
@@ -474,20 +474,20 @@ public class HeroesScreenHandler : MonoBehaviour
 			}
 			if (PlayerSaveUtil.Instance.Wallet.GetHeroUpgradeInfo(this._selectedHero).IapHero)
 			{
-				if (g4.name.Equals("UnlockLabel"))
+				if (unlockObject.name.Equals("UnlockLabel"))
 				{
-					g4.SetActive(false);
+					unlockObject.SetActive(false);
 				}
-				if (g4.name.Equals("UnlockButton"))
+				if (unlockObject.name.Equals("UnlockButton"))
 				{
-					UILabel childLabel = g4.GetComponentInChildren<UILabel>();
+					UILabel childLabel = unlockObject.GetComponentInChildren<UILabel>();
 					childLabel.text = LocaleManager.GetString("Buy");
 				}
 			}
-			else if (g4.name.Equals("UnlockButton"))
+			else if (unlockObject.name.Equals("UnlockButton"))
 			{
-				UILabel childLabel2 = g4.GetComponentInChildren<UILabel>();
-				childLabel2.text = LocaleManager.GetString("UnlockHeroButton");
+				UILabel childLabel = unlockObject.GetComponentInChildren<UILabel>();
+				childLabel.text = LocaleManager.GetString("UnlockHeroButton");
 			}
 		}
 		// Upgrade and purchase buttons stay visible but dimmed and inert while a locked hero is
@@ -499,26 +499,26 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] buyUpgradeObjects = this._buyUpgradeObjects;
 		for (int buyUpgradeObjectsIndex = 0; buyUpgradeObjectsIndex < buyUpgradeObjects.Length; buyUpgradeObjectsIndex++)
 		{
-			GameObject g = buyUpgradeObjects[buyUpgradeObjectsIndex];
-			this.SetWidgetActive(g, active);
+			GameObject buyUpgradeObject = buyUpgradeObjects[buyUpgradeObjectsIndex];
+			this.SetWidgetActive(buyUpgradeObject, active);
 		}
 		GameObject[] magnetButtonBuy = this._magnetButtonBuy;
 		for (int magnetButtonBuyIndex = 0; magnetButtonBuyIndex < magnetButtonBuy.Length; magnetButtonBuyIndex++)
 		{
-			GameObject g2 = magnetButtonBuy[magnetButtonBuyIndex];
-			this.SetWidgetActive(g2, active);
+			GameObject magnetBuyObject = magnetButtonBuy[magnetButtonBuyIndex];
+			this.SetWidgetActive(magnetBuyObject, active);
 		}
 		GameObject[] shieldBuyButton = this._shieldBuyButton;
 		for (int shieldBuyButtonIndex = 0; shieldBuyButtonIndex < shieldBuyButton.Length; shieldBuyButtonIndex++)
 		{
-			GameObject g3 = shieldBuyButton[shieldBuyButtonIndex];
-			this.SetWidgetActive(g3, active);
+			GameObject shieldBuyObject = shieldBuyButton[shieldBuyButtonIndex];
+			this.SetWidgetActive(shieldBuyObject, active);
 		}
 		GameObject[] doubleCoinBuyButton = this._doubleCoinBuyButton;
 		for (int doubleCoinBuyButtonIndex = 0; doubleCoinBuyButtonIndex < doubleCoinBuyButton.Length; doubleCoinBuyButtonIndex++)
 		{
-			GameObject g4 = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
-			this.SetWidgetActive(g4, active);
+			GameObject doubleCoinBuyObject = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
+			this.SetWidgetActive(doubleCoinBuyObject, active);
 		}
 	}
 	private void SetWidgetActive(GameObject obj, bool active)
@@ -601,14 +601,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] shieldBuyButton = this._shieldBuyButton;
 		for (int shieldBuyButtonIndex = 0; shieldBuyButtonIndex < shieldBuyButton.Length; shieldBuyButtonIndex++)
 		{
-			GameObject g = shieldBuyButton[shieldBuyButtonIndex];
-			g.SetActive(true);
+			GameObject shieldBuyObject = shieldBuyButton[shieldBuyButtonIndex];
+			shieldBuyObject.SetActive(true);
 		}
 		GameObject[] shieldOwnedButton = this._shieldOwnedButton;
 		for (int shieldOwnedButtonIndex = 0; shieldOwnedButtonIndex < shieldOwnedButton.Length; shieldOwnedButtonIndex++)
 		{
-			GameObject g2 = shieldOwnedButton[shieldOwnedButtonIndex];
-			g2.SetActive(false);
+			GameObject shieldOwnedObject = shieldOwnedButton[shieldOwnedButtonIndex];
+			shieldOwnedObject.SetActive(false);
 		}
 	}
 	private void SetShieldButtonToOwned()
@@ -616,14 +616,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] shieldBuyButton = this._shieldBuyButton;
 		for (int shieldBuyButtonIndex = 0; shieldBuyButtonIndex < shieldBuyButton.Length; shieldBuyButtonIndex++)
 		{
-			GameObject g = shieldBuyButton[shieldBuyButtonIndex];
-			g.SetActive(false);
+			GameObject shieldBuyObject = shieldBuyButton[shieldBuyButtonIndex];
+			shieldBuyObject.SetActive(false);
 		}
 		GameObject[] shieldOwnedButton = this._shieldOwnedButton;
 		for (int shieldOwnedButtonIndex = 0; shieldOwnedButtonIndex < shieldOwnedButton.Length; shieldOwnedButtonIndex++)
 		{
-			GameObject g2 = shieldOwnedButton[shieldOwnedButtonIndex];
-			g2.SetActive(true);
+			GameObject shieldOwnedObject = shieldOwnedButton[shieldOwnedButtonIndex];
+			shieldOwnedObject.SetActive(true);
 		}
 	}
 	public void ShieldButtonClicked()
@@ -673,14 +673,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] doubleCoinBuyButton = this._doubleCoinBuyButton;
 		for (int doubleCoinBuyButtonIndex = 0; doubleCoinBuyButtonIndex < doubleCoinBuyButton.Length; doubleCoinBuyButtonIndex++)
 		{
-			GameObject g = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
-			g.SetActive(true);
+			GameObject doubleCoinBuyObject = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
+			doubleCoinBuyObject.SetActive(true);
 		}
 		GameObject[] doubleCoinOwnedButton = this._doubleCoinOwnedButton;
 		for (int doubleCoinOwnedButtonIndex = 0; doubleCoinOwnedButtonIndex < doubleCoinOwnedButton.Length; doubleCoinOwnedButtonIndex++)
 		{
-			GameObject g2 = doubleCoinOwnedButton[doubleCoinOwnedButtonIndex];
-			g2.SetActive(false);
+			GameObject doubleCoinOwnedObject = doubleCoinOwnedButton[doubleCoinOwnedButtonIndex];
+			doubleCoinOwnedObject.SetActive(false);
 		}
 	}
 	private void SetDoubleCoinButtonToOwned()
@@ -688,14 +688,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] doubleCoinBuyButton = this._doubleCoinBuyButton;
 		for (int doubleCoinBuyButtonIndex = 0; doubleCoinBuyButtonIndex < doubleCoinBuyButton.Length; doubleCoinBuyButtonIndex++)
 		{
-			GameObject g = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
-			g.SetActive(false);
+			GameObject doubleCoinBuyObject = doubleCoinBuyButton[doubleCoinBuyButtonIndex];
+			doubleCoinBuyObject.SetActive(false);
 		}
 		GameObject[] doubleCoinOwnedButton = this._doubleCoinOwnedButton;
 		for (int doubleCoinOwnedButtonIndex = 0; doubleCoinOwnedButtonIndex < doubleCoinOwnedButton.Length; doubleCoinOwnedButtonIndex++)
 		{
-			GameObject g2 = doubleCoinOwnedButton[doubleCoinOwnedButtonIndex];
-			g2.SetActive(true);
+			GameObject doubleCoinOwnedObject = doubleCoinOwnedButton[doubleCoinOwnedButtonIndex];
+			doubleCoinOwnedObject.SetActive(true);
 		}
 	}
 	public void DoubleCoinIAPSuccessAndroid()
@@ -736,20 +736,20 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] buyUpgradeObjects = this._buyUpgradeObjects;
 		for (int buyUpgradeObjectsIndex = 0; buyUpgradeObjectsIndex < buyUpgradeObjects.Length; buyUpgradeObjectsIndex++)
 		{
-			GameObject g = buyUpgradeObjects[buyUpgradeObjectsIndex];
-			g.SetActive(false);
+			GameObject buyUpgradeObject = buyUpgradeObjects[buyUpgradeObjectsIndex];
+			buyUpgradeObject.SetActive(false);
 		}
 		GameObject[] buyButtonMaxObjects = this._buyButtonMaxObjects;
 		for (int buyButtonMaxObjectsIndex = 0; buyButtonMaxObjectsIndex < buyButtonMaxObjects.Length; buyButtonMaxObjectsIndex++)
 		{
-			GameObject g2 = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
-			g2.SetActive(false);
+			GameObject maxObject = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
+			maxObject.SetActive(false);
 		}
 		GameObject[] confirmBuyUpgradeObjects = this._confirmBuyUpgradeObjects;
 		for (int confirmBuyUpgradeObjectsIndex = 0; confirmBuyUpgradeObjectsIndex < confirmBuyUpgradeObjects.Length; confirmBuyUpgradeObjectsIndex++)
 		{
-			GameObject g3 = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
-			g3.SetActive(false);
+			GameObject confirmObject = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
+			confirmObject.SetActive(false);
 		}
 	}
 	private void SetBuyButtonToBuy()
@@ -757,20 +757,20 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] buyUpgradeObjects = this._buyUpgradeObjects;
 		for (int buyUpgradeObjectsIndex = 0; buyUpgradeObjectsIndex < buyUpgradeObjects.Length; buyUpgradeObjectsIndex++)
 		{
-			GameObject g = buyUpgradeObjects[buyUpgradeObjectsIndex];
-			g.SetActive(true);
+			GameObject buyUpgradeObject = buyUpgradeObjects[buyUpgradeObjectsIndex];
+			buyUpgradeObject.SetActive(true);
 		}
 		GameObject[] buyButtonMaxObjects = this._buyButtonMaxObjects;
 		for (int buyButtonMaxObjectsIndex = 0; buyButtonMaxObjectsIndex < buyButtonMaxObjects.Length; buyButtonMaxObjectsIndex++)
 		{
-			GameObject g2 = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
-			g2.SetActive(false);
+			GameObject maxObject = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
+			maxObject.SetActive(false);
 		}
 		GameObject[] confirmBuyUpgradeObjects = this._confirmBuyUpgradeObjects;
 		for (int confirmBuyUpgradeObjectsIndex = 0; confirmBuyUpgradeObjectsIndex < confirmBuyUpgradeObjects.Length; confirmBuyUpgradeObjectsIndex++)
 		{
-			GameObject g3 = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
-			g3.SetActive(false);
+			GameObject confirmObject = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
+			confirmObject.SetActive(false);
 		}
 	}
 	private void SetBuyButtonToConfirm()
@@ -778,20 +778,20 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] buyUpgradeObjects = this._buyUpgradeObjects;
 		for (int buyUpgradeObjectsIndex = 0; buyUpgradeObjectsIndex < buyUpgradeObjects.Length; buyUpgradeObjectsIndex++)
 		{
-			GameObject g = buyUpgradeObjects[buyUpgradeObjectsIndex];
-			g.SetActive(false);
+			GameObject buyUpgradeObject = buyUpgradeObjects[buyUpgradeObjectsIndex];
+			buyUpgradeObject.SetActive(false);
 		}
 		GameObject[] buyButtonMaxObjects = this._buyButtonMaxObjects;
 		for (int buyButtonMaxObjectsIndex = 0; buyButtonMaxObjectsIndex < buyButtonMaxObjects.Length; buyButtonMaxObjectsIndex++)
 		{
-			GameObject g2 = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
-			g2.SetActive(false);
+			GameObject maxObject = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
+			maxObject.SetActive(false);
 		}
 		GameObject[] confirmBuyUpgradeObjects = this._confirmBuyUpgradeObjects;
 		for (int confirmBuyUpgradeObjectsIndex = 0; confirmBuyUpgradeObjectsIndex < confirmBuyUpgradeObjects.Length; confirmBuyUpgradeObjectsIndex++)
 		{
-			GameObject g3 = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
-			g3.SetActive(true);
+			GameObject confirmObject = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
+			confirmObject.SetActive(true);
 		}
 	}
 	private void SetBuyButtonMaxed()
@@ -799,20 +799,20 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject[] buyUpgradeObjects = this._buyUpgradeObjects;
 		for (int buyUpgradeObjectsIndex = 0; buyUpgradeObjectsIndex < buyUpgradeObjects.Length; buyUpgradeObjectsIndex++)
 		{
-			GameObject g = buyUpgradeObjects[buyUpgradeObjectsIndex];
-			g.SetActive(false);
+			GameObject buyUpgradeObject = buyUpgradeObjects[buyUpgradeObjectsIndex];
+			buyUpgradeObject.SetActive(false);
 		}
 		GameObject[] confirmBuyUpgradeObjects = this._confirmBuyUpgradeObjects;
 		for (int confirmBuyUpgradeObjectsIndex = 0; confirmBuyUpgradeObjectsIndex < confirmBuyUpgradeObjects.Length; confirmBuyUpgradeObjectsIndex++)
 		{
-			GameObject g2 = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
-			g2.SetActive(false);
+			GameObject confirmObject = confirmBuyUpgradeObjects[confirmBuyUpgradeObjectsIndex];
+			confirmObject.SetActive(false);
 		}
 		GameObject[] buyButtonMaxObjects = this._buyButtonMaxObjects;
 		for (int buyButtonMaxObjectsIndex = 0; buyButtonMaxObjectsIndex < buyButtonMaxObjects.Length; buyButtonMaxObjectsIndex++)
 		{
-			GameObject g3 = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
-			g3.SetActive(true);
+			GameObject maxObject = buyButtonMaxObjects[buyButtonMaxObjectsIndex];
+			maxObject.SetActive(true);
 		}
 	}
 	private void StartBlinkingBars(bool setThemUp)
@@ -820,8 +820,7 @@ public class HeroesScreenHandler : MonoBehaviour
 		this._blinkingBars = true;
 		this._blinkingYellow = true;
 		this._percentageYellow = 0f;
-		Color colorToFill = this._upgradeEmptyColor;
-		this.SetUpgradeBarColors(colorToFill);
+		this.SetUpgradeBarColors(this._upgradeEmptyColor);
 	}
 	private void SetUpgradeBarColors(Color colorToFill)
 	{
@@ -915,14 +914,14 @@ public class HeroesScreenHandler : MonoBehaviour
 		UISprite[] rangeUpgrades = this._rangeUpgrades;
 		for (int rangeIndex = 0; rangeIndex < rangeUpgrades.Length; rangeIndex++)
 		{
-			UISprite bar2 = rangeUpgrades[rangeIndex];
-			bar2.color = this._upgradeEmptyColor;
+			UISprite bar = rangeUpgrades[rangeIndex];
+			bar.color = this._upgradeEmptyColor;
 		}
 		UISprite[] powerUpgrades = this._powerUpgrades;
 		for (int powerIndex = 0; powerIndex < powerUpgrades.Length; powerIndex++)
 		{
-			UISprite bar3 = powerUpgrades[powerIndex];
-			bar3.color = this._upgradeEmptyColor;
+			UISprite bar = powerUpgrades[powerIndex];
+			bar.color = this._upgradeEmptyColor;
 		}
 	}
 	private void LoadHeroStats(HeroWalletInfo info)
@@ -933,31 +932,31 @@ public class HeroesScreenHandler : MonoBehaviour
 			// check, unlike the bar loops below.
 			this._playerLevelStars[i].enabled = true;
 		}
-		for (int j = 0; j < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Magnet); j++)
+		for (int i = 0; i < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Magnet); i++)
 		{
 			// The magnet level must likewise stay within _magnetLevels, because this loop has no
 			// bounds check either.
-			this._magnetLevels[j].enabled = true;
+			this._magnetLevels[i].enabled = true;
 		}
-		for (int k = 0; k < info.GetUpgradeLevel(HeroUpgrade.AttributeType.FireRate); k++)
+		for (int i = 0; i < info.GetUpgradeLevel(HeroUpgrade.AttributeType.FireRate); i++)
 		{
-			if (k < this._fireRateUpgrades.Length)
+			if (i < this._fireRateUpgrades.Length)
 			{
-				this._fireRateUpgrades[k].color = this._upgradeFilledColor;
+				this._fireRateUpgrades[i].color = this._upgradeFilledColor;
 			}
 		}
-		for (int l = 0; l < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Power); l++)
+		for (int i = 0; i < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Power); i++)
 		{
-			if (l < this._powerUpgrades.Length)
+			if (i < this._powerUpgrades.Length)
 			{
-				this._powerUpgrades[l].color = this._upgradeFilledColor;
+				this._powerUpgrades[i].color = this._upgradeFilledColor;
 			}
 		}
-		for (int m = 0; m < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Range); m++)
+		for (int i = 0; i < info.GetUpgradeLevel(HeroUpgrade.AttributeType.Range); i++)
 		{
-			if (m < this._rangeUpgrades.Length)
+			if (i < this._rangeUpgrades.Length)
 			{
-				this._rangeUpgrades[m].color = this._upgradeFilledColor;
+				this._rangeUpgrades[i].color = this._upgradeFilledColor;
 			}
 		}
 	}
@@ -966,20 +965,20 @@ public class HeroesScreenHandler : MonoBehaviour
 		GameObject heroContainerClone = UnityEngine.Object.Instantiate(this._heroContainer) as GameObject;
 		this._allHeroContainers.Add(heroContainerClone);
 		GameObject heroClone = UnityEngine.Object.Instantiate(hero.HeroIcon) as GameObject;
-		HeroContainerController cc = heroContainerClone.GetComponent<HeroContainerController>();
+		HeroContainerController containerController = heroContainerClone.GetComponent<HeroContainerController>();
 		if (PlayerSaveUtil.Instance.SelectedHero == (int)hero.HeroType)
 		{
-			this._lastSelectedContainer = cc;
-			cc.TurnOnSelected();
+			this._lastSelectedContainer = containerController;
+			containerController.TurnOnSelected();
 		}
-		cc.HeroPanelInfo = hero;
+		containerController.HeroPanelInfo = hero;
 		heroContainerClone.transform.parent = this._heroPanel.transform;
 		heroContainerClone.transform.localScale = Vector3.one;
-		UIButtonMessage tommyMessage = heroContainerClone.GetComponent<UIButtonMessage>();
-		tommyMessage.target = cc.gameObject;
-		cc.HeroSelected += new Action<HeroContainerController>(this.HeroSelected);
-		cc.HeroClicked += new Action<Vector3>(this.DragHeroPanelTo);
-		tommyMessage.functionName = "Clicked";
+		UIButtonMessage buttonMessage = heroContainerClone.GetComponent<UIButtonMessage>();
+		buttonMessage.target = containerController.gameObject;
+		containerController.HeroSelected += new Action<HeroContainerController>(this.HeroSelected);
+		containerController.HeroClicked += new Action<Vector3>(this.DragHeroPanelTo);
+		buttonMessage.functionName = "Clicked";
 		heroClone.transform.parent = heroContainerClone.transform;
 		// The icon is lowered by 0.6 of its own height inside the container.
 		heroClone.transform.localPosition = new Vector3(0f, -(hero.HeroIcon.transform.localScale.y * 0.6f), 0f);
@@ -1085,25 +1084,25 @@ public class HeroesScreenHandler : MonoBehaviour
 		this.ToggleHero(HeroWalletInfo.HeroType.Dash);
 		// These integers are the stored form of SelectedHero, which is cast to and from HeroType
 		// elsewhere, so they must match the enum values.
-		PlayerSaveUtil.Instance.SelectedHero = 3;
+		PlayerSaveUtil.Instance.SelectedHero = (int)HeroWalletInfo.HeroType.Dash;
 		PlayerSaveUtil.Instance.Save();
 	}
 	private void SelectGirl()
 	{
 		this.ToggleHero(HeroWalletInfo.HeroType.Girl);
-		PlayerSaveUtil.Instance.SelectedHero = 0;
+		PlayerSaveUtil.Instance.SelectedHero = (int)HeroWalletInfo.HeroType.Girl;
 		PlayerSaveUtil.Instance.Save();
 	}
 	private void SelectNinja()
 	{
 		this.ToggleHero(HeroWalletInfo.HeroType.Ninja);
-		PlayerSaveUtil.Instance.SelectedHero = 1;
+		PlayerSaveUtil.Instance.SelectedHero = (int)HeroWalletInfo.HeroType.Ninja;
 		PlayerSaveUtil.Instance.Save();
 	}
 	private void SelectSanta()
 	{
 		this.ToggleHero(HeroWalletInfo.HeroType.Santa);
-		PlayerSaveUtil.Instance.SelectedHero = 4;
+		PlayerSaveUtil.Instance.SelectedHero = (int)HeroWalletInfo.HeroType.Santa;
 		PlayerSaveUtil.Instance.Save();
 	}
 	private void Update()
