@@ -56,24 +56,24 @@ public class ScoreScreenHandler : MonoBehaviour
         }
      
 
-        if (PlayerSaveUtil.Instance.EverEnteredHeroScreen == false)
+        if (!PlayerSaveUtil.Instance.EverEnteredHeroScreen)
         {
             _heroScreenTutorialGlow.SetActive(true);
             _heroScreenTutorialHand.SetActive(true);
         }
-        if (PlayerSaveUtil.Instance.EverEnteredShop == false)
+        if (!PlayerSaveUtil.Instance.EverEnteredShop)
         {
             _storeScreenTutorialGlow.SetActive(true);
             // The shop hand appears only after the hero screen has been seen, so two hands are
             // never shown at once.
-            if (PlayerSaveUtil.Instance.EverEnteredHeroScreen == true)
+            if (PlayerSaveUtil.Instance.EverEnteredHeroScreen)
             {
                 _storeScreenTutorialHand.SetActive(true);
             }
         }
 
 
-        if (PlayerSaveUtil.Instance.PlayerEverConnectedToFace == false)
+        if (!PlayerSaveUtil.Instance.PlayerEverConnectedToFace)
             SuggestedItemManager.Instance.NotifyTrigger("playerSocialLifeLow");
         else
             SuggestedItemManager.Instance.NotifyTrigger("playerSocialLifeHigh");

@@ -34,7 +34,7 @@ public class SocialManager : MonoBehaviour {
 	public static bool _isDestroying = false;
 	public static SocialManager Instance {
 		get {
-			if(_instance == null && _isDestroying == false){				
+			if(_instance == null && !_isDestroying){				
 				// Loads the prefab from Resources. The FacebookConnectionManager component is
 				// expected on that same object.
 				GameObject temp = Instantiate(Resources.Load("Social/SocialManager")) as GameObject;

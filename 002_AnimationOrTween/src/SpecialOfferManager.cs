@@ -25,7 +25,7 @@ public class SpecialOfferManager : MonoBehaviour {
 	
 	public static SpecialOfferManager Instance {
 		get {
-			if(_instance == null && _isDestroying == false){
+			if(_instance == null && !_isDestroying){
 				GameObject newInstance = Instantiate(Resources.Load("SpecialOffer/SpecialOfferManager")) as GameObject;
 				_instance = newInstance.GetComponent<SpecialOfferManager>();
 				
