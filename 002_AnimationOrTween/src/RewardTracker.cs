@@ -203,8 +203,7 @@ public class RewardTracker : MonoBehaviour
         uint p = ( uint )points;
         uint d = ( uint )distance;
         ulong pk = (( ulong )p ) << 32 | d;
-        long value = ( long )pk;
-        return value;
+        return ( long )pk;
     }
     /// <summary>
     /// Reverses MergePointsAndDistance by returning the high 32 bits.

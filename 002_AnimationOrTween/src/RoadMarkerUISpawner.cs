@@ -37,8 +37,6 @@ public class RoadMarkerUISpawner : MonoBehaviour
 
 	public RoadMarkerUIController AcquireRoadMarkerUI(PoolableObject roadMarker)
 	{
-		var ui = _objectPool.AcquireObject(roadMarker);
-
-		return ui;
+		return _objectPool.AcquireObject(roadMarker);
 	}
 }
