@@ -70,7 +70,7 @@ public class PowerUpManager : MonoBehaviour
     {
         // Covers boost type values 0 to 5 only; types with higher values keep their
         // ConsumedThisRound flag.
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < (int)BoostWalletInfo.BoostType.Count; i++)
         {
             BoostWalletInfo boost = PlayerSaveUtil.Instance.Wallet.HasBoostOfType((BoostWalletInfo.BoostType)i);
             if (boost != null)
