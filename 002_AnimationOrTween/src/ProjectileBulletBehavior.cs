@@ -84,22 +84,22 @@ public class ProjectileBulletBehavior : MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        DestructableObjectBehavior _destructableObjectBehavior = other.GetComponent<DestructableObjectBehavior>();
+        DestructableObjectBehavior destructable = other.GetComponent<DestructableObjectBehavior>();
 
-        if (_destructableObjectBehavior != null && !_destructableObjectBehavior.HittableByBullets) {
+        if (destructable != null && !destructable.HittableByBullets) {
             return;
         }
 
-        if (_destructableObjectBehavior != null && _destructableObjectBehavior.Hittable) {
-            _destructableObjectBehavior.NotifyDamage(_shootPower);
-            Effect pEffect = EffectSpawner.Instance.AcquireShootEffect(_projectileHitEffectTag, _destructableObjectBehavior.ProjectileHitEffectTag);
+        if (destructable != null && destructable.Hittable) {
+            destructable.NotifyDamage(_shootPower);
+            Effect pEffect = EffectSpawner.Instance.AcquireShootEffect(_projectileHitEffectTag, destructable.ProjectileHitEffectTag);
 
             if (pEffect != null) {
                 if (_attachProjectileHitEffect) {
-                    pEffect.transform.parent = _destructableObjectBehavior.transform;
+                    pEffect.transform.parent = destructable.transform;
                 }
                 else {
-                    pEffect.transform.parent = _destructableObjectBehavior.transform.parent;
+                    pEffect.transform.parent = destructable.transform.parent;
                 }
                 pEffect.transform.position = this.transform.position;
             }
@@ -110,7 +110,7 @@ public class ProjectileBulletBehavior : MonoBehaviour
             }
             else {
                 //Destroy bullet if the destructable object cannot be killed.
-                if (!_destructableObjectBehavior.Killable) {
+                if (!destructable.Killable) {
                     _projectileController.Destroy();
                 }
             }

@@ -68,14 +68,14 @@ public class ProjectileMissileBehavior : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
 	{
-		DestructableObjectBehavior _destructableObjectBehavior = other.GetComponent<DestructableObjectBehavior>();
+		DestructableObjectBehavior destructable = other.GetComponent<DestructableObjectBehavior>();
 
-		if (_target != null && _destructableObjectBehavior != null && _destructableObjectBehavior.Hittable) {
-			_destructableObjectBehavior.NotifyDamage(_shootPower);
-			Effect pEffect = EffectSpawner.Instance.AcquireShootEffect(_projectileHitEffectTag, _destructableObjectBehavior.ProjectileHitEffectTag);
+		if (_target != null && destructable != null && destructable.Hittable) {
+			destructable.NotifyDamage(_shootPower);
+			Effect pEffect = EffectSpawner.Instance.AcquireShootEffect(_projectileHitEffectTag, destructable.ProjectileHitEffectTag);
 
 			if (pEffect != null) {
-				pEffect.transform.parent = _destructableObjectBehavior.transform.parent;
+				pEffect.transform.parent = destructable.transform.parent;
 				pEffect.transform.position = this.transform.position;
 			}
 		}
