@@ -136,9 +136,9 @@ public class RoadAnimation : MonoBehaviour
 				_roadBlocks[0].transform.position = new Vector3(_roadBlocks[0].transform.position.x, _originalPos.y, _originalPos.z);
 			}
 
-			foreach (var click in _roadBlocks)
+			foreach (var roadBlock in _roadBlocks)
 			{
-				click.transform.localPosition = new Vector3(click.transform.localPosition.x, click.transform.localPosition.y - distance, click.transform.localPosition.z);
+				roadBlock.transform.localPosition = new Vector3(roadBlock.transform.localPosition.x, roadBlock.transform.localPosition.y - distance, roadBlock.transform.localPosition.z);
 			}
 
 			// Elements must be GameObjects; the cast yields null for anything else.
