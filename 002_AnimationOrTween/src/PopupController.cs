@@ -61,15 +61,15 @@ public class PopupController : MonoBehaviour
     {
         // Falls back to the main camera; when several cameras carry a matching tag, the last one
         // in allCameras wins.
-        Camera UICamera = Camera.mainCamera;
+        Camera uiCamera = Camera.mainCamera;
         foreach( Camera camera in Camera.allCameras )
         {
             if( camera.tag.Contains( "UICamera" ))
             {
-                UICamera = camera;
+                uiCamera = camera;
             }
         }
-        return UICamera;
+        return uiCamera;
     }
 
     void SetUICameraAndPanel()

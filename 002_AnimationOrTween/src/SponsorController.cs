@@ -138,15 +138,15 @@ public class SponsorController : MonoBehaviour
         // Expects the card's parent to be the scrolling list.
         _ownerDraggablePanel = gameObject.transform.parent.GetComponent<UIDraggablePanel>();
 
-        Camera tempCamera = UnityEngine.Camera.mainCamera;
+        Camera uiCamera = UnityEngine.Camera.mainCamera;
 
         // The last camera whose tag contains "UICamera" wins; with none, anchors use the main
         // camera.
-        foreach (Camera _thisCamera in UnityEngine.Camera.allCameras)
+        foreach (Camera camera in UnityEngine.Camera.allCameras)
         {
-            if (_thisCamera.tag.Contains("UICamera"))
+            if (camera.tag.Contains("UICamera"))
             {
-                tempCamera = _thisCamera;
+                uiCamera = camera;
             }
         }
 
@@ -154,7 +154,7 @@ public class SponsorController : MonoBehaviour
 
         foreach (UIAnchor myAnchor in anchorsToChange)
         {
-            myAnchor.uiCamera = tempCamera;
+            myAnchor.uiCamera = uiCamera;
         }
     }
 
