@@ -319,10 +319,10 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 	void CheckZombieDeathAtDistance(float distance){
 		// Matches are collected first and removed after the loop, because removing from the list
 		// while enumerating it would throw.
-		ArrayList array = new ArrayList();
+		ArrayList reached = new ArrayList();
 		foreach(GamePositionInfo info in RewardTracker.Instance.ZombieDeathsInfo){
 			if (info.Meters <= _roadController.DistanceRanSimulated){
-				array.Add(info);
+				reached.Add(info);
 				ZombieHeadUIController zombieHeadController = ZombieHeadUISpawner.Instance.AcquireZombieHeadUI(_zombieHeadUIModel.Prefab);
 				_liberationList.Add(zombieHeadController.gameObject);
 				Vector3 scale = _zombieHeadUIModel.Prefab.transform.localScale;
@@ -338,16 +338,16 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 				zombieHeadPitch += 0.05f;
 			}
 		}
-		foreach(GamePositionInfo deathInfo in array){
+		foreach(GamePositionInfo deathInfo in reached){
 			RewardTracker.Instance.ZombieDeathsInfo.Remove(deathInfo);
 		}
 	}
 	
 	void CheckCoinAtDistance(float distance){
-		ArrayList array = new ArrayList();
+		ArrayList reached = new ArrayList();
 		foreach(GamePositionInfo info in RewardTracker.Instance.CoinCollectionInfo){
 			if (info.Meters <= _roadController.DistanceRanSimulated){
-				array.Add(info);
+				reached.Add(info);
 				CoinUIController coinController = CoinUISpawner.Instance.AcquireCoinUI(_coinUIModel.Prefab);
 				_liberationList.Add(coinController.gameObject);
 				_currentCoinGained++;
@@ -361,7 +361,7 @@ public class PointsAnimationScreenHandler : MonoBehaviour {
 				_roadController.AddElementToMove(coinController.gameObject);
 			}
 		}
-		foreach(GamePositionInfo coinInfo in array){
+		foreach(GamePositionInfo coinInfo in reached){
 			RewardTracker.Instance.CoinCollectionInfo.Remove(coinInfo);
 		}
 	}
