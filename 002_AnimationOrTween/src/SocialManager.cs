@@ -37,8 +37,8 @@ public class SocialManager : MonoBehaviour {
 			if(_instance == null && !_isDestroying){				
 				// Loads the prefab from Resources. The FacebookConnectionManager component is
 				// expected on that same object.
-				GameObject temp = Instantiate(Resources.Load("Social/SocialManager")) as GameObject;
-				_instance = temp.GetComponent<SocialManager>();
+				GameObject newInstance = Instantiate(Resources.Load("Social/SocialManager")) as GameObject;
+				_instance = newInstance.GetComponent<SocialManager>();
 				_instance.FacebookConnectionManager = _instance.GetComponent<FacebookConnectionManager>();
 				DontDestroyOnLoad(_instance.gameObject);
 			}
