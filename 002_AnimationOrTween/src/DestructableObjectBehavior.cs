@@ -214,7 +214,7 @@ public class DestructableObjectBehavior : MonoBehaviour
 	{
 		// The delegate is added only once, which prevents a double death callback.
 		if(EventNotifyDeath == null || 
-			Array.Exists(EventNotifyDeath.GetInvocationList(), element => element == eventNotifyDeath) == false)
+			!Array.Exists(EventNotifyDeath.GetInvocationList(), element => element == eventNotifyDeath))
 			EventNotifyDeath += eventNotifyDeath;
 
 	}
@@ -222,7 +222,7 @@ public class DestructableObjectBehavior : MonoBehaviour
 	public void AddEventNotifyDamage(Action<float> eventNotifyDamage)
 	{
 		if(EventNotifyDamage == null || 
-			Array.Exists(EventNotifyDamage.GetInvocationList(), element => element == eventNotifyDamage) == false)
+			!Array.Exists(EventNotifyDamage.GetInvocationList(), element => element == eventNotifyDamage))
 			EventNotifyDamage += eventNotifyDamage;
 
 	}

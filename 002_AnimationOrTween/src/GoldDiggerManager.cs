@@ -44,7 +44,7 @@ public class GoldDiggerManager : MonoBehaviour
 	
 	public static GoldDiggerManager Instance {
 		get {
-			if (_instance == null && _isDestroying ==false) {
+			if (_instance == null && !_isDestroying) {
 				GameObject o = Instantiate(Resources.Load("GoldDigger/GoldDiggerManager")) as GameObject;
 				_instance = o.GetComponent<GoldDiggerManager>();
 				DontDestroyOnLoad(_instance);
@@ -67,7 +67,7 @@ public class GoldDiggerManager : MonoBehaviour
 		{
 			// Release happens when the countdown reaches zero, then the next arrival is
 			// rescheduled.
-			if(_timeOutGoldDigger.TotalSeconds <= 0 && _goldDiggerActive == true)
+			if(_timeOutGoldDigger.TotalSeconds <= 0 && _goldDiggerActive)
 			{
 				ReleaseGoldDigger();
 			}
@@ -102,7 +102,7 @@ public class GoldDiggerManager : MonoBehaviour
 		
 		// Activation needs server time strictly inside the window and the digger not already
 		// active, so repeated checks fire GoldDiggerAquired at most once per stay.
-		if(_goldDiggerActive == false 
+		if(!_goldDiggerActive 
 			&& DateTime.Compare(PlayerSaveUtil.Instance.GoldDiggerTimmer, DailyRewardsManager.Instance.ServerTime) < 0
 			&& DateTime.Compare(DailyRewardsManager.Instance.ServerTime, _timePlusHours) < 0)
         {
