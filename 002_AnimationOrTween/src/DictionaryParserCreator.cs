@@ -7,13 +7,11 @@ public class DictionaryParserCreator
     /// </summary>
     public static IDictionaryLanguageParser Create(string fileName)
     {
-        IDictionaryLanguageParser result = null;
-
         string fileExtension = Path.GetExtension(fileName);
 
         if (fileExtension.Equals(".txt")) return new TextDictionaryParser();
         if (fileExtension.Equals(".csv")) return new CsvDictionaryParser();
 
-        return result;
+        return null;
     }
 }

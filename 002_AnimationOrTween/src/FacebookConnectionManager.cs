@@ -249,9 +249,7 @@ public class FacebookConnectionManager : MonoBehaviour
 	/// </summary>
 	public bool HasAllPermissions()
 	{
-		List<object> currentPermissions = null;
-		
-		currentPermissions = FacebookAndroid.getSessionPermissions();
+		List<object> currentPermissions = FacebookAndroid.getSessionPermissions();
 		
 		if(currentPermissions.Contains("publish_actions") && currentPermissions.Contains("publish_stream"))
 		{
@@ -262,9 +260,7 @@ public class FacebookConnectionManager : MonoBehaviour
 	}
 	
 	private bool SessionValid(){
-		bool sessionValid = false;
-		sessionValid = FacebookAndroid.isSessionValid();
-		return sessionValid;
+		return FacebookAndroid.isSessionValid();
 	}
 	
 	private void CheckFacebookStage()

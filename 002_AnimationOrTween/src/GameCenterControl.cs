@@ -98,8 +98,7 @@ public class GameCenterControl : MonoBehaviour
     /// </summary>
     public bool IsAuthenticated()
     {
-        bool result = false;
-        return result;
+        return false;
     }
 
     public void ShowCompletionBanner()

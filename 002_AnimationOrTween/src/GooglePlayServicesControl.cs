@@ -73,11 +73,7 @@ public class GooglePlayServicesControl : MonoBehaviour
 
 	public bool IsAuthenticated()
 	{
-		bool authenticated = false;
-		
-		authenticated = PlayGameServices.isSignedIn();
-		
-		return authenticated;
+		return PlayGameServices.isSignedIn();
 	}
 
 	/// <summary>
