@@ -104,7 +104,7 @@ public class EffectSpawner : MonoBehaviour {
 		}
 
 		if (effectPrefab != null) {
-			objectEffect = _objectPool.AcquireObject(effectPrefab as PoolableObject);
+			objectEffect = _objectPool.AcquireObject(effectPrefab);
 		}
 
 		return objectEffect;
@@ -123,7 +123,7 @@ public class EffectSpawner : MonoBehaviour {
 		}
 
 		if (effectPrefab != null) {
-			objectEffect = _objectPool.AcquireObject(effectPrefab as PoolableObject);
+			objectEffect = _objectPool.AcquireObject(effectPrefab);
 		}
 
 		return objectEffect;

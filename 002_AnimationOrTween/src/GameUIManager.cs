@@ -128,7 +128,7 @@ public class GameUIManager : MonoBehaviour
 		if(_HUDPanel)
 		{
 			// Only the component is destroyed, not its GameObject.
-			Destroy(_HUDPanel as MonoBehaviour);
+			Destroy(_HUDPanel);
 		}
 		
         // Reads HUDPanel right after its Destroy call; Unity defers destruction to the end of the
@@ -140,7 +140,7 @@ public class GameUIManager : MonoBehaviour
 		
 		if(_mainScreen)
 		{
-			Destroy(_mainScreen as MonoBehaviour);
+			Destroy(_mainScreen);
 		}
 	}
 	
