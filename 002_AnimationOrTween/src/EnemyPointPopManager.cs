@@ -28,17 +28,17 @@ public class EnemyPointPopManager : MonoBehaviour {
 
     public PointPop CreatePointPop(GameObject owner) {
         // create points pop
-        PointPop temp = _objectPool.AcquireObject(_pointPopModels[0].Prefab);
-        if(temp != null){
-            temp.Activate();
+        PointPop pointPop = _objectPool.AcquireObject(_pointPopModels[0].Prefab);
+        if(pointPop != null){
+            pointPop.Activate();
 
             // The transform is reset so each pop starts at this manager's origin, whatever its
             // previous use.
-            temp.transform.parent = transform;
-            temp.transform.localPosition = Vector3.zero;
-            temp.transform.rotation = Quaternion.identity;
-            temp.transform.localScale = Vector3.one;
+            pointPop.transform.parent = transform;
+            pointPop.transform.localPosition = Vector3.zero;
+            pointPop.transform.rotation = Quaternion.identity;
+            pointPop.transform.localScale = Vector3.one;
         }
-        return temp;
+        return pointPop;
     }
 }

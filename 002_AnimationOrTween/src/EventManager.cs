@@ -27,10 +27,10 @@ public class EventManager : MonoBehaviour {
 
     public void Load() {
         if(!_eventSpawner) {
-            GameObject temp = Instantiate(Resources.Load("Spawners/EventSpawner")) as GameObject;
-            if (temp) {
-                _eventSpawner = temp.GetComponent<EventSpawner>();
-                temp.transform.parent = transform;
+            GameObject spawnerObject = Instantiate(Resources.Load("Spawners/EventSpawner")) as GameObject;
+            if (spawnerObject) {
+                _eventSpawner = spawnerObject.GetComponent<EventSpawner>();
+                spawnerObject.transform.parent = transform;
             }
         }
     }

@@ -41,20 +41,20 @@ public class GameGoldDiggerUIManager : MonoBehaviour
 		if (!_lifeBarManager) {
 			// The life bar is created only when none is assigned. The camera parent is found by
 			// path and must exist, or .transform throws.
-			GameObject goTemp = Instantiate(Resources.Load("GameUI/LifeBarManager")) as GameObject;
+			GameObject goLifeBarManager = Instantiate(Resources.Load("GameUI/LifeBarManager")) as GameObject;
            
-			if (goTemp) {
+			if (goLifeBarManager) {
                 
-				_lifeBarManager = goTemp.GetComponent<LifeBarManager>();
+				_lifeBarManager = goLifeBarManager.GetComponent<LifeBarManager>();
 				
 				// rearrange the tree transoform
-				goTemp.transform.parent = parent;
+				goLifeBarManager.transform.parent = parent;
 				
 				// Position is reset in world space, while rotation and scale are local to the
 				// camera parent.
-				goTemp.transform.position = Vector3.zero;
-				goTemp.transform.localRotation = Quaternion.identity;
-				goTemp.transform.localScale = Vector3.one;
+				goLifeBarManager.transform.position = Vector3.zero;
+				goLifeBarManager.transform.localRotation = Quaternion.identity;
+				goLifeBarManager.transform.localScale = Vector3.one;
 			}
 		}
 

@@ -62,14 +62,14 @@ public class GameUIManager : MonoBehaviour
 		// Creates LifeBars -------------------------------------------
 		if(!_lifeBarManager)
 		{
-            GameObject UIPanelNew = Instantiate(Resources.Load("GameUI/LifeBarManager")) as GameObject;
-			if(UIPanelNew)
+            GameObject newLifeBarManager = Instantiate(Resources.Load("GameUI/LifeBarManager")) as GameObject;
+			if(newLifeBarManager)
 			{
-				_lifeBarManager = UIPanelNew.GetComponent<LifeBarManager>();
-				UIPanelNew.transform.parent = uiCamera;
-				UIPanelNew.transform.position = Vector3.zero;
-				UIPanelNew.transform.localRotation = Quaternion.identity;
-				UIPanelNew.transform.localScale = Vector3.one;
+				_lifeBarManager = newLifeBarManager.GetComponent<LifeBarManager>();
+				newLifeBarManager.transform.parent = uiCamera;
+				newLifeBarManager.transform.position = Vector3.zero;
+				newLifeBarManager.transform.localRotation = Quaternion.identity;
+				newLifeBarManager.transform.localScale = Vector3.one;
 			}
 		}
 		
