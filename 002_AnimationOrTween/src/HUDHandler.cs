@@ -92,15 +92,15 @@ public class HUDHandler : MonoBehaviour {
         // The speed-up parts are hidden rather than paused, because SetAnimsEnabled does not cover
         // _speedUpAnimations.
         foreach(GameObject go in _speedUpObjects) {
-            UILabel findIt = go.GetComponent<UILabel>();;
+            UILabel label = go.GetComponent<UILabel>();;
             
-            if(findIt != null){
-                findIt.enabled = false;
+            if(label != null){
+                label.enabled = false;
             }
             
-            UITexture findItInTexture = go.GetComponent<UITexture>();;
-            if(findItInTexture != null){
-                findItInTexture.enabled = false;
+            UITexture uiTexture = go.GetComponent<UITexture>();;
+            if(uiTexture != null){
+                uiTexture.enabled = false;
             }
         }
         // Animations are disabled instead of stopped, so ResumeAllAnims picks them up again.
@@ -110,13 +110,13 @@ public class HUDHandler : MonoBehaviour {
     public void ResumeAllAnims()
     {
         foreach(GameObject go in _speedUpObjects) {
-            UILabel findIt = go.GetComponent<UILabel>();;
-            if(findIt != null){
-                findIt.enabled = true;
+            UILabel label = go.GetComponent<UILabel>();;
+            if(label != null){
+                label.enabled = true;
             }
-            UITexture findItInTexture = go.GetComponent<UITexture>();;
-            if(findItInTexture != null){
-                findItInTexture.enabled = true;
+            UITexture uiTexture = go.GetComponent<UITexture>();;
+            if(uiTexture != null){
+                uiTexture.enabled = true;
             }
         }
         SetAnimsEnabled(true);
@@ -155,13 +155,13 @@ public class HUDHandler : MonoBehaviour {
 
     public void PlayMultiplierUp(int multiplier) {
         foreach(Animation anim in _multiplierUpAnimations) {
-            UILabel findIt = anim.gameObject.GetComponent<UILabel>();
-            if(findIt != null){
+            UILabel label = anim.gameObject.GetComponent<UILabel>();
+            if(label != null){
                 string locaString = LocaleManager.GetString("scoreMultiplier") ;
                 // Every '(' is replaced by the first digit of the multiplier only, so 12 shows as
                 // 1.
                 locaString = locaString.Replace('(',multiplier.ToString()[0]);
-                findIt.text = locaString;
+                label.text = locaString;
             }
             anim.Rewind();
             anim.Play();
@@ -177,9 +177,9 @@ public class HUDHandler : MonoBehaviour {
 
     public void PlayTransformation(string transformationName) {
         foreach(Animation anim in _transformationAnimations) {
-            UILabel findIt = anim.gameObject.GetComponent<UILabel>();
-			if(findIt != null){
-				findIt.text = transformationName;
+            UILabel label = anim.gameObject.GetComponent<UILabel>();
+			if(label != null){
+				label.text = transformationName;
 			}
             anim.Rewind();
             anim.Play();
