@@ -147,14 +147,14 @@ public class HUDLabelsHandler
     /// digits 6 and text "42" give "0000". If the text is already longer than digits, the loop
     /// never runs and the black label ends empty.
     /// </summary>
-    void NormalizeZeros(ref UILabel stringNormal, ref UILabel stringBlack, int digits)
+    void NormalizeZeros(ref UILabel label, ref UILabel blackLabel, int digits)
     {
-        if ((stringNormal.text.Length + stringBlack.text.Length) != digits)
+        if ((label.text.Length + blackLabel.text.Length) != digits)
         {
-            stringBlack.text = string.Empty;
+            blackLabel.text = string.Empty;
 
-            for (int i = 0; i < (digits - stringNormal.text.Length); i++)
-                stringBlack.text += "0";
+            for (int i = 0; i < (digits - label.text.Length); i++)
+                blackLabel.text += "0";
         }
     }
 
