@@ -291,11 +291,11 @@ public class GameGoldDiggerManager : MonoBehaviour {
 	public bool IsGameRunning() {
 		return _fsm.CurrentState == _statePlay;
 	}
-   private void OnApplicationPause(bool focusStatus)
+   private void OnApplicationPause(bool pauseStatus)
    {
       // Unity passes true when the app is paused. _fsm stays null until Start, and only the play
       // state is paused.
-      if (_fsm != null && _fsm.CurrentState == _statePlay && focusStatus)
+      if (_fsm != null && _fsm.CurrentState == _statePlay && pauseStatus)
       {       
          PauseGame();
       }
