@@ -92,13 +92,13 @@ public class HUDHandler : MonoBehaviour {
         // The speed-up parts are hidden rather than paused, because SetAnimsEnabled does not cover
         // _speedUpAnimations.
         foreach(GameObject go in _speedUpObjects) {
-            UILabel label = go.GetComponent<UILabel>();;
+            UILabel label = go.GetComponent<UILabel>();
             
             if(label != null){
                 label.enabled = false;
             }
             
-            UITexture uiTexture = go.GetComponent<UITexture>();;
+            UITexture uiTexture = go.GetComponent<UITexture>();
             if(uiTexture != null){
                 uiTexture.enabled = false;
             }
@@ -110,11 +110,11 @@ public class HUDHandler : MonoBehaviour {
     public void ResumeAllAnims()
     {
         foreach(GameObject go in _speedUpObjects) {
-            UILabel label = go.GetComponent<UILabel>();;
+            UILabel label = go.GetComponent<UILabel>();
             if(label != null){
                 label.enabled = true;
             }
-            UITexture uiTexture = go.GetComponent<UITexture>();;
+            UITexture uiTexture = go.GetComponent<UITexture>();
             if(uiTexture != null){
                 uiTexture.enabled = true;
             }
