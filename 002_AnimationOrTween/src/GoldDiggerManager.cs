@@ -45,8 +45,8 @@ public class GoldDiggerManager : MonoBehaviour
 	public static GoldDiggerManager Instance {
 		get {
 			if (_instance == null && !_isDestroying) {
-				GameObject o = Instantiate(Resources.Load("GoldDigger/GoldDiggerManager")) as GameObject;
-				_instance = o.GetComponent<GoldDiggerManager>();
+				GameObject managerObject = Instantiate(Resources.Load("GoldDigger/GoldDiggerManager")) as GameObject;
+				_instance = managerObject.GetComponent<GoldDiggerManager>();
 				DontDestroyOnLoad(_instance);
 			}
 			
