@@ -210,10 +210,8 @@ public class RewardTracker : MonoBehaviour
     /// </summary>
     public  int ExtractPointsFromCode( long code ) {
         ulong uCode = ( ulong )code;
-        uint lower = ( uint )(  uCode & 0xffffffff);
         uint higher = ( uint )( uCode >> 32 );
         int lh = ( int )higher;
-        int ll = ( int )lower;
         return lh;
     }
 
@@ -223,8 +221,6 @@ public class RewardTracker : MonoBehaviour
     public  int ExtractDistanceFromCode( long code ) {
         ulong uCode = ( ulong )code;
         uint lower = ( uint )(  uCode & 0xffffffff);
-        uint higher = ( uint )( uCode >> 32 );
-        int lh = ( int )higher;
         int ll = ( int )lower;
         return ll;
     }
