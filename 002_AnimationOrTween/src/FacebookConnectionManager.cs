@@ -173,7 +173,7 @@ public class FacebookConnectionManager : MonoBehaviour
 	/// anything is invoked, so an action that queues another one does not change the list being
 	/// looped over, and the new action waits for the next frame.
 	/// </summary>
-	void UpdateActionQueuee(){
+	void UpdateActionQueue(){
 		if(_currentState == FacebookState.Avaliable){
 			
 			List<Action> methodsToRemove = new List<Action>();
@@ -227,7 +227,7 @@ public class FacebookConnectionManager : MonoBehaviour
 		if(GameManager.Instance == null || !GameManager.Instance.IsGameRunning())
 		{
 			UpdateStateMachine();
-			UpdateActionQueuee();
+			UpdateActionQueue();
 		}
     }
 
