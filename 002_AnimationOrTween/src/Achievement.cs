@@ -171,7 +171,7 @@ public class Achievement : ScriptableObject
 
 		if (targetCount > 0)
 		{
-			percent = (float)currentCount / (float)targetCount;
+			percent = currentCount / targetCount;
 		}
 
 		return percent;

@@ -174,7 +174,7 @@ public class AdsManager : MonoBehaviour
                 // the next line returns null.
                 GameObject go = Resources.Load("Ads/AdsManager", typeof(GameObject)) as GameObject;
                 go = (GameObject)Instantiate(go);
-                _instance = go.transform.GetComponent<AdsManager>() as AdsManager;
+                _instance = go.transform.GetComponent<AdsManager>();
                 // Every network manager is added here, so the properties are only non-null on an
                 // instance created through this getter; a scene-placed AdsManager would have none
                 // of them.
