@@ -30,7 +30,7 @@ public class DailyRewardsManager : MonoBehaviour
         {
             // After destruction the getter returns null instead of spawning a new instance during
             // shutdown.
-            if(_instance == null  && _isDestroying == false)
+            if(_instance == null  && !_isDestroying)
             {
                 GameObject inGameDailyManagerGO = Instantiate(Resources.Load("DailyRewards/DailyRewardsManager")) as GameObject;
                 _instance = inGameDailyManagerGO.GetComponent<DailyRewardsManager>();
@@ -173,7 +173,7 @@ public class DailyRewardsManager : MonoBehaviour
     {
         // When a match ends, countdowns are rebased on the server clock since rewards were not
         // ticked while it ran.
-        if(_lastGameStateRunning == true && (GameManager.Instance == null || GameManager.Instance.IsGameRunning() == false))
+        if(_lastGameStateRunning && (GameManager.Instance == null || !GameManager.Instance.IsGameRunning()))
         {
             _lastGameStateRunning = false;
             foreach (DailyReward daily in DailyRewards)
@@ -183,7 +183,7 @@ public class DailyRewardsManager : MonoBehaviour
         }
 
         // Rewards only tick outside a running match or when no game manager exists.
-        if (GameManager.Instance == null || GameManager.Instance.IsGameRunning() == false)
+        if (GameManager.Instance == null || !GameManager.Instance.IsGameRunning())
         {
             foreach (DailyReward daily in DailyRewards)
             {
@@ -207,7 +207,7 @@ public class DailyRewardsManager : MonoBehaviour
     void OnApplicationPause(bool focusStatus)
     {
         // Going to background invalidates the clock estimate until a new server time is set.
-        if(focusStatus == false)
+        if(!focusStatus)
         {
             _isSyncingTime = true;
         }
