@@ -80,8 +80,8 @@ public class Character : MonoBehaviour
     {
         HeroWalletInfo info = PlayerSaveUtil.Instance.Wallet.GetHeroOfType(_heroType);
 
-        bool helmet = info.GetUpgradeLevel(HeroUpgrade.AttributeType.Shield) > 0 ? true : false;
-        bool bag = info.GetUpgradeLevel(HeroUpgrade.AttributeType.DoubleCoin) > 0 ? true : false;
+        bool helmet = info.GetUpgradeLevel(HeroUpgrade.AttributeType.Shield) > 0;
+        bool bag = info.GetUpgradeLevel(HeroUpgrade.AttributeType.DoubleCoin) > 0;
 
         SetupModel(high, helmet, bag);
     }

@@ -30,7 +30,7 @@ public class CollectibleCoinBehavior : CollectibleBehaviorBase
         int selectedHero = PlayerSaveUtil.Instance.SelectedHero;
         HeroWalletInfo info = PlayerSaveUtil.Instance.Wallet.GetHeroOfType((HeroWalletInfo.HeroType)selectedHero);
 
-        _doubleCoin = info.GetUpgradeLevel(HeroUpgrade.AttributeType.DoubleCoin) > 0 ? true : false;
+        _doubleCoin = info.GetUpgradeLevel(HeroUpgrade.AttributeType.DoubleCoin) > 0;
         _magnetLvl = GameManagerWrapper.Instance.GetHero().HeroUpgrades.GetUpgradeLevel(HeroUpgrade.AttributeType.Magnet);
        
         // A double-coin upgrade at any level overrides the inspector value with 2.

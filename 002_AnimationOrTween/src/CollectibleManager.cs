@@ -36,7 +36,7 @@ public class CollectibleManager : MonoBehaviour
             // The prefab is loaded from Resources by path and parented under this manager.
             GameObject newObject = Instantiate(Resources.Load("Spawners/CollectibleSpawner")) as GameObject;
 
-            if (!!newObject)
+            if (newObject)
             {
                 _collectibleSpawner = newObject.GetComponent<CollectibleSpawner>();
                 newObject.transform.parent = gameObject.transform;
