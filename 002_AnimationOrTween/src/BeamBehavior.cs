@@ -94,9 +94,7 @@ public class BeamBehavior: MonoBehaviour
             return 1;
         }
 
-        int result = x.gameObject.transform.position.z.CompareTo(y.gameObject.transform.position.z);
-
-        return result;
+        return x.gameObject.transform.position.z.CompareTo(y.gameObject.transform.position.z);
 
     }
     }

@@ -51,8 +51,7 @@ public class ChartBoostAdManager : MonoBehaviour
     public void ShowAd()
     {
         // Shows nothing when no interstitial is cached.
-        bool _adReady = ChartBoostAndroid.hasCachedInterstitial(null);
-        if (_adReady)
+        if (ChartBoostAndroid.hasCachedInterstitial(null))
         {
             Debug.Log("has chartboost cache");
             ChartBoostAndroid.showInterstitial(null);

@@ -38,9 +38,7 @@ public class CoinUISpawner : MonoBehaviour
 
 	public CoinUIController AcquireCoinUI(PoolableObject coin)
 	{
-		var ui = _objectPool.AcquireObject(coin);
-
-		return ui;
+		return _objectPool.AcquireObject(coin);
 	}
 
 }

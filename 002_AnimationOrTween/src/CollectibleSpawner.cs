@@ -145,9 +145,6 @@ public class CollectibleSpawner : MonoBehaviour {
     public CollectibleController AcquireCollectible( CollectibleType type )
     {
         // The indexer throws if no model was registered for the type.
-        ObjectPoolModel objectStruct = _collectibleIndex[type];
-        CollectibleController collectible = _collectiblePool.AcquireObject(objectStruct.Prefab);
-
-        return collectible;
+        return _collectiblePool.AcquireObject(_collectibleIndex[type].Prefab);
     }
 }
