@@ -98,20 +98,20 @@ public class AchievementManager: MonoBehaviour
     public bool LoadAchievement(string achievementParse)
     {
         var retVal = true;
-        string[] achievement = achievementParse.Split(';');
+        string[] fields = achievementParse.Split(';');
 
-        string achievementName = achievement[0];
-        var aux = _achievementDatabase.FindAchievement(achievementName);
+        string achievementName = fields[0];
+        var achievement = _achievementDatabase.FindAchievement(achievementName);
 
-        if (aux == null)
+        if (achievement == null)
         {
             retVal = false;
         }
         else
         {
-            for (var i = 1; i < achievement.Length - 1; i++)
+            for (var i = 1; i < fields.Length - 1; i++)
             {
-                aux.Triggers[i - 1].Count = int.Parse(achievement[i]);
+                achievement.Triggers[i - 1].Count = int.Parse(fields[i]);
             }
 
             // On Amazon, syncing waits for GameCircle. On Google, SyncAchievGoogle checks sign-in
@@ -121,12 +121,12 @@ public class AchievementManager: MonoBehaviour
                 if (AGSClient.IsServiceReady())
                 {
                     Debug.Log("AmazonGCLog: entered a service ready code!");
-                    _achievementDatabase.SyncAchievGoogle(aux);
+                    _achievementDatabase.SyncAchievGoogle(achievement);
                 }
             }
             else
             {
-                _achievementDatabase.SyncAchievGoogle(aux);
+                _achievementDatabase.SyncAchievGoogle(achievement);
             }
 
         }
