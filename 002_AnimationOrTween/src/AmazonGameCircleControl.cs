@@ -156,17 +156,17 @@ public class AmazonGameCircleControl : MonoBehaviour
 		else
 			Debug.Log("achievements count "+_amazonAchievements.Count.ToString());
 		
-        AGSAchievement a=null;
+        AGSAchievement achievement=null;
 		
 		// Returns null while the list is missing or empty and when no id matches. Find also
 		// returns null on no match, even though "found one" is logged either way.
 		if(_amazonAchievements!=null && _amazonAchievements.Count>0)
 		{
-			a = _amazonAchievements.Find(element => element.id == identifier);
+			achievement = _amazonAchievements.Find(element => element.id == identifier);
 			Debug.Log("found one");
 		}
 
-		return a;
+		return achievement;
     }
     #endregion
 }
