@@ -40,8 +40,8 @@ public class CameraTransitionController : MonoBehaviour
     {
         if (_instance == null)
         {
-            GameObject instanceObject = Resources.Load("Utils/CameraTransitionUI", typeof(GameObject)) as GameObject;
-            GameObject objectInstance = (GameObject)Instantiate(instanceObject);
+            GameObject prefab = Resources.Load("Utils/CameraTransitionUI", typeof(GameObject)) as GameObject;
+            GameObject objectInstance = (GameObject)Instantiate(prefab);
 
             _instance = objectInstance.GetComponentInChildren<CameraTransitionController>();
             DontDestroyOnLoad(objectInstance);
