@@ -386,11 +386,11 @@ public class CardController : MonoBehaviour
 
         // The last camera whose tag contains "UICamera" wins; with none, anchors use the main
         // camera.
-        foreach (Camera _thisCamera in UnityEngine.Camera.allCameras)
+        foreach (Camera cam in UnityEngine.Camera.allCameras)
         {
-            if (_thisCamera.tag.Contains("UICamera"))
+            if (cam.tag.Contains("UICamera"))
             {
-                tempCamera = _thisCamera;
+                tempCamera = cam;
             }
         }
 
