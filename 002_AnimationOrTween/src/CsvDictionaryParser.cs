@@ -23,14 +23,14 @@ public class CsvDictionaryParser : IDictionaryLanguageParser
                 while (tr.Peek() != -1)
                 {
                     string fileLine = tr.ReadLine();
-                    int forwardSlashIndex = fileLine.IndexOf(';');
-                    if (forwardSlashIndex == -1) forwardSlashIndex = fileLine.IndexOf(',');
+                    int separatorIndex = fileLine.IndexOf(';');
+                    if (separatorIndex == -1) separatorIndex = fileLine.IndexOf(',');
 					
                     LocaleTextEntry locTextEntry = new LocaleTextEntry();
                     // A line with neither separator makes Substring throw, so parsing stops there
                     // and keeps the entries already read.
-                    locTextEntry.key = fileLine.Substring(0, forwardSlashIndex);
-                    locTextEntry.text = fileLine.Substring(forwardSlashIndex + 1);
+                    locTextEntry.key = fileLine.Substring(0, separatorIndex);
+                    locTextEntry.text = fileLine.Substring(separatorIndex + 1);
 
                     localeTextEntries.Add(locTextEntry);
                 }
