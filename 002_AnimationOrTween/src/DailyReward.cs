@@ -177,12 +177,12 @@ public class DailyReward : ScriptableObject
 
         // Advancing moves the furthest day on and starts its timer 23.99 hours from now; on the
         // last day the same day is re-armed instead.
-        DailyReward _nextDaily = DailyRewardsManager.Instance.GetNextDailyReward(_dayId);
+        DailyReward nextDaily = DailyRewardsManager.Instance.GetNextDailyReward(_dayId);
 
-        if (_nextDaily != null)
+        if (nextDaily != null)
         {
             PlayerSaveUtil.Instance.FurthestDaily += 1;
-            _nextDaily.TimeForActivation = DailyRewardsManager.Instance.ServerTime.AddHours(23.99f);
+            nextDaily.TimeForActivation = DailyRewardsManager.Instance.ServerTime.AddHours(23.99f);
         }
         else
             TimeForActivation = DailyRewardsManager.Instance.ServerTime.AddHours(23.99f);
