@@ -204,10 +204,10 @@ public class DailyRewardsManager : MonoBehaviour
         _isDestroying = true;
     }
 
-    void OnApplicationPause(bool focusStatus)
+    void OnApplicationPause(bool pauseStatus)
     {
-        // Going to background invalidates the clock estimate until a new server time is set.
-        if(!focusStatus)
+        // Coming back from the background invalidates the clock estimate until a new server time is set.
+        if(!pauseStatus)
         {
             _isSyncingTime = true;
         }
