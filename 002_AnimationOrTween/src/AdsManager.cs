@@ -184,8 +184,8 @@ public class AdsManager : MonoBehaviour
                 _instance.ChartBoostManager = _instance.gameObject.AddComponent<ChartBoostAdManager>();
                 _instance.HeyzapManager = _instance.gameObject.AddComponent<HeyzapAdManager>();
                 _instance.AdBuddizManager = _instance.gameObject.AddComponent<AdBuddizAdManager>();
-                _instance.LetangManager = _instance.gameObject.AddComponent<LetangAdManager>(); ;
-                _instance.SomaManager = _instance.gameObject.AddComponent<SomaAdManager>(); ;
+                _instance.LetangManager = _instance.gameObject.AddComponent<LetangAdManager>();
+                _instance.SomaManager = _instance.gameObject.AddComponent<SomaAdManager>();
 
                 // Kept across scene loads so network state and event subscriptions survive level
                 // changes.

@@ -68,7 +68,7 @@ public class AmazonGameCircleControl : MonoBehaviour
 		
 	}
 	
-    #region #region ON INIT
+    #region ON INIT
     public List<AGSAchievement> AmazonAchievements 
 	{
 		get { return _amazonAchievements; }

@@ -265,7 +265,6 @@ public class CardController : MonoBehaviour
     {
         StoreItemVehicle vehicleI = item as StoreItemVehicle;
         StoreItemBoost boostI = item as StoreItemBoost;
-        StoreItemBank bankI = item as StoreItemBank;
 
         if (_itemType == StoreItem.ItemType.Boost)
         {
