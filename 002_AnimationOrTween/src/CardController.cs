@@ -381,7 +381,7 @@ public class CardController : MonoBehaviour
         // Expects the card's parent to be the scrolling list.
         _ownerDraggablePanel = gameObject.transform.parent.GetComponent<UIDraggablePanel>();
         
-        Camera tempCamera = UnityEngine.Camera.mainCamera;
+        Camera uiCamera = UnityEngine.Camera.mainCamera;
 
         // The last camera whose tag contains "UICamera" wins; with none, anchors use the main
         // camera.
@@ -389,7 +389,7 @@ public class CardController : MonoBehaviour
         {
             if (cam.tag.Contains("UICamera"))
             {
-                tempCamera = cam;
+                uiCamera = cam;
             }
         }
 
@@ -397,7 +397,7 @@ public class CardController : MonoBehaviour
 
         foreach (UIAnchor myAnchor in anchorsToChange)
         {
-            myAnchor.uiCamera = tempCamera;
+            myAnchor.uiCamera = uiCamera;
         }
     }
 
