@@ -41,20 +41,20 @@ public class GameGoldDiggerUIManager : MonoBehaviour
 		if (!_lifeBarManager) {
 			// The life bar is created only when none is assigned. The camera parent is found by
 			// path and must exist, or .transform throws.
-			GameObject goLifeBarManager = Instantiate(Resources.Load("GameUI/LifeBarManager")) as GameObject;
+			GameObject newLifeBarManager = Instantiate(Resources.Load("GameUI/LifeBarManager")) as GameObject;
            
-			if (goLifeBarManager) {
+			if (newLifeBarManager) {
                 
-				_lifeBarManager = goLifeBarManager.GetComponent<LifeBarManager>();
+				_lifeBarManager = newLifeBarManager.GetComponent<LifeBarManager>();
 				
 				// rearrange the tree transoform
-				goLifeBarManager.transform.parent = parent;
+				newLifeBarManager.transform.parent = parent;
 				
 				// Position is reset in world space, while rotation and scale are local to the
 				// camera parent.
-				goLifeBarManager.transform.position = Vector3.zero;
-				goLifeBarManager.transform.localRotation = Quaternion.identity;
-				goLifeBarManager.transform.localScale = Vector3.one;
+				newLifeBarManager.transform.position = Vector3.zero;
+				newLifeBarManager.transform.localRotation = Quaternion.identity;
+				newLifeBarManager.transform.localScale = Vector3.one;
 			}
 		}
 
